@@ -1,0 +1,11 @@
+using CyneVik.Utils;
+using PROJECT.Scripts;
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so adding it to an object changes nothing.
+/// </summary>
+public class Axe : MonoBehaviour
+{
+    
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the slot list that the slot UI components read.
+/// </summary>
+public class Inventory : MonoBehaviour
+{
+	public Pickable[] inventory;
+}

@@ -1,0 +1,656 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using CyneVik.Utils;
+using PROJECT.Scripts;
+using UnityEngine;
+
+/// <summary>
+/// A floating salvage piece. Slot and item instances skip all wave, hook and raft handling.
+/// </summary>
+public class Pickable : MonoBehaviour
+{
+	public bool atNet;
+
+	public Transform center;
+
+	private bool checkCollision;
+
+	private float distance;
+
+	public Quaternion eulerX;
+
+	private bool floating;
+
+	public bool goDown;
+
+	private float h1;
+
+	private float h2;
+
+	private Collider[] hits;
+
+	private Transform hook;
+
+	private bool _hooked;
+
+	private Hook hookScript;
+
+	public bool init;
+
+	private float initTimer;
+
+	public bool isItem;
+
+	public bool isSlot;
+
+	public int[] maxStack;
+
+	public Vector3 movement;
+
+	public ResourceNet netScript;
+
+	public bool onRaft;
+
+	private float prevHowDeep;
+
+	public int[] propCond;
+
+	public int[] propID;
+
+	public int[] quantity;
+
+	public bool randomizeHeight;
+
+	public bool randomizeRotation;
+
+	private Rigidbody rb;
+
+	private float rnd;
+
+	public bool shark;
+
+	private float swingTemp;
+
+	public bool taking;
+
+	private Vector3 targetPos;
+
+	private Vector3 thisRotation;
+
+	public int triggersIn;
+
+	private bool unHooked;
+
+	private bool up;
+
+	private bool x;
+
+	private float xAngle;
+
+	private bool z;
+
+	private float zAngle;
+
+	public float howDeep = 0.05f;
+
+	public float multiplier = 1f;
+
+	public float speed = 0.01f;
+
+	private float depth = 1f;
+
+	public bool Hooked
+	{
+		get
+		{
+			return _hooked;
+		}
+		set
+		{
+			MonoBehaviour.print($"Hooked  {value}");
+			_hooked = value;
+		}
+	}
+
+	private void Awake()
+	{
+		// Only floating pieces fetch the Rigidbody. It stays kinematic until SineWave checks for
+		// raft overlap.
+		if (!isSlot && !isItem)
+		{
+			rb = ((Component)base.transform).GetComponent<Rigidbody>();
+			rb.isKinematic = true;
+		}
+	}
+
+	private void FillingProps()
+	{
+		for (int i = 0; i < propID.Length; i++)
+		{
+			switch (propID[i])
+			{
+			case 5:
+				break;
+			case 1:
+				quantity[i] = UnityEngine.Random.Range(5, 9);
+				break;
+			case 2:
+				// 0 to 4 during the tutorial, 0 to 2 otherwise.
+				quantity[i] = (SimpleSingleton<TutorialManager>.Instance.isTutor ? UnityEngine.Random.Range(0, 5) : UnityEngine.Random.Range(0, 3));
+				break;
+			case 3:
+				// Integer Range(1, 101) yields 1 to 100, so the quantity is 1 with a 6% chance and
+				// 0 otherwise.
+				quantity[i] = ((UnityEngine.Random.Range(1, 101) < 95) ? 0 : 1);
+				break;
+			case 4:
+				quantity[i] = UnityEngine.Random.Range(5, 9);
+				break;
+			case 6:
+				quantity[i] = ((UnityEngine.Random.Range(1, 101) < 95) ? 0 : 1);
+				break;
+			case 15:
+				// 26% chance of 1 or 2, because the integer Range excludes its upper bound of 3.
+				quantity[i] = ((UnityEngine.Random.Range(1, 101) >= 75) ? UnityEngine.Random.Range(1, 3) : 0);
+				break;
+			}
+		}
+	}
+
+	private void Start()
+	{
+		if (!isSlot && !isItem)
+		{
+			prevHowDeep = howDeep;
+			depth = 1f;
+			StartCoroutine(SineWave());
+			initTimer = UnityEngine.Random.Range(1, 5);
+			// Gives each piece its own float height offset in [-0.2, 0.2], or a fixed -0.025.
+			rnd = (randomizeHeight ? ((UnityEngine.Random.value * 2f - 1f) * 0.2f) : (-0.025f));
+			if (randomizeRotation)
+			{
+				base.transform.eulerAngles += new Vector3(0f, UnityEngine.Random.value * 360f, 0f);
+			}
+			thisRotation = base.transform.eulerAngles;
+			FillingProps();
+		}
+	}
+
+	/// <summary>
+	/// Recycles the piece: items are destroyed, and other pieces drop the hook and net, reroll loot
+	/// and move ahead of the player.
+	/// </summary>
+	public void Activate()
+	{
+		if (isItem)
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+			return;
+		}
+		base.gameObject.tag = "Pickable";
+		if (Hooked)
+		{
+			hook.parent = null;
+			((Component)hook).GetComponent<MeshCollider>().enabled = true;
+			((Component)hook).GetComponent<Rigidbody>().isKinematic = false;
+			((Component)hook).GetComponent<Rigidbody>().freezeRotation = false;
+			((Component)hook).GetComponent<LookAtTarget>().enabled = false;
+		}
+		if (atNet && (bool)netScript)
+		{
+			netScript.gotProp = false;
+			netScript = null;
+		}
+		onRaft = false;
+		for (int i = 0; i < propID.Length; i++)
+		{
+			switch (propID[i])
+			{
+			case 5:
+				break;
+			case 1:
+				quantity[i] = UnityEngine.Random.Range(5, 9);
+				break;
+			case 2:
+				quantity[i] = UnityEngine.Random.Range(1, 3);
+				break;
+			case 3:
+				// About a 5% chance. Range(1, 2) can only return 1.
+				quantity[i] = ((UnityEngine.Random.value > 0.95) ? UnityEngine.Random.Range(1, 2) : 0);
+				break;
+			case 4:
+				quantity[i] = UnityEngine.Random.Range(5, 9);
+				break;
+			case 6:
+				// About a 5% chance of 1 or 2.
+				quantity[i] = ((!(UnityEngine.Random.value >= 0.95f)) ? 0 : UnityEngine.Random.Range(1, 3));
+				break;
+			case 15:
+				quantity[i] = ((UnityEngine.Random.value >= 0.75f) ? UnityEngine.Random.Range(1, 3) : 0);
+				break;
+			}
+		}
+		// Respawns 75 to 150 units ahead of the player on x, within 30 units of the player on z,
+		// at height 1.
+		float num = SimpleSingleton<Player>.Instance.fpsController.transform.position.x + UnityEngine.Random.Range(75f, 150f);
+		float num2 = ((UnityEngine.Random.value >= 0.5f) ? UnityEngine.Random.Range(SimpleSingleton<Player>.Instance.fpsController.transform.position.z - 30f, SimpleSingleton<Player>.Instance.fpsController.transform.position.z) : UnityEngine.Random.Range(SimpleSingleton<Player>.Instance.fpsController.transform.position.z, SimpleSingleton<Player>.Instance.fpsController.transform.position.z + 30f));
+		rb.MovePosition(new Vector3(num, 1f, num2));
+		// If the new spot overlaps the raft, Update calls Activate again after one second through
+		// the init timer.
+		if (!isSlot && !isItem && Physics.CheckSphere(base.transform.position, 1f, LayerMask.GetMask("Raft")))
+		{
+			initTimer = 1f;
+			init = true;
+		}
+		taking = false;
+		Hooked = false;
+		rb.isKinematic = false;
+	}
+
+	public void Deactivate()
+	{
+		base.gameObject.SetActive(value: false);
+	}
+
+	public IEnumerator SineWave()
+	{
+		yield return new WaitForEndOfFrame();
+		if (!isSlot && !isItem)
+		{
+			if (Physics.CheckSphere(((Component)this).transform.position, 1f, LayerMask.GetMask("Raft")))
+			{
+				Activate();
+			}
+			else
+			{
+				rb.isKinematic = false;
+			}
+		}
+		while (true)
+		{
+			h1 = Mathf.Sin(((Component)this).transform.position.x - 1f + SimpleSingleton<WeatherManager>.Instance.ioTime * 4f) * 0.2f * WeatherManager.WaveHeightMultiplyer + rnd;
+			h2 = Mathf.Sin(((Component)this).transform.position.x + SimpleSingleton<WeatherManager>.Instance.ioTime * 4f) * 0.2f * WeatherManager.WaveHeightMultiplyer + rnd;
+			// Tilt follows the wave slope. h1 and h2 are sampled one unit apart in x, so Asin of
+			// their difference gives the angle in radians, and 57.29578 converts it to degrees.
+			// For example, h2 - h1 = 0.1 gives about 5.7 degrees. Each sample spans ±0.2 ×
+			// WaveHeightMultiplyer and rnd cancels, so Asin stays defined while that multiplier is
+			// at most 2.5.
+			Vector3 val = thisRotation + Vector3.forward * 57.29578f * Mathf.Asin((h2 - h1) / 1f) * multiplier;
+			rb.MoveRotation(Quaternion.Euler(val));
+			// onRaft clears only after the piece has sunk to howDeep and no raft is within 1.5
+			// units.
+			if (onRaft && depth <= howDeep && !Physics.CheckSphere(((Component)this).transform.position, 1.5f, LayerMask.GetMask("Raft")))
+			{
+				onRaft = false;
+			}
+			yield return new WaitForFixedUpdate();
+		}
+	}
+
+	private IEnumerator Floating()
+	{
+		while (floating)
+		{
+			if (shark)
+			{
+				shark = false;
+				Activate();
+			}
+			while (SimpleSingleton<WeatherManager>.Instance.pause)
+			{
+				yield return null;
+			}
+			// Height is depth plus the mean of the two wave samples. Depth 1 rides the surface,
+			// and lower values sink the piece by that much.
+			float num = depth + (h1 + h2) * 0.5f * multiplier;
+			if (atNet)
+			{
+				rb.MovePosition(new Vector3(((Component)this).transform.position.x, num, ((Component)this).transform.position.z));
+			}
+			else if (Hooked && InputManager.GetButton("Action") && SimpleSingleton<Player>.Instance.fpsController.onRaft)
+			{
+				if (hookScript.death)
+				{
+					Hooked = false;
+				}
+				Vector3 vector = new Vector3(((Component)this).transform.position.x, num, ((Component)this).transform.position.z);
+				rb.isKinematic = false;
+				Vector3 vector2 = new Vector3(((Component)SimpleSingleton<Player>.Instance.fpsController).transform.position.x, ((Component)this).transform.position.y, ((Component)SimpleSingleton<Player>.Instance.fpsController).transform.position.z);
+				// Reels toward the player in the horizontal plane at 2 units per second. Height is
+				// kept from this piece.
+				Vector3 val = Vector3.MoveTowards(vector, vector2, Time.fixedDeltaTime * 2f);
+				rb.MovePosition(val);
+			}
+			else if (Hooked && !onRaft)
+			{
+				if (hookScript.death)
+				{
+					Hooked = false;
+				}
+				rb.isKinematic = true;
+				rb.MovePosition(new Vector3(((Component)this).transform.position.x - speed, num, ((Component)this).transform.position.z));
+			}
+			else
+			{
+				rb.MovePosition(new Vector3(((Component)this).transform.position.x - speed, num, ((Component)this).transform.position.z));
+			}
+			yield return new WaitForFixedUpdate();
+		}
+	}
+
+	private IEnumerator GoDeeper()
+	{
+		rb.isKinematic = true;
+		speed = 0.0005f;
+		while (depth > howDeep && !atNet)
+		{
+			// Depth changes by 0.0025 per second of physics time. Sinking from 1 to a howDeep of
+			// 0.05 takes about 380 seconds.
+			depth -= 0.0025f * Time.fixedDeltaTime;
+			float num = depth + (h1 + h2) * 0.5f * multiplier;
+			rb.MovePosition(new Vector3(((Component)this).transform.position.x - speed, num, ((Component)this).transform.position.z));
+			yield return new WaitForFixedUpdate();
+		}
+		speed = 0.005f;
+		if (!floating)
+		{
+			floating = true;
+			StartCoroutine(Floating());
+		}
+		// Restores the sink depth that a net can lower to -0.5.
+		howDeep = prevHowDeep;
+	}
+
+	private IEnumerator ToSurface()
+	{
+		speed = 0.01f;
+		while (depth <= 1f && !goDown)
+		{
+			depth += 0.0025f * Time.fixedDeltaTime;
+			yield return new WaitForFixedUpdate();
+		}
+		if (goDown)
+		{
+			StartCoroutine(GoDeeper());
+		}
+		if (!atNet)
+		{
+			onRaft = false;
+			howDeep = prevHowDeep;
+		}
+	}
+
+	private void Update()
+	{
+		if (isSlot)
+		{
+			return;
+		}
+		if (SimpleSingleton<Player>.Instance.armsAnimator.canTake && taking)
+		{
+			Activate();
+		}
+		if (isItem)
+		{
+			return;
+		}
+		if (init)
+		{
+			initTimer -= Time.deltaTime;
+			if (initTimer <= 0f)
+			{
+				init = false;
+				Activate();
+			}
+		}
+		// Pieces drift toward negative x. One that is 50 units from the player and at local x -50
+		// or less is recycled ahead.
+		if (Vector3.Distance(base.transform.position, SimpleSingleton<Player>.Instance.fpsController.transform.position) >= 50f && base.transform.localPosition.x <= -50f)
+		{
+			Activate();
+			if (!isSlot && !isItem)
+			{
+				rb.isKinematic = true;
+			}
+		}
+		if (!Hooked && !onRaft)
+		{
+			if (!floating)
+			{
+				floating = true;
+				StopCoroutine(Floating());
+				StartCoroutine(Floating());
+			}
+			if (triggersIn == 0 && depth <= howDeep)
+			{
+				StopCoroutine(ToSurface());
+				StartCoroutine(ToSurface());
+			}
+			if (triggersIn == 0 && depth >= 1f)
+			{
+				rb.isKinematic = false;
+			}
+			return;
+		}
+		// Reaching the raft releases the hook and parks the piece as kinematic.
+		if (Hooked && onRaft)
+		{
+			hook.parent = null;
+			((Component)hook).GetComponent<LookAtTarget>().enabled = false;
+			((Component)hook).GetComponent<MeshCollider>().enabled = true;
+			((Component)hook).GetComponent<Rigidbody>().freezeRotation = false;
+			((Component)hook).GetComponent<Rigidbody>().isKinematic = false;
+			rb.isKinematic = true;
+			Hooked = false;
+		}
+		if (!Hooked && onRaft && depth >= 1f && !init)
+		{
+			if (floating && goDown)
+			{
+				floating = false;
+				StopCoroutine(Floating());
+				StopCoroutine(GoDeeper());
+				StartCoroutine(GoDeeper());
+			}
+		}
+		else if (!Hooked && onRaft && depth <= prevHowDeep && !init && goDown)
+		{
+			goDown = false;
+			StopCoroutine(GoDeeper());
+			StartCoroutine(GoDeeper());
+		}
+		// The hook lets go once the piece is 35 units or more from the player.
+		if (Hooked && Vector3.Distance(base.transform.position, SimpleSingleton<Player>.Instance.fpsController.transform.position) >= 35f)
+		{
+			MonoBehaviour.print("Unhooked");
+			UnhookedPickable();
+		}
+		if (shark)
+		{
+			shark = false;
+			Hooked = false;
+			Activate();
+		}
+	}
+
+	public void UnhookedPickable()
+	{
+		Hooked = false;
+		unHooked = true;
+		hook.SetParent(null);
+		((Component)hook).GetComponent<MeshCollider>().enabled = true;
+		((Component)hook).GetComponent<Rigidbody>().isKinematic = false;
+		((Component)hook).GetComponent<Rigidbody>().freezeRotation = false;
+		((Component)hook).GetComponent<LookAtTarget>().enabled = false;
+		if ((bool)SimpleSingleton<Player>.Instance.hook)
+		{
+			SimpleSingleton<Player>.Instance.hook.ResetHook_Test();
+		}
+	}
+
+	private void OnCollisionEnter(Collision collision)
+	{
+		// unHooked blocks hooking the same hook again right after release. OnCollisionExit resets
+		// it once the hook collider leaves.
+		if (!unHooked && !Hooked && ((Component)collision.collider).CompareTag("Hook") && !onRaft)
+		{
+			if ((bool)((Component)collision.collider).GetComponent<Hook>())
+			{
+				((Component)collision.collider).GetComponent<Hook>().hookedItem = this;
+			}
+			hook = collision.transform;
+			hookScript = ((Component)hook).GetComponent<Hook>();
+			rb.freezeRotation = true;
+			((Component)hook).GetComponent<Rigidbody>().isKinematic = true;
+			((Component)hook).GetComponent<Rigidbody>().freezeRotation = true;
+			((Component)hook).GetComponent<LookAtTarget>().enabled = true;
+			((Component)hook).GetComponent<MeshCollider>().enabled = false;
+			// The hook rides on the piece at its center. Its collider is off and its body is
+			// kinematic while it is attached, and every release path restores all of these.
+			hook.SetParent(base.transform);
+			hook.localPosition = center.localPosition;
+			Hooked = true;
+			SimpleSingleton<Player>.Instance.Stats.AddExp(1);
+			rb.isKinematic = true;
+			SimpleSingleton<AudioManager>.Instance.PlaySound(SimpleSingleton<AudioManager>.Instance.hookItem);
+		}
+		if (((Component)collision.collider).CompareTag("Pickable") && ((Component)collision.transform).GetComponent<Pickable>().atNet)
+		{
+			onRaft = true;
+			depth = 0f;
+		}
+		if (((Component)collision.collider).CompareTag("Raft"))
+		{
+			onRaft = true;
+		}
+		if (((Component)collision.transform).CompareTag("Spikes"))
+		{
+			// Spikes rotated below 100 degrees sink the piece. Otherwise onRaft clears after one
+			// second unless goDown is set by then.
+			if (collision.transform.parent.localEulerAngles.y < 100f)
+			{
+				goDown = true;
+				onRaft = true;
+				if (depth <= prevHowDeep)
+				{
+					StartCoroutine(GoDeeper());
+				}
+			}
+			else
+			{
+				onRaft = true;
+				StartCoroutine(OutOfRaft());
+			}
+		}
+	}
+
+	private void OnCollisionExit(Collision collision)
+	{
+		if (((Component)collision.collider).CompareTag("Hook"))
+		{
+			unHooked = false;
+		}
+		if (((Component)collision.collider).CompareTag("Raft") && triggersIn == 0)
+		{
+			StartCoroutine(OutOfRaft());
+		}
+	}
+
+	private IEnumerator OutOfRaft()
+	{
+		yield return new WaitForSeconds(1f);
+		if (!goDown)
+		{
+			onRaft = false;
+		}
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		if (!onRaft && ((Component)other).CompareTag("Sinker") && depth > howDeep)
+		{
+			goDown = true;
+			onRaft = true;
+			if (depth <= prevHowDeep)
+			{
+				StartCoroutine(GoDeeper());
+			}
+		}
+		if (((Component)other).CompareTag("Spikes"))
+		{
+			if (((Component)other).transform.parent.localEulerAngles.y < 100f)
+			{
+				goDown = true;
+				onRaft = true;
+			}
+			else
+			{
+				onRaft = true;
+				StartCoroutine(OutOfRaft());
+			}
+		}
+		else if (((Component)other).CompareTag("Raft"))
+		{
+			// triggersIn counts overlapping raft triggers. OnTriggerExit clears goDown and onRaft
+			// only when the count reaches zero, so leaving one of several overlapping triggers
+			// changes nothing.
+			triggersIn++;
+			if (howDeep < prevHowDeep)
+			{
+				goDown = true;
+			}
+		}
+		if (!((Component)other).CompareTag("Net") || atNet)
+		{
+			return;
+		}
+		netScript = ((Component)((Component)other).transform.parent).GetComponent<ResourceNet>();
+		if (!netScript.gotProp)
+		{
+			rb.isKinematic = true;
+			netScript.gotProp = true;
+			netScript.propScript = this;
+			atNet = true;
+			// A netted piece floats 0.1 above its normal sink depth.
+			depth = prevHowDeep + 0.1f;
+			// Targets a fifth of a unit in front of the net's grandparent, at this piece's own
+			// height.
+			targetPos = new Vector3(((Component)other).transform.parent.parent.position.x, base.transform.position.y, ((Component)other).transform.parent.parent.position.z) + ((Component)other).transform.parent.parent.forward / 5f;
+			StartCoroutine(MoveToNet());
+			return;
+		}
+		if (howDeep >= 0f)
+		{
+			onRaft = true;
+		}
+		goDown = true;
+		// This net already holds a piece, so this one is pushed under to -0.5 instead.
+		howDeep = -0.5f;
+	}
+
+	private IEnumerator MoveToNet()
+	{
+		while (((Component)this).transform.position != targetPos)
+		{
+			// Height is kept equal so the loop ends on horizontal arrival alone. The move speed is
+			// 0.5 units per second.
+			targetPos.y = ((Component)this).transform.position.y;
+			((Component)this).transform.position = Vector3.MoveTowards(((Component)this).transform.position, targetPos, Time.deltaTime / 2f);
+			yield return new WaitForFixedUpdate();
+		}
+	}
+
+	private void OnTriggerExit(Collider other)
+	{
+		if (((Component)other).CompareTag("Raft"))
+		{
+			triggersIn--;
+			if (triggersIn == 0)
+			{
+				goDown = false;
+				onRaft = false;
+			}
+		}
+	}
+}

@@ -1,0 +1,122 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+[ExecuteInEditMode]
+public class SettingsMenuToggle: MonoBehaviour
+{
+
+    [System.Serializable]
+    public class ToggleRefs
+    {
+        [System.Serializable]
+        public class TogglePart
+        {
+            public GameObject active, passive;
+        }
+
+        public TogglePart onPart, offPart;
+        public bool toggleValue;
+        [HideInInspector]
+        public bool last_toggleValue;
+
+    }
+
+    public ToggleRefs toggleRefs;
+
+    public UnityEvent Do_On, Do_Off;
+
+    private void Awake()
+    {
+    }
+
+    /// <summary>
+    /// In edit mode this runs every frame and invokes Do_On or Do_Off each time, not only when the
+    /// value changes.
+    /// </summary>
+    void Update()
+    {
+        if (!Application.isPlaying)
+        {
+            SetToggleValue(toggleRefs.toggleValue);
+        }
+    }
+
+
+    /// <summary>
+    /// Both branches show the On skin, whatever the value.
+    /// </summary>
+    public void RefreshSkinToggle()
+    {
+        bool test = true;
+        switch (toggleRefs.toggleValue)
+        {
+            case true:
+                if(toggleRefs.toggleValue == test)
+                {
+                    SetActiveSkin_On(true);
+                    SetActiveSkin_Off(false);
+                }
+                break;
+            case false:
+                SetActiveSkin_On(true);
+                SetActiveSkin_Off(false);
+                break;
+        }
+        toggleRefs.last_toggleValue = toggleRefs.toggleValue;
+    }
+
+    public void SetToggleValue(bool value)
+    {
+        toggleRefs.toggleValue = value;
+        switch (toggleRefs.toggleValue)
+        {
+            case true:
+                PressOn(true);
+                break;
+            case false:
+                PressOff(true);
+                break;
+        }
+        toggleRefs.last_toggleValue = toggleRefs.toggleValue;
+    }
+
+    /// <summary>
+    /// Passing false updates only the visuals and fires no event.
+    /// </summary>
+    public void PressOn(bool doInvoke)
+    {
+        SetActiveSkin_On(true);
+        SetActiveSkin_Off(false);
+
+        if (doInvoke)
+        {
+            Do_On.Invoke();
+        }
+
+    }
+    public void PressOff(bool doInvoke)
+    {
+        SetActiveSkin_On(false);
+        SetActiveSkin_Off(true);
+        
+        if (doInvoke)
+        {
+            Do_Off.Invoke();
+        }
+    }
+
+    void SetActiveSkin_On(bool value)
+    {
+        // Every part of each skin must be assigned, or this throws.
+        toggleRefs.onPart.active.SetActive(value);
+        toggleRefs.onPart.passive.SetActive(!value);
+    }
+
+    void SetActiveSkin_Off(bool value)
+    {
+        toggleRefs.offPart.active.SetActive(value);
+        toggleRefs.offPart.passive.SetActive(!value);
+    }
+
+}
