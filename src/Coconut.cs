@@ -1,5 +1,4 @@
 using System.Collections;
-using Invector.vCharacterController;
 using UnityEngine;
 using CyneVik.Utils;
 

@@ -1,4 +1,3 @@
-using Invector.vCharacterController;
 using PROJECT.Scripts;
 using UnityEngine;
 using UnityEngine.UI;

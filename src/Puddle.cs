@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Invector.vCharacterController;
 using PROJECT.Scripts;
 using UnityEngine;
 using CyneVik.Utils;

@@ -6,8 +6,6 @@ using CyneVik.Utils;
 using Newtonsoft.Json;
 using PROJECT.Scripts;
 using Raft.Enums;
-using Scripts.Characters;
-using Scripts.Env;
 using Scripts.Items;
 using Scripts.SaveLoad.Model;
 using UnityEngine;

@@ -5,9 +5,7 @@ using BinaryEgo;
 using FMOD.Studio;
 using FMODUnity;
 using CyneVik.Utils;
-using PROJECT.Data;
 using PROJECT.Scripts;
-using PROJECT.Scripts.UI;
 using UnityEngine;
 
 /// <summary>

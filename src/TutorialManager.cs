@@ -3,7 +3,6 @@ using CyneVik.DB;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using PROJECT.Scripts.DB;
 using CyneVik.Utils;
 using UI.InGame;
 using PROJECT.Scripts;

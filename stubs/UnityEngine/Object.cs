@@ -128,8 +128,11 @@ namespace UnityEngine
             {
                 if (type == typeof(RectTransform) && !(transform is RectTransform))
                 {
-                    var rt = new RectTransform { gameObject = this };
-                    rt.CopyFrom(transform);
+                    var old = transform;
+                    var rt = new RectTransform { gameObject = this, parentT = old.parentT };
+                    rt.CopyFrom(old);
+                    foreach (var child in old.children) rt.AddChild(child);
+                    if (old.parentT != null) old.parentT.children[old.parentT.children.IndexOf(old)] = rt;
                     components[0] = rt;
                 }
                 return transform;

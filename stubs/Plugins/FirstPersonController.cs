@@ -1,0 +1,38 @@
+// Stand-in for the project's modified Standard Assets FirstPersonController
+// (UnityStandardAssets.Characters.FirstPerson): walks by the Horizontal/Vertical axes, turns by Mouse X
+// (body yaw) and Mouse Y (the child camera's pitch), and knows whether the raft is just below it.
+using UnityEngine;
+
+namespace UnityStandardAssets.Characters.FirstPerson
+{
+    public class FirstPersonController : MonoBehaviour
+    {
+        const float Sensitivity = 2f;
+        public float m_WalkSpeed = 5f;
+        public bool onRaft;
+        public bool LookToHook;
+        public bool followLookToHook;
+        public bool lookToCork;
+
+        void Update()
+        {
+            var forward = transform.forward; forward.y = 0f; forward.Normalize();
+            var right = transform.right; right.y = 0f; right.Normalize();
+            var move = new Vector2(InputManager.GetAxis("Horizontal"), InputManager.GetAxis("Vertical"));
+            if (move.sqrMagnitude > 1f) move.Normalize();
+            transform.position += (forward * move.y + right * move.x) * m_WalkSpeed * Time.deltaTime;
+
+            float yaw = InputManager.GetAxis("Mouse X") * Sensitivity, pitch = InputManager.GetAxis("Mouse Y") * Sensitivity;
+            if (yaw != 0f) transform.Rotate(0f, yaw, 0f, Space.World);
+            var cam = GetComponentInChildren<Camera>();
+            if (pitch != 0f && cam != null)
+            {
+                var e = cam.transform.localEulerAngles;
+                float x = e.x > 180f ? e.x - 360f : e.x;
+                cam.transform.localEulerAngles = new Vector3(Mathf.Clamp(x - pitch, -90f, 90f), e.y, e.z);
+            }
+
+            onRaft = Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, 1.5f, LayerMask.GetMask("Raft"));
+        }
+    }
+}

@@ -1,0 +1,512 @@
+// Stand-in for the Unity engine's physics (Physics, colliders, Rigidbody, CharacterController, joints,
+// LayerMask): approximate, no collision response. Colliders are world axis-aligned boxes; queries test
+// them; bodies move by velocity and gravity; overlapping pairs get trigger and collision messages.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+
+    /// <summary>Layer names are a table the scene may fill (SetLayerName); the game's user layers are there from the start.</summary>
+    [Serializable]
+    public struct LayerMask
+    {
+        [SerializeField] int m_Mask;
+        static readonly string[] names = new string[32];
+        static LayerMask()
+        {
+            string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Raft", "Interactions", "Spikes", "WallTorch", "Shark" };
+            for (int i = 0; i < builtIn.Length; i++) names[i] = builtIn[i];
+        }
+
+        public int value { get => m_Mask; set => m_Mask = value; }
+        public static implicit operator int(LayerMask mask) => mask.m_Mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
+
+        public static void SetLayerName(int layer, string name) => names[layer] = name ?? "";
+        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
+        public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
+            return mask;
+        }
+    }
+
+    public struct Ray
+    {
+        Vector3 m_Origin, m_Direction;
+        public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+        public Vector3 origin { get => m_Origin; set => m_Origin = value; }
+        public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
+        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
+        public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; internal set; }
+        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+        public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
+        public Collider thisCollider { get; internal set; }
+        public Collider otherCollider { get; internal set; }
+        public float separation => 0f;
+    }
+
+    /// <summary>What a receiver is told about the other side of a contact.</summary>
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public Rigidbody rigidbody { get; internal set; }
+        public Vector3 relativeVelocity { get; internal set; }
+        public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
+        public int contactCount => contacts.Length;
+        public ContactPoint GetContact(int index) => contacts[index];
+        public Vector3 impulse => Vector3.zero;
+        public Transform transform => rigidbody != null ? rigidbody.transform : collider?.transform;
+        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider?.gameObject;
+    }
+
+    public class Collider : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        [SerializeField] bool m_IsTrigger;
+        [SerializeField] float m_ContactOffset = 0.01f;
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
+        public float contactOffset { get => m_ContactOffset; set => m_ContactOffset = value; }
+        public Rigidbody attachedRigidbody => transform.GetComponentInParent<Rigidbody>();
+        public Bounds bounds => ComputeBounds();
+        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
+        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
+
+        internal bool Live => Alive(this) && m_Enabled && gameObject.activeInHierarchy;
+        internal virtual Bounds ComputeBounds() => new Bounds(transform.position, Vector3.zero);
+
+        /// <summary>The world AABB of a local box (centre, size) under the transform's scale and rotation.</summary>
+        internal Bounds BoxBounds(Vector3 center, Vector3 size, bool rotate = true)
+        {
+            var s = transform.lossyScale;
+            var e = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
+            if (rotate)
+            {
+                var q = transform.rotation;
+                Vector3 ax = q * new Vector3(e.x, 0, 0), ay = q * new Vector3(0, e.y, 0), az = q * new Vector3(0, 0, e.z);
+                e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
+                    Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+            }
+            return new Bounds(transform.TransformPoint(center), e * 2f);
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] Vector3 m_Size = Vector3.one;
+        public Vector3 center { get => m_Center; set => m_Center = value; }
+        public Vector3 size { get => m_Size; set => m_Size = value; }
+        internal override Bounds ComputeBounds() => BoxBounds(m_Center, m_Size);
+    }
+
+    /// <summary>The mesh is not read: the scene gives the collider a box (center, size).</summary>
+    public class MeshCollider : Collider
+    {
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] Vector3 m_Size = Vector3.one;
+        [SerializeField] bool m_Convex;
+        [SerializeField] Object m_Mesh;
+        public Vector3 center { get => m_Center; set => m_Center = value; }
+        public Vector3 size { get => m_Size; set => m_Size = value; }
+        public bool convex { get => m_Convex; set => m_Convex = value; }
+        public Object sharedMesh { get => m_Mesh; set => m_Mesh = value; }
+        internal override Bounds ComputeBounds() => BoxBounds(m_Center, m_Size);
+    }
+
+    public class SphereCollider : Collider
+    {
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] float m_Radius = 0.5f;
+        public Vector3 center { get => m_Center; set => m_Center = value; }
+        public float radius { get => m_Radius; set => m_Radius = value; }
+        internal override Bounds ComputeBounds()
+        {
+            var s = transform.lossyScale;
+            float d = 2f * m_Radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            return new Bounds(transform.TransformPoint(m_Center), new Vector3(d, d, d));
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] float m_Radius = 0.5f;
+        [SerializeField] float m_Height = 2f;
+        [SerializeField] int m_Direction = 1;
+        public Vector3 center { get => m_Center; set => m_Center = value; }
+        public float radius { get => m_Radius; set => m_Radius = value; }
+        public float height { get => m_Height; set => m_Height = value; }
+        public int direction { get => m_Direction; set => m_Direction = value; }
+        internal override Bounds ComputeBounds()
+        {
+            float d = 2f * m_Radius, h = Math.Max(m_Height, d);
+            return BoxBounds(m_Center, new Vector3(m_Direction == 0 ? h : d, m_Direction == 1 ? h : d, m_Direction == 2 ? h : d));
+        }
+    }
+
+    /// <summary>Move shifts the transform without collision response; isGrounded is true when a solid collider touches the bottom.</summary>
+    public class CharacterController : Collider
+    {
+        [SerializeField] float m_Radius = 0.5f;
+        [SerializeField] float m_Height = 2f;
+        [SerializeField] Vector3 m_Center;
+        [SerializeField] float m_SlopeLimit = 45f;
+        [SerializeField] float m_StepOffset = 0.3f;
+        [SerializeField] float m_SkinWidth = 0.08f;
+        [SerializeField] float m_MinMoveDistance = 0.001f;
+        public float radius { get => m_Radius; set => m_Radius = value; }
+        public float height { get => m_Height; set => m_Height = value; }
+        public Vector3 center { get => m_Center; set => m_Center = value; }
+        public float slopeLimit { get => m_SlopeLimit; set => m_SlopeLimit = value; }
+        public float stepOffset { get => m_StepOffset; set => m_StepOffset = value; }
+        public float skinWidth { get => m_SkinWidth; set => m_SkinWidth = value; }
+        public float minMoveDistance { get => m_MinMoveDistance; set => m_MinMoveDistance = value; }
+        public bool detectCollisions { get; set; } = true;
+        public bool enableOverlapRecovery { get; set; } = true;
+        public bool isGrounded { get; private set; }
+        public Vector3 velocity { get; private set; }
+        public CollisionFlags collisionFlags { get; private set; }
+
+        internal override Bounds ComputeBounds()
+        {
+            float d = 2f * m_Radius;
+            return BoxBounds(m_Center, new Vector3(d, Math.Max(m_Height, d), d), false);
+        }
+
+        public CollisionFlags Move(Vector3 motion)
+        {
+            if (!Live) { Debug.LogError("CharacterController.Move called on inactive controller"); return CollisionFlags.None; }
+            if (motion.magnitude >= m_MinMoveDistance) transform.position += motion;
+            float dt = Time.deltaTime;
+            velocity = dt > 0 ? motion / dt : Vector3.zero;
+            var b = bounds;
+            var probe = new Bounds();
+            probe.SetMinMax(b.min - new Vector3(0, m_SkinWidth + 0.01f, 0), b.max);
+            isGrounded = Physics.Live().Any(o => !o.isTrigger && o.gameObject != gameObject && !o.transform.IsChildOf(transform)
+                && o.bounds is var ob && ob.Intersects(probe) && ob.max.y <= b.center.y);
+            return collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
+        }
+        public bool SimpleMove(Vector3 speed)
+        {
+            Move(new Vector3(speed.x, 0, speed.z) * Time.deltaTime);
+            return isGrounded;
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        [SerializeField] float m_Mass = 1f;
+        [SerializeField] float m_Drag;
+        [SerializeField] float m_AngularDrag = 0.05f;
+        [SerializeField] bool m_UseGravity = true;
+        [SerializeField] bool m_IsKinematic;
+        [SerializeField] RigidbodyInterpolation m_Interpolate;
+        [SerializeField] RigidbodyConstraints m_Constraints;
+        [SerializeField] CollisionDetectionMode m_CollisionDetection;
+        Vector3 v, w, pendingAccel, pendingDv;
+        bool sleeping;
+
+        public Vector3 velocity { get => v; set { v = value; sleeping = false; } }
+        public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
+        public float mass { get => m_Mass; set => m_Mass = Math.Max(value, 1e-7f); }
+        public float drag { get => m_Drag; set => m_Drag = value; }
+        public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = value; }
+        public bool useGravity { get => m_UseGravity; set => m_UseGravity = value; }
+        public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
+        public RigidbodyInterpolation interpolation { get => m_Interpolate; set => m_Interpolate = value; }
+        public RigidbodyConstraints constraints { get => m_Constraints; set => m_Constraints = value; }
+        public CollisionDetectionMode collisionDetectionMode { get => m_CollisionDetection; set => m_CollisionDetection = value; }
+        public bool freezeRotation
+        {
+            get => (m_Constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
+            set => m_Constraints = value ? m_Constraints | RigidbodyConstraints.FreezeRotation : m_Constraints & ~RigidbodyConstraints.FreezeRotation;
+        }
+        public float maxDepenetrationVelocity { get; set; } = 1e32f;
+        public Vector3 centerOfMass { get; set; }
+        public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
+        public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
+        public Vector3 inertiaTensor { get; set; } = Vector3.one;
+        public bool detectCollisions { get; set; } = true;
+        public int solverIterations { get; set; } = 6;
+        public int solverVelocityIterations { get; set; } = 1;
+        public float sleepThreshold { get; set; } = 0.005f;
+        public float maxAngularVelocity { get; set; } = 7f;
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+
+        /// <summary>Forces are gathered and change the velocity at the next physics step, as in Unity.</summary>
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (m_IsKinematic) return;
+            switch (mode)
+            {
+                case ForceMode.Force: pendingAccel += force / m_Mass; break;
+                case ForceMode.Acceleration: pendingAccel += force; break;
+                case ForceMode.Impulse: pendingDv += force / m_Mass; break;
+                default: pendingDv += force; break;
+            }
+            sleeping = false;
+        }
+        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
+        public void MovePosition(Vector3 position) { transform.position = position; sleeping = false; }
+        public void MoveRotation(Quaternion rot) { transform.rotation = rot; sleeping = false; }
+        public void Sleep() => sleeping = true;
+        public void WakeUp() => sleeping = false;
+        public bool IsSleeping() => sleeping;
+
+        internal void Integrate(float dt)
+        {
+            Vector3 accel = pendingAccel, dv = pendingDv;
+            pendingAccel = pendingDv = Vector3.zero;
+            if (m_IsKinematic || sleeping) return;
+            if (m_UseGravity) accel += Physics.gravity;
+            v = (v + accel * dt + dv) * Math.Max(0f, 1f - m_Drag * dt);
+            if ((m_Constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+            if ((m_Constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+            if ((m_Constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
+            transform.position += v * dt;
+            if (freezeRotation) { w = Vector3.zero; return; }
+            w = Vector3.ClampMagnitude(w * Math.Max(0f, 1f - m_AngularDrag * dt), maxAngularVelocity);
+            float rad = w.magnitude * dt;
+            if (rad > 0) transform.rotation = Quaternion.AngleAxis(rad * Mathf.Rad2Deg, w / w.magnitude) * transform.rotation;
+        }
+    }
+
+    /// <summary>Joints hold their values; nothing is simulated.</summary>
+    public class Joint : Component
+    {
+        [SerializeField] Rigidbody m_ConnectedBody;
+        [SerializeField] Vector3 m_Anchor;
+        [SerializeField] Vector3 m_ConnectedAnchor;
+        [SerializeField] bool m_AutoConfigureConnectedAnchor = true;
+        [SerializeField] float m_BreakForce = float.PositiveInfinity;
+        public Rigidbody connectedBody { get => m_ConnectedBody; set => m_ConnectedBody = value; }
+        public Vector3 anchor { get => m_Anchor; set => m_Anchor = value; }
+        public Vector3 connectedAnchor { get => m_ConnectedAnchor; set => m_ConnectedAnchor = value; }
+        public bool autoConfigureConnectedAnchor { get => m_AutoConfigureConnectedAnchor; set => m_AutoConfigureConnectedAnchor = value; }
+        public float breakForce { get => m_BreakForce; set => m_BreakForce = value; }
+    }
+
+    public class SpringJoint : Joint
+    {
+        [SerializeField] float m_Spring = 10f;
+        [SerializeField] float m_Damper = 0.2f;
+        [SerializeField] float m_MinDistance;
+        [SerializeField] float m_MaxDistance;
+        public float spring { get => m_Spring; set => m_Spring = value; }
+        public float damper { get => m_Damper; set => m_Damper = value; }
+        public float minDistance { get => m_MinDistance; set => m_MinDistance = value; }
+        public float maxDistance { get => m_MaxDistance; set => m_MaxDistance = value; }
+    }
+
+    public static class Physics
+    {
+        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = ~0;
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        public static bool queriesHitTriggers { get; set; } = true;
+
+        // ---- contacts ----
+        class Pair { public Collider a, b; public bool trigger; }
+        static List<Pair> touching = new List<Pair>();
+
+        internal static void Reset() { touching = new List<Pair>(); gravity = new Vector3(0, -9.81f, 0); queriesHitTriggers = true; }
+
+        /// <summary>Every enabled collider on an active object, in creation order.</summary>
+        internal static IEnumerable<Collider> Live() => Engine.AllObjects().Where(g => g.activeInHierarchy)
+            .SelectMany(g => g.components.OfType<Collider>().ToList()).Where(c => c.Live);
+
+        /// <summary>One fixed step: bodies move, then pairs that began touching get Enter messages and pairs that parted get Exit.</summary>
+        internal static void Step(float dt)
+        {
+            foreach (var g in Engine.AllObjects())
+                if (g.activeInHierarchy)
+                    foreach (var rb in g.components.OfType<Rigidbody>().ToList())
+                        if (Object.Alive(rb)) rb.Integrate(dt);
+
+            var cols = Live().Select(c => (c, box: c.bounds, rb: c.attachedRigidbody, cc: c is CharacterController ch && ch.detectCollisions))
+                .Where(x => x.rb == null || x.rb.detectCollisions).ToList();
+            var now = new List<Pair>();
+            for (int i = 0; i < cols.Count; i++)
+            {
+                var A = cols[i];
+                bool moverA = A.rb != null || A.cc;
+                if (!moverA) continue;
+                for (int j = 0; j < cols.Count; j++)
+                {
+                    var B = cols[j];
+                    if (i == j || (j < i && (B.rb != null || B.cc))) continue;
+                    if (A.c.gameObject == B.c.gameObject || (A.rb != null && A.rb == B.rb)) continue;
+                    bool trigger = A.c.isTrigger || B.c.isTrigger;
+                    if (!trigger && !(A.rb != null && !A.rb.isKinematic) && !(B.rb != null && !B.rb.isKinematic)) continue;
+                    if (!A.box.Intersects(B.box)) continue;
+                    now.Add(A.c.GetInstanceID() < B.c.GetInstanceID() ? new Pair { a = A.c, b = B.c, trigger = trigger } : new Pair { a = B.c, b = A.c, trigger = trigger });
+                }
+            }
+            var before = touching;
+            touching = now;
+            bool Same(Pair p, Pair q) => p.a == q.a && p.b == q.b && p.trigger == q.trigger;
+            foreach (var p in now)
+                if (!before.Any(q => Same(p, q))) Contact(p, "Enter");
+            foreach (var p in before)
+                if (!now.Any(q => Same(p, q)) && p.a.Live && p.b.Live) Contact(p, "Exit");
+        }
+
+        static void Contact(Pair p, string phase)
+        {
+            if (p.trigger)
+            {
+                Deliver(p.a, "OnTrigger" + phase, p.b);
+                Deliver(p.b, "OnTrigger" + phase, p.a);
+            }
+            else
+            {
+                Deliver(p.a, "OnCollision" + phase, Describe(p.a, p.b));
+                Deliver(p.b, "OnCollision" + phase, Describe(p.b, p.a));
+            }
+        }
+
+        static Collision Describe(Collider self, Collider other)
+        {
+            Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
+            Bounds bs = self.bounds, bo = other.bounds;
+            var point = bo.ClosestPoint(bs.center);
+            var normal = (bs.center - point).normalized;
+            return new Collision
+            {
+                collider = other, rigidbody = ro,
+                relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero),
+                contacts = new[] { new ContactPoint { point = point, normal = normal == Vector3.zero ? Vector3.up : normal, thisCollider = self, otherCollider = other } },
+            };
+        }
+
+        /// <summary>To the scripts on the collider's object and, when the body is on a parent, on the body's object too.</summary>
+        static void Deliver(Collider c, string message, object arg)
+        {
+            if (!Object.Alive(c)) return;
+            var targets = new List<GameObject> { c.gameObject };
+            var rb = c.attachedRigidbody;
+            if (rb != null && rb.gameObject != c.gameObject) targets.Add(rb.gameObject);
+            foreach (var g in targets)
+                if (Object.Alive(g) && g.activeInHierarchy)
+                    foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
+                        if (Object.Alive(mb)) Messages.Call(mb, message, arg, true);
+        }
+
+        // ---- queries ----
+        static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction q)
+        {
+            bool triggers = q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
+            return Live().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (triggers || !c.isTrigger));
+        }
+
+        /// <summary>Slab test; a ray that starts inside a box does not hit it, as in Unity.</summary>
+        static bool RayBox(Vector3 o, Vector3 d, Bounds b, float maxDistance, out float t, out Vector3 normal)
+        {
+            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+            normal = Vector3.zero; t = 0;
+            Vector3 lo = b.min, hi = b.max, n = Vector3.zero;
+            for (int k = 0; k < 3; k++)
+            {
+                float ok = o[k], dk = d[k];
+                if (Math.Abs(dk) < 1e-9f) { if (ok < lo[k] || ok > hi[k]) return false; continue; }
+                float t1 = (lo[k] - ok) / dk, t2 = (hi[k] - ok) / dk;
+                var axis = Vector3.zero; axis[k] = 1;
+                var n1 = -axis;
+                if (t1 > t2) { (t1, t2) = (t2, t1); n1 = axis; }
+                if (t1 > tmin) { tmin = t1; n = n1; }
+                tmax = Math.Min(tmax, t2);
+                if (tmin > tmax) return false;
+            }
+            if (tmin < 0 || tmin > maxDistance) return false;
+            t = tmin; normal = n;
+            return true;
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
+            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            var d = direction.normalized;
+            if (d == Vector3.zero) return new RaycastHit[0];
+            var hits = new List<RaycastHit>();
+            foreach (var c in Candidates(layerMask, queryTriggerInteraction))
+                if (RayBox(origin, d, c.bounds, maxDistance, out float t, out var n))
+                    hits.Add(new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c });
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
+            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+            => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
+            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            var all = RaycastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction);
+            hitInfo = all.Length > 0 ? all[0] : default;
+            return all.Length > 0;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
+            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+            => Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
+            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+            => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity,
+            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+            => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask, queryTriggerInteraction);
+
+        /// <summary>A rotated query box is taken as its world AABB.</summary>
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = AllLayers,
+            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            var q = orientation.x == 0 && orientation.y == 0 && orientation.z == 0 && orientation.w == 0 ? Quaternion.identity : orientation;
+            Vector3 ax = q * new Vector3(halfExtents.x, 0, 0), ay = q * new Vector3(0, halfExtents.y, 0), az = q * new Vector3(0, 0, halfExtents.z);
+            var e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
+                Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+            var box = new Bounds(center, e * 2f);
+            return Candidates(layerMask, queryTriggerInteraction).Where(c => c.bounds.Intersects(box)).ToArray();
+        }
+        public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = DefaultRaycastLayers,
+            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+            => OverlapBox(center, halfExtents, orientation, layerMask, queryTriggerInteraction).Length > 0;
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
+            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+            => Candidates(layerMask, queryTriggerInteraction).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
+        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers,
+            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+            => OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
+    }
+}

@@ -1,2 +1,0 @@
-// placeholder until Rendering.cs lands
-namespace UnityEngine { public class MeshFilter : Component {} public class MeshRenderer : Component {} }
