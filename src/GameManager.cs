@@ -237,6 +237,18 @@ public class GameManager : SimpleSingleton<GameManager>
     }
     
     /// <summary>
+    /// Continue or play from the main menu, the undoing of GoMenu: the player is back where the menu
+    /// found him, and the shark and the tutorial go on.
+    /// </summary>
+    public void Play()
+    {
+        BaseUIManager.Instance.MainMenuWindow.CloseWindow();
+        Player.Instance.fpsController.gameObject.SetActive(true);
+        SetShark();
+        ChangeState(GameState.InGame);
+    }
+    
+    /// <summary>
     /// Requesting the current state does nothing, so a window is never reopened twice. None and
     /// Tutorial set the state but open no window.
     /// </summary>

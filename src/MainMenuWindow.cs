@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The main menu; ChangeStateWindow tells listeners when it really opens (true) or closes (false).
@@ -32,6 +33,57 @@ public class MainMenuWindow : WindowPopup
         {
             base.CloseWindow(actionBeforeClose);
             ChangeStateWindow?.Invoke(false);
+        }
+    }
+
+    public void Button_Play()
+    {
+        AudioManager.Instance.PlayUIClick();
+        GameManager.Instance.Play();
+    }
+
+    public void Button_NewGame()
+    {
+        AudioManager.Instance.PlayUIClick();
+        GameManager.Instance.ChangeState(GameManager.GameState.AcceptNewGame);
+    }
+
+    public void Button_Settings()
+    {
+        AudioManager.Instance.PlayUIClick();
+        BaseUIManager.Instance.SettingsWindow.OpenWindow();
+    }
+
+    public void Button_Survival()
+    {
+        ChooseMode(false);
+    }
+
+    /// <summary>
+    /// Creative stays locked, with its notice, until the player has unlocked it.
+    /// </summary>
+    public void Button_Creative()
+    {
+        if (!GameManager.Instance.IsCreativeModeUnlocked())
+        {
+            AudioManager.Instance.PlayUIClick();
+            BaseUIManager.Instance.CreativeModeLockWindow.OpenWindow();
+            return;
+        }
+        ChooseMode(true);
+    }
+
+    /// <summary>
+    /// The modes keep separate saves, read when the scene starts, so the other mode starts the scene
+    /// again; the GameModeSwitcher carries the choice across.
+    /// </summary>
+    private void ChooseMode(bool creative)
+    {
+        AudioManager.Instance.PlayUIClick();
+        if (GameManager.Instance.IsCreativeMode != creative)
+        {
+            FindObjectOfType<GameModeSwitcher>().switchMode = creative;
+            SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
         }
     }
 

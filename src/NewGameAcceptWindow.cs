@@ -5,8 +5,28 @@ using UnityEngine;
 /// </summary>
 public class NewGameAcceptWindow : WindowPopup
 {
+    /// <summary>
+    /// Yes: the saved game is replaced by a new one, which starts at once.
+    /// </summary>
+    public void Button_Yes()
+    {
+        AudioManager.Instance.PlayUIClick();
+        CloseWindow();
+        SaveLoadManager.Instance.NewGame();
+        GameManager.Instance.Play();
+    }
+
+    /// <summary>
+    /// No: back to the main menu, the saved game kept.
+    /// </summary>
+    public void Button_No()
+    {
+        AudioManager.Instance.PlayUIClick();
+        CloseWindow();
+        GameManager.Instance.ChangeState(GameManager.GameState.MainMenu);
+    }
+
     public override void OnPressEscape()
     {
-        
     }
 }

@@ -116,8 +116,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
             SavingData.ResetSave();
 
             // Only adds the floor to SavingData and the scene, and does not write to disk.
-            // LoadBuildings below then builds another floor object from the same record, which
-            // points Transform at the new copy.
+            // LoadBuildings below keeps that floor object rather than building another.
             CreateNewFloor();
 
             // New survival start: slot 15 gets item 11 at condition 100, and slots 18 and 19 get
@@ -357,6 +356,9 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
         if (SavingData.floors.Count > 0)
             foreach (var floor in SavingData.floors)
             {
+                if (floor.Transform != null)
+                    continue;
+
                 var go = Instantiate(GetPrefabObject(ItemId.Floor));
                 go.transform.position = floor.position;
                 // The rotation is always set to yaw 25, and the saved floor rotation is ignored.
