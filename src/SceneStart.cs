@@ -59,6 +59,7 @@ public static class SceneStart
         player.fpsCamera = cameraObject.GetComponent<Camera>();
         player.fpsController = fps.AddComponent<FirstPersonController>();
         player.Stats = fps.AddComponent<CharacterStats>();
+        player.Stats.deathSpeed = 0.01f;
         player.Interactions = fps.AddComponent<Interactions>();
         player.Interactions.activeSlot = activeItem;
         fps.AddComponent<CheckSupports>();

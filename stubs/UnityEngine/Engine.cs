@@ -47,6 +47,7 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears the clock, input and timers (a fresh process, for tests).</summary>
         public static void Reset()
         {
+            Quit();
             foreach (var g in objects.ToList()) if (g.transform.parent == null) DestroyNow(g, quiet: true);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); pendingWake.Clear();
             loading = 0; Running = false; QuitRequested = false;
@@ -236,11 +237,12 @@ namespace UnityEngine
             for (int i = 0; i < frames && Running; i++) Frame();
         }
 
-        /// <summary>The game is quitting: OnApplicationQuit to every behaviour, then the engine stops.</summary>
+        /// <summary>The game is quitting: OnApplicationQuit to every behaviour, then every object is destroyed (OnDisable, OnDestroy) and the engine stops.</summary>
         public static void Quit()
         {
             if (!Running) return;
             foreach (var b in behaviours.ToList()) if (Object.Alive(b) && b.awoken) Messages.Call(b, "OnApplicationQuit");
+            foreach (var g in objects.ToList()) if (g.transform.parent == null) DestroyNow(g);
             PlayerPrefs.Save();
             Running = false;
         }
