@@ -92,7 +92,7 @@ namespace UnityEngine
 
         internal static void ActivityChanged(GameObject root, bool nowActive)
         {
-            var all = root.transform.GetComponentsInChildren<Transform>(true)
+            var all = root.transform.ChildComponents<Transform>(true)
                 .Where(t => t.gameObject == root || t.gameObject.activeSelf && IsActiveBelow(t, root)).ToList();
             foreach (var t in all)
                 foreach (var c in t.gameObject.components.ToList())

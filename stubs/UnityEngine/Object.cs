@@ -154,11 +154,11 @@ namespace UnityEngine
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => c is T && Alive(c)).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && Alive(c)).ToArray();
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => transform.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => transform.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
+        public T GetComponentInChildren<T>() => transform.ChildComponent<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => transform.ChildComponent<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => transform.ChildComponents<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => transform.ChildComponents<T>(includeInactive);
+        public T GetComponentInParent<T>() => transform.ParentComponent<T>();
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -174,7 +174,7 @@ namespace UnityEngine
         }
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            foreach (var t in transform.GetComponentsInChildren<Transform>(false)) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+            foreach (var t in transform.ChildComponents<Transform>(false)) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public static GameObject Find(string name)
@@ -217,11 +217,11 @@ namespace UnityEngine
         public Component GetComponent(Type type) => go.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => transform.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => transform.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
+        public T GetComponentInChildren<T>() => transform.ChildComponent<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => transform.ChildComponent<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => transform.ChildComponents<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => transform.ChildComponents<T>(includeInactive);
+        public T GetComponentInParent<T>() => transform.ParentComponent<T>();
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
             => go.SendMessage(methodName, value, options);
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)

@@ -21,7 +21,7 @@ namespace UnityEngine
                 var list = new List<FieldInfo>();
                 for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsInitOnly && !f.IsNotSerialized && !f.Name.Contains("k__BackingField")
+                        if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.Name.Contains("k__BackingField")
                             && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
                             list.Add(f);
                 return fieldCache[type] = list.ToArray();
@@ -116,7 +116,7 @@ namespace UnityEngine
             }
 
             var map = new Dictionary<Object, Object>();
-            var srcAll = srcGo.transform.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToList();
+            var srcAll = srcGo.transform.ChildComponents<Transform>(true).Select(t => t.gameObject).ToList();
             Engine.BeginLoad();
             try
             {

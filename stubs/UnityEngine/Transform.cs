@@ -145,19 +145,19 @@ namespace UnityEngine
             if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d, worldUp);
         }
 
-        internal T GetComponentInChildren<T>(bool includeInactive)
+        internal T ChildComponent<T>(bool includeInactive)
         {
             if (!includeInactive && !gameObject.activeInHierarchy) return default;
             var c = gameObject.GetComponent<T>();
             if (c != null) return c;
             foreach (var ch in children)
             {
-                c = ch.GetComponentInChildren<T>(includeInactive);
+                c = ch.ChildComponent<T>(includeInactive);
                 if (c != null) return c;
             }
             return default;
         }
-        internal T[] GetComponentsInChildren<T>(bool includeInactive)
+        internal T[] ChildComponents<T>(bool includeInactive)
         {
             var list = new List<T>();
             void Walk(Transform t)
@@ -169,7 +169,7 @@ namespace UnityEngine
             Walk(this);
             return list.ToArray();
         }
-        internal T GetComponentInParent<T>()
+        internal T ParentComponent<T>()
         {
             for (var t = this; t != null; t = t.parentT)
             {
