@@ -16,7 +16,7 @@ static class Program
         Engine.Start(Assembly.Load("Game"));
         Engine.Frame();
         string line;
-        while (Engine.Running && !Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        while (Engine.Running && (line = Console.ReadLine()) != null)
         {
             var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) continue;

@@ -1,7 +1,6 @@
 // Stand-in for Easy Save 2 (global namespace): ES2 is a real file store under Application.persistentDataPath
-// (relative paths, directories made as needed); ES2Type/ES2Writer/ES2Reader carry values in order, in memory.
+// (relative paths, directories made as needed); ES2Type/ES2Writer/ES2Reader are only what the game's type serializers build on.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -38,8 +37,7 @@ public static class ES2
 
 public abstract class ES2Type
 {
-    public readonly Type type;
-    public ES2Type(Type type) { this.type = type; }
+    public ES2Type(Type type) { }
 
     public abstract void Write(object data, ES2Writer writer);
     public abstract object Read(ES2Reader reader);
@@ -55,15 +53,10 @@ public abstract class ES2Type
 
 public class ES2Writer
 {
-    internal readonly List<object> values = new List<object>();
-    public void Write<T>(T param) => values.Add(param);
+    public void Write<T>(T param) { }
 }
 
 public class ES2Reader
 {
-    readonly List<object> values;
-    int next;
-    /// <summary>Stand-in only: reads back, in order, what the writer was given.</summary>
-    public ES2Reader(ES2Writer writer) { values = writer.values; }
-    public T Read<T>() => (T)values[next++];
+    public T Read<T>() => default;
 }

@@ -13,8 +13,8 @@ namespace FMOD
 
 namespace FMOD.Studio
 {
-    public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
-    public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED, STARTING, STOPPING }
+    public enum STOP_MODE { ALLOWFADEOUT }
+    public enum PLAYBACK_STATE { PLAYING, STOPPED }
 
     /// <summary>A handle on a shared state, as FMOD's is: copies of one instance see the same state. A default (never created) handle is invalid.</summary>
     public struct EventInstance
@@ -23,38 +23,28 @@ namespace FMOD.Studio
         {
             public string path;
             public PLAYBACK_STATE playback = PLAYBACK_STATE.STOPPED;
-            public bool paused, released;
+            public bool paused;
             public ATTRIBUTES_3D attributes;
             public readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         }
         internal State state;
-        State Live => state != null && !state.released ? state : null;
 
-        public bool isValid() => Live != null;
-        public RESULT start() { if (Live == null) return RESULT.ERR_INVALID_HANDLE; state.playback = PLAYBACK_STATE.PLAYING; return RESULT.OK; }
-        public RESULT stop(STOP_MODE mode) { if (Live == null) return RESULT.ERR_INVALID_HANDLE; state.playback = PLAYBACK_STATE.STOPPED; return RESULT.OK; }
-        public RESULT release() { if (Live == null) return RESULT.ERR_INVALID_HANDLE; state.released = true; return RESULT.OK; }
+        public RESULT start() { if (state == null) return RESULT.ERR_INVALID_HANDLE; state.playback = PLAYBACK_STATE.PLAYING; return RESULT.OK; }
+        public RESULT stop(STOP_MODE mode) { if (state == null) return RESULT.ERR_INVALID_HANDLE; state.playback = PLAYBACK_STATE.STOPPED; return RESULT.OK; }
         public RESULT getPlaybackState(out PLAYBACK_STATE playback)
         {
-            playback = Live?.playback ?? PLAYBACK_STATE.STOPPED;
-            return Live == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+            playback = state?.playback ?? PLAYBACK_STATE.STOPPED;
+            return state == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
-        public RESULT setPaused(bool paused) { if (Live == null) return RESULT.ERR_INVALID_HANDLE; state.paused = paused; return RESULT.OK; }
-        public RESULT getPaused(out bool paused) { paused = Live?.paused ?? false; return Live == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK; }
-        public RESULT setParameterValue(string name, float value) { if (Live == null) return RESULT.ERR_INVALID_HANDLE; state.parameters[name] = value; return RESULT.OK; }
-        public RESULT getParameterValue(string name, out float value)
-        {
-            value = 0f;
-            return Live != null && state.parameters.TryGetValue(name, out value) ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
-        }
-        public RESULT set3DAttributes(ATTRIBUTES_3D attributes) { if (Live == null) return RESULT.ERR_INVALID_HANDLE; state.attributes = attributes; return RESULT.OK; }
+        public RESULT setPaused(bool paused) { if (state == null) return RESULT.ERR_INVALID_HANDLE; state.paused = paused; return RESULT.OK; }
+        public RESULT setParameterValue(string name, float value) { if (state == null) return RESULT.ERR_INVALID_HANDLE; state.parameters[name] = value; return RESULT.OK; }
+        public RESULT set3DAttributes(ATTRIBUTES_3D attributes) { if (state == null) return RESULT.ERR_INVALID_HANDLE; state.attributes = attributes; return RESULT.OK; }
     }
 
     public struct Bus
     {
         internal class State { public float volume = 1f; }
         internal State state;
-        public bool isValid() => state != null;
         public RESULT setVolume(float volume) { if (state == null) return RESULT.ERR_INVALID_HANDLE; state.volume = volume; return RESULT.OK; }
         public RESULT getVolume(out float volume) { volume = state?.volume ?? 0f; return state == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK; }
     }
@@ -72,11 +62,9 @@ namespace FMODUnity
     public static class RuntimeManager
     {
         static readonly Dictionary<string, Bus.State> buses = new Dictionary<string, Bus.State>();
-        /// <summary>Stand-in only: the paths of the one-shots played, in order.</summary>
-        public static readonly List<string> OneShots = new List<string>();
 
         public static EventInstance CreateInstance(string path) => new EventInstance { state = new EventInstance.State { path = path } };
-        public static void PlayOneShot(string path, Vector3 position = default) => OneShots.Add(path);
+        public static void PlayOneShot(string path, Vector3 position = default) { }
         public static Bus GetBus(string path)
         {
             if (!buses.TryGetValue(path, out var s)) buses[path] = s = new Bus.State();
@@ -87,10 +75,6 @@ namespace FMODUnity
     public static class RuntimeUtils
     {
         public static VECTOR ToFMODVector(this Vector3 v) => new VECTOR { x = v.x, y = v.y, z = v.z };
-        public static ATTRIBUTES_3D To3DAttributes(this Vector3 position) => new ATTRIBUTES_3D
-        {
-            position = position.ToFMODVector(), forward = Vector3.forward.ToFMODVector(), up = Vector3.up.ToFMODVector()
-        };
         public static ATTRIBUTES_3D To3DAttributes(this GameObject go, Rigidbody rigidbody = null)
         {
             var t = go.transform;

@@ -6,12 +6,7 @@ using UnityEngine;
 namespace Sirenix.OdinInspector
 {
     [AttributeUsage(AttributeTargets.Method)]
-    public class ButtonAttribute : Attribute
-    {
-        public string Name;
-        public ButtonAttribute() { }
-        public ButtonAttribute(string name) { Name = name; }
-    }
+    public class ButtonAttribute : Attribute { }
 
     public class SerializedMonoBehaviour : MonoBehaviour { }
 }

@@ -1,25 +1,21 @@
 // Stand-in for the Unity engine's built-in audio (AudioClip, AudioSource, AudioListener): inert, nothing is heard;
-// a source keeps its settings and whether it was told to play.
+// a source keeps its settings and the last clip it was told to play.
 namespace UnityEngine
 {
-    public enum AudioVelocityUpdateMode { Auto, Fixed, Dynamic }
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioVelocityUpdateMode { Auto }
+    public enum AudioRolloffMode { Logarithmic }
 
     public sealed class AudioClip : Object
     {
-        [SerializeField] int m_Samples, m_Channels = 1, m_Frequency = 44100;
+        [SerializeField] int m_Samples, m_Frequency = 44100;
 
         AudioClip() { }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
 
         public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
-        public int samples => m_Samples;
-        public int channels => m_Channels;
         public int frequency => m_Frequency;
     }
 
-    /// <summary>No time passes in sound: isPlaying is true from Play until Stop (or Pause), and the playback position stays where it is set.</summary>
+    /// <summary>No time passes in sound: the playback position stays where it is set.</summary>
     public sealed class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_audioClip;
@@ -31,9 +27,7 @@ namespace UnityEngine
         [SerializeField] AudioVelocityUpdateMode m_VelocityUpdateMode;
         [SerializeField] AudioRolloffMode m_RolloffMode;
         float position;
-        bool playing, paused;
 
-        public AudioClip clip { get => m_audioClip; set => m_audioClip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         /// <summary>time and timeSamples are one playback position (seconds / samples of the clip); without a clip both are 0.</summary>
@@ -64,25 +58,15 @@ namespace UnityEngine
         public float maxDistance { get => m_MaxDistance; set => m_MaxDistance = Mathf.Max(0f, value); }
         public AudioRolloffMode rolloffMode { get => m_RolloffMode; set => m_RolloffMode = value; }
 
-        public bool isPlaying => playing && !paused;
-        /// <summary>Stand-in only: the last clip given to Play or PlayOneShot (for tests and the host).</summary>
+        /// <summary>Stand-in only: the last clip given to PlayOneShot (for tests and the host).</summary>
         public AudioClip lastPlayed { get; private set; }
 
-        public void Play() { playing = true; paused = false; lastPlayed = m_audioClip; }
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
-        public void Stop() { playing = paused = false; position = 0f; }
-        public void Pause() => paused = playing;
-        public void UnPause() => paused = false;
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) => lastPlayed = clip;
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
 
     public sealed class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
         static Assembly[] gameAssemblies = new Assembly[0];
         static int loading;
         public static bool Running { get; private set; }
-        public static bool QuitRequested { get; internal set; }
 
         /// <summary>Starts the engine with the game's assemblies and runs their [RuntimeInitializeOnLoadMethod] methods as the scene.</summary>
         public static void Start(params Assembly[] assemblies)
@@ -50,7 +49,7 @@ namespace UnityEngine
             Quit();
             foreach (var g in objects.ToList()) if (g.transform.parent == null) DestroyNow(g, quiet: true);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); pendingWake.Clear();
-            loading = 0; Running = false; QuitRequested = false;
+            loading = 0; Running = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
             Physics.Reset();
         }
@@ -179,13 +178,9 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
         }
 
-        class InvokeTimer { public MonoBehaviour owner; public string method; public float time, repeat; }
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-            => invokes.Add(new InvokeTimer { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-            => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-            => invokes.Any(i => i.owner == owner && (method == null || i.method == method));
+        class InvokeTimer { public MonoBehaviour owner; public string method; public float time; }
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
+            => invokes.Add(new InvokeTimer { owner = owner, method = method, time = Time.time + time });
 
         // ---- the frame ----
         static IEnumerable<MonoBehaviour> Live() => behaviours.ToList().Where(b => b.isActiveAndEnabled && b.awoken);
@@ -215,7 +210,7 @@ namespace UnityEngine
             foreach (var i in invokes.ToList())
             {
                 if (!invokes.Contains(i) || Time.time < i.time) continue;
-                if (i.repeat >= 0) i.time += Math.Max(i.repeat, FrameStep); else invokes.Remove(i);
+                invokes.Remove(i);
                 if (Object.Alive(i.owner)) Messages.Call(i.owner, i.method);
             }
             foreach (var b in Live()) if (b.started && b.isActiveAndEnabled) Messages.Call(b, "LateUpdate");
@@ -282,18 +277,11 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal enum Phase { Update, FixedUpdate, EndOfFrame }
         internal readonly MonoBehaviour owner;
-        internal string methodName;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         object waitFor;
@@ -344,17 +332,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method)]
     public class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
-        public RuntimeInitializeOnLoadMethodAttribute() { }
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
     }
-    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
 }
 
 namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name => "Main";
         public int buildIndex => 0;
     }
 
@@ -364,7 +348,6 @@ namespace UnityEngine.SceneManagement
         internal static bool pending;
         public static Scene GetActiveScene() => new Scene();
         public static void LoadScene(int sceneBuildIndex) => pending = true;
-        public static void LoadScene(string sceneName) => pending = true;
         internal static void Reload() { pending = false; Engine.ReloadScene(); }
     }
 }

@@ -8,18 +8,16 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
+    public enum QueryTriggerInteraction { UseGlobal, Collide }
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112
     }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    public enum CollisionDetectionMode { Discrete }
+    public enum RigidbodyInterpolation { None }
 
-    /// <summary>Layer names are a table the scene may fill (SetLayerName); the game's user layers are there from the start.</summary>
+    /// <summary>Layer names are a fixed table: the built-in layers and the game's user layers.</summary>
     [Serializable]
     public struct LayerMask
     {
@@ -31,12 +29,9 @@ namespace UnityEngine
             for (int i = 0; i < builtIn.Length; i++) names[i] = builtIn[i];
         }
 
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
-        public static void SetLayerName(int layer, string name) => names[layer] = name ?? "";
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
         public static int GetMask(params string[] layerNames)
         {
@@ -46,33 +41,12 @@ namespace UnityEngine
         }
     }
 
-    public struct Ray
-    {
-        Vector3 m_Origin, m_Direction;
-        public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-        public Vector3 origin { get => m_Origin; set => m_Origin = value; }
-        public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
-        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
-        public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
-    }
-
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
-    }
-
-    public struct ContactPoint
-    {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
-        public float separation => 0f;
     }
 
     /// <summary>What a receiver is told about the other side of a contact.</summary>
@@ -80,13 +54,7 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) => contacts[index];
-        public Vector3 impulse => Vector3.zero;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider?.transform;
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider?.gameObject;
     }
 
     public class Collider : Component
@@ -99,8 +67,6 @@ namespace UnityEngine
         public float contactOffset { get => m_ContactOffset; set => m_ContactOffset = value; }
         public Rigidbody attachedRigidbody => transform.GetComponentInParent<Rigidbody>();
         public Bounds bounds => ComputeBounds();
-        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
-        public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
 
         internal bool Live => Alive(this) && m_Enabled && gameObject.activeInHierarchy;
         internal virtual Bounds ComputeBounds() => new Bounds(transform.position, Vector3.zero);
@@ -130,52 +96,12 @@ namespace UnityEngine
         internal override Bounds ComputeBounds() => BoxBounds(m_Center, m_Size);
     }
 
-    /// <summary>The mesh is not read: the scene gives the collider a box (center, size).</summary>
+    /// <summary>The mesh is not read: the collider is a unit box under its transform.</summary>
     public class MeshCollider : Collider
     {
-        [SerializeField] Vector3 m_Center;
-        [SerializeField] Vector3 m_Size = Vector3.one;
-        [SerializeField] bool m_Convex;
-        [SerializeField] Object m_Mesh;
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public Vector3 size { get => m_Size; set => m_Size = value; }
-        public bool convex { get => m_Convex; set => m_Convex = value; }
-        public Object sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-        internal override Bounds ComputeBounds() => BoxBounds(m_Center, m_Size);
+        internal override Bounds ComputeBounds() => BoxBounds(Vector3.zero, Vector3.one);
     }
 
-    public class SphereCollider : Collider
-    {
-        [SerializeField] Vector3 m_Center;
-        [SerializeField] float m_Radius = 0.5f;
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public float radius { get => m_Radius; set => m_Radius = value; }
-        internal override Bounds ComputeBounds()
-        {
-            var s = transform.lossyScale;
-            float d = 2f * m_Radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            return new Bounds(transform.TransformPoint(m_Center), new Vector3(d, d, d));
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        [SerializeField] Vector3 m_Center;
-        [SerializeField] float m_Radius = 0.5f;
-        [SerializeField] float m_Height = 2f;
-        [SerializeField] int m_Direction = 1;
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public float radius { get => m_Radius; set => m_Radius = value; }
-        public float height { get => m_Height; set => m_Height = value; }
-        public int direction { get => m_Direction; set => m_Direction = value; }
-        internal override Bounds ComputeBounds()
-        {
-            float d = 2f * m_Radius, h = Math.Max(m_Height, d);
-            return BoxBounds(m_Center, new Vector3(m_Direction == 0 ? h : d, m_Direction == 1 ? h : d, m_Direction == 2 ? h : d));
-        }
-    }
-
-    /// <summary>Move shifts the transform without collision response; isGrounded is true when a solid collider touches the bottom.</summary>
     public class CharacterController : Collider
     {
         [SerializeField] float m_Radius = 0.5f;
@@ -194,33 +120,11 @@ namespace UnityEngine
         public float minMoveDistance { get => m_MinMoveDistance; set => m_MinMoveDistance = value; }
         public bool detectCollisions { get; set; } = true;
         public bool enableOverlapRecovery { get; set; } = true;
-        public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
 
         internal override Bounds ComputeBounds()
         {
             float d = 2f * m_Radius;
             return BoxBounds(m_Center, new Vector3(d, Math.Max(m_Height, d), d), false);
-        }
-
-        public CollisionFlags Move(Vector3 motion)
-        {
-            if (!Live) { Debug.LogError("CharacterController.Move called on inactive controller"); return CollisionFlags.None; }
-            if (motion.magnitude >= m_MinMoveDistance) transform.position += motion;
-            float dt = Time.deltaTime;
-            velocity = dt > 0 ? motion / dt : Vector3.zero;
-            var b = bounds;
-            var probe = new Bounds();
-            probe.SetMinMax(b.min - new Vector3(0, m_SkinWidth + 0.01f, 0), b.max);
-            isGrounded = Physics.Live().Any(o => !o.isTrigger && o.gameObject != gameObject && !o.transform.IsChildOf(transform)
-                && o.bounds is var ob && ob.Intersects(probe) && ob.max.y <= b.center.y);
-            return collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
-        }
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(new Vector3(speed.x, 0, speed.z) * Time.deltaTime);
-            return isGrounded;
         }
     }
 
@@ -235,10 +139,9 @@ namespace UnityEngine
         [SerializeField] RigidbodyConstraints m_Constraints;
         [SerializeField] CollisionDetectionMode m_CollisionDetection;
         Vector3 v, w, pendingAccel, pendingDv;
-        bool sleeping;
 
-        public Vector3 velocity { get => v; set { v = value; sleeping = false; } }
-        public Vector3 angularVelocity { get => w; set { w = value; sleeping = false; } }
+        public Vector3 velocity { get => v; set => v = value; }
+        public Vector3 angularVelocity { get => w; set => w = value; }
         public float mass { get => m_Mass; set => m_Mass = Math.Max(value, 1e-7f); }
         public float drag { get => m_Drag; set => m_Drag = value; }
         public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = value; }
@@ -254,7 +157,6 @@ namespace UnityEngine
         }
         public float maxDepenetrationVelocity { get; set; } = 1e32f;
         public Vector3 centerOfMass { get; set; }
-        public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
         public Quaternion inertiaTensorRotation { get; set; } = Quaternion.identity;
         public Vector3 inertiaTensor { get; set; } = Vector3.one;
         public bool detectCollisions { get; set; } = true;
@@ -276,23 +178,15 @@ namespace UnityEngine
                 case ForceMode.Impulse: pendingDv += force / m_Mass; break;
                 default: pendingDv += force; break;
             }
-            sleeping = false;
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
-        public void MovePosition(Vector3 position) { transform.position = position; sleeping = false; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; sleeping = false; }
-        public void Sleep() => sleeping = true;
-        public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
+        public void MovePosition(Vector3 position) => transform.position = position;
+        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 
         internal void Integrate(float dt)
         {
             Vector3 accel = pendingAccel, dv = pendingDv;
             pendingAccel = pendingDv = Vector3.zero;
-            if (m_IsKinematic || sleeping) return;
+            if (m_IsKinematic) return;
             if (m_UseGravity) accel += Physics.gravity;
             v = (v + accel * dt + dv) * Math.Max(0f, 1f - m_Drag * dt);
             if ((m_Constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
@@ -309,27 +203,13 @@ namespace UnityEngine
     /// <summary>Joints hold their values; nothing is simulated.</summary>
     public class Joint : Component
     {
-        [SerializeField] Rigidbody m_ConnectedBody;
         [SerializeField] Vector3 m_Anchor;
-        [SerializeField] Vector3 m_ConnectedAnchor;
-        [SerializeField] bool m_AutoConfigureConnectedAnchor = true;
-        [SerializeField] float m_BreakForce = float.PositiveInfinity;
-        public Rigidbody connectedBody { get => m_ConnectedBody; set => m_ConnectedBody = value; }
         public Vector3 anchor { get => m_Anchor; set => m_Anchor = value; }
-        public Vector3 connectedAnchor { get => m_ConnectedAnchor; set => m_ConnectedAnchor = value; }
-        public bool autoConfigureConnectedAnchor { get => m_AutoConfigureConnectedAnchor; set => m_AutoConfigureConnectedAnchor = value; }
-        public float breakForce { get => m_BreakForce; set => m_BreakForce = value; }
     }
 
     public class SpringJoint : Joint
     {
-        [SerializeField] float m_Spring = 10f;
-        [SerializeField] float m_Damper = 0.2f;
-        [SerializeField] float m_MinDistance;
         [SerializeField] float m_MaxDistance;
-        public float spring { get => m_Spring; set => m_Spring = value; }
-        public float damper { get => m_Damper; set => m_Damper = value; }
-        public float minDistance { get => m_MinDistance; set => m_MinDistance = value; }
         public float maxDistance { get => m_MaxDistance; set => m_MaxDistance = value; }
     }
 
@@ -394,24 +274,12 @@ namespace UnityEngine
             }
             else
             {
-                Deliver(p.a, "OnCollision" + phase, Describe(p.a, p.b));
-                Deliver(p.b, "OnCollision" + phase, Describe(p.b, p.a));
+                Deliver(p.a, "OnCollision" + phase, Describe(p.b));
+                Deliver(p.b, "OnCollision" + phase, Describe(p.a));
             }
         }
 
-        static Collision Describe(Collider self, Collider other)
-        {
-            Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-            Bounds bs = self.bounds, bo = other.bounds;
-            var point = bo.ClosestPoint(bs.center);
-            var normal = (bs.center - point).normalized;
-            return new Collision
-            {
-                collider = other, rigidbody = ro,
-                relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero),
-                contacts = new[] { new ContactPoint { point = point, normal = normal == Vector3.zero ? Vector3.up : normal, thisCollider = self, otherCollider = other } },
-            };
-        }
+        static Collision Describe(Collider other) => new Collision { collider = other, rigidbody = other.attachedRigidbody };
 
         /// <summary>To the scripts on the collider's object and, when the body is on a parent, on the body's object too.</summary>
         static void Deliver(Collider c, string message, object arg)
@@ -434,25 +302,23 @@ namespace UnityEngine
         }
 
         /// <summary>Slab test; a ray that starts inside a box does not hit it, as in Unity.</summary>
-        static bool RayBox(Vector3 o, Vector3 d, Bounds b, float maxDistance, out float t, out Vector3 normal)
+        static bool RayBox(Vector3 o, Vector3 d, Bounds b, float maxDistance, out float t)
         {
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            normal = Vector3.zero; t = 0;
-            Vector3 lo = b.min, hi = b.max, n = Vector3.zero;
+            t = 0;
+            Vector3 lo = b.min, hi = b.max;
             for (int k = 0; k < 3; k++)
             {
                 float ok = o[k], dk = d[k];
                 if (Math.Abs(dk) < 1e-9f) { if (ok < lo[k] || ok > hi[k]) return false; continue; }
                 float t1 = (lo[k] - ok) / dk, t2 = (hi[k] - ok) / dk;
-                var axis = Vector3.zero; axis[k] = 1;
-                var n1 = -axis;
-                if (t1 > t2) { (t1, t2) = (t2, t1); n1 = axis; }
-                if (t1 > tmin) { tmin = t1; n = n1; }
+                if (t1 > t2) (t1, t2) = (t2, t1);
+                if (t1 > tmin) tmin = t1;
                 tmax = Math.Min(tmax, t2);
                 if (tmin > tmax) return false;
             }
             if (tmin < 0 || tmin > maxDistance) return false;
-            t = tmin; normal = n;
+            t = tmin;
             return true;
         }
 
@@ -463,13 +329,10 @@ namespace UnityEngine
             if (d == Vector3.zero) return new RaycastHit[0];
             var hits = new List<RaycastHit>();
             foreach (var c in Candidates(layerMask, queryTriggerInteraction))
-                if (RayBox(origin, d, c.bounds, maxDistance, out float t, out var n))
-                    hits.Add(new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c });
+                if (RayBox(origin, d, c.bounds, maxDistance, out float t))
+                    hits.Add(new RaycastHit { distance = t, collider = c });
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -481,12 +344,6 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask, queryTriggerInteraction);
 
         /// <summary>A rotated query box is taken as its world AABB.</summary>
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = AllLayers,
@@ -499,9 +356,6 @@ namespace UnityEngine
             var box = new Bounds(center, e * 2f);
             return Candidates(layerMask, queryTriggerInteraction).Where(c => c.bounds.Intersects(box)).ToArray();
         }
-        public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => OverlapBox(center, halfExtents, orientation, layerMask, queryTriggerInteraction).Length > 0;
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Candidates(layerMask, queryTriggerInteraction).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
