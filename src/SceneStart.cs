@@ -217,12 +217,6 @@ public static class SceneStart
         tutorial.craftingCells = player.Stats.craftingItemCells;
         tutorial.buildingCells = player.Stats.buildingItemCells;
         tutorial.hotbar = slots.GetRange(HotbarStart, SlotCount - HotbarStart).ToArray();
-        tutorial.floorTorchTutor = Make("FloorTorchTutor", canvas.transform, false);
-        tutorial.tutorialWindows = new UI.InGame.TutorialWindow[45];
-        for (int i = 0; i < tutorial.tutorialWindows.Length; i++)
-        {
-            tutorial.tutorialWindows[i] = Window<UI.InGame.TutorialWindow>(canvas, "TutorialWindow" + i);
-        }
 
         AudioManager audio = managers.AddComponent<AudioManager>();
         audio.audioSource = managers.AddComponent<AudioSource>();
