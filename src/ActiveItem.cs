@@ -77,41 +77,24 @@ public class ActiveItem : MonoBehaviour
     public void EnableItem()
     {
         GameObject model = ModelFor(theirSlot.propID[0]);
-        foreach (GameObject other in new[] { hook, fishingRod, hammer, axe, spear })
-        {
-            if (other != null && other != model)
-            {
-                other.SetActive(false);
-            }
-        }
+        HideModels(model);
 
-        ArmsAnimator arms = SimpleSingleton<PROJECT.Scripts.Player>.Instance.armsAnimator;
         if (model != null)
         {
             model.SetActive(true);
-            arms.ActivateItem();
+            SimpleSingleton<PROJECT.Scripts.Player>.Instance.armsAnimator.ActivateItem();
         }
         else
         {
-            arms.anim.SetBool("Hook", false);
-            arms.anim.SetBool("Idle", true);
+            IdleArms();
         }
         SetButtons();
     }
 
     public void DisableItem()
     {
-        foreach (GameObject model in new[] { hook, fishingRod, hammer, axe, spear })
-        {
-            if (model != null)
-            {
-                model.SetActive(false);
-            }
-        }
-
-        ArmsAnimator arms = SimpleSingleton<PROJECT.Scripts.Player>.Instance.armsAnimator;
-        arms.anim.SetBool("Hook", false);
-        arms.anim.SetBool("Idle", true);
+        HideModels(null);
+        IdleArms();
         SetButtons();
     }
 
@@ -137,6 +120,27 @@ public class ActiveItem : MonoBehaviour
         ui.buttonHook.SetActive(IsInHand(hook));
         ui.buttonAttack.SetActive(IsInHand(spear));
         ui.buildingPlan.SetActive(IsInHand(hammer) && !SimpleSingleton<PROJECT.Scripts.Player>.Instance.Interactions.buildMode);
+    }
+
+    /// <summary>
+    /// Hides every held model but the one kept.
+    /// </summary>
+    private void HideModels(GameObject kept)
+    {
+        foreach (GameObject model in new[] { hook, fishingRod, hammer, axe, spear })
+        {
+            if (model != null && model != kept)
+            {
+                model.SetActive(false);
+            }
+        }
+    }
+
+    private static void IdleArms()
+    {
+        Animator anim = SimpleSingleton<PROJECT.Scripts.Player>.Instance.armsAnimator.anim;
+        anim.SetBool("Hook", false);
+        anim.SetBool("Idle", true);
     }
 
     private static bool IsInHand(GameObject model)

@@ -221,7 +221,6 @@ namespace UnityEngine
                 destroys.Remove(d);
                 DestroyNow(d.obj);
             }
-            Input.EndFrame();
             if (SceneManagement.SceneManager.pending) SceneManagement.SceneManager.Reload();
         }
 

@@ -84,7 +84,6 @@ namespace UnityEngine
             foreach (var kv in nextAxes) axes[kv.Key] = kv.Value;
             nextAxes.Clear();
         }
-        internal static void EndFrame() { }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
