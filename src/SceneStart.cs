@@ -56,6 +56,11 @@ public static class SceneStart
         player.armsAnimator.armBase = arms.transform;
         ActiveItem activeItem = arms.AddComponent<ActiveItem>();
         player.armsAnimator.activeSlot = activeItem;
+        activeItem.hook = Make("Hook", arms.transform, false);
+        activeItem.fishingRod = Make("FishingRod", arms.transform, false);
+        activeItem.hammer = Make("Hammer", arms.transform, false);
+        activeItem.axe = Make("Axe", arms.transform, false);
+        activeItem.spear = Make("Spear", arms.transform, false);
         player.fpsCamera = cameraObject.GetComponent<Camera>();
         player.fpsController = fps.AddComponent<FirstPersonController>();
         player.Stats = fps.AddComponent<CharacterStats>();
