@@ -236,6 +236,69 @@ public static class SceneStart
         messages.container = messages.gameObject.AddComponent<RectTransform>();
         messages.messagePrefab = Message(prefabs.gameObject, "Message");
         messages.messagePrefab_WO_Icon = Message(prefabs.gameObject, "MessageNoIcon");
+
+        SceneHelpers(prefabs, sea, sun, cameraObject.transform, gameManager, weather, ui);
+    }
+
+    /// <summary>
+    /// Scene helpers: the sea, sky, sun and rain follow the camera and the weather, the menu camera
+    /// orbits, the props are spawned (gone in creative mode), the menu buttons, their colours and the
+    /// shop's tabs.
+    /// </summary>
+    private static void SceneHelpers(Transform prefabs, GameObject sea, Light sun, Transform camera, GameManager gameManager, WeatherManager weather, BaseUIManager ui)
+    {
+        sea.AddComponent<WaterMover>().charTrans = camera.parent;
+        weather.gameObject.AddComponent<Rain>().RainStateEvent = "event:/Weather/Rain";
+        RainSplashPositioner splash = weather.splashChar.AddComponent<RainSplashPositioner>();
+        splash.cam = camera;
+        splash.offset = 2;
+        Make("MenuCamera", null, typeof(Camera)).AddComponent<CameraOrbit>().lookAtPoint = gameManager.lookAtPoint.transform;
+
+        // The sky is off in the scene and switched on at start.
+        SkyDome dome = Make("SkyDome", null, false).AddComponent<SkyDome>();
+        dome.camTransform = camera;
+        Sun sunDisc = Make("SunDisc", null, false).AddComponent<Sun>();
+        sunDisc.directionalLight = sun;
+        sunDisc.camTransform = camera;
+        SUNReflection reflection = Make("SunReflection", null, false).AddComponent<SUNReflection>();
+        reflection.sunTransform = sunDisc.transform;
+        reflection.camTransform = camera;
+        gameManager.sunReflections = reflection.gameObject;
+        Make("Sky").AddComponent<OnStartEnableAllInList>().gameobjects_enabled_in_start.AddRange(new[] { dome.gameObject, sunDisc.gameObject, reflection.gameObject });
+
+        Make("Props", prefabs).AddComponent<PropsController>();
+        Make("PropsSpawner").AddComponent<PrefabDisabledComponent>().prefabSpawn = prefabs.Find("Props").gameObject;
+
+        // The main menu's buttons click through MainMenuButton_Type1, coloured by the active preset.
+        ColorizedPreset preset = new ColorizedPreset { name = "Default", materialColors = new ColorizedPreset.MaterialColor[0] };
+        var images = new List<ColorizedPreset.ImageColor>();
+        foreach (Transform child in ui.MainMenuWindow.transform)
+        {
+            Button button = child.GetComponent<Button>();
+            MainMenuButton_Type1 type1 = button.gameObject.AddComponent<MainMenuButton_Type1>();
+            type1.DoOnClick = button.onClick;
+            button.onClick = new Button.ButtonClickedEvent();
+            button.onClick.AddListener(type1.DoMyEvent);
+            images.Add(new ColorizedPreset.ImageColor { image = button.GetComponent<Image>(), imageColor = new Color(1, 0.8f, 0.4f) });
+        }
+        preset.images = images.ToArray();
+        ColorizedPresets presets = ui.gameObject.AddComponent<ColorizedPresets>();
+        presets.nameActivePresets = preset.name;
+        presets.presets = new[] { preset };
+
+        // The shop's tabs: each a toggle and its page.
+        Transform tabs = Make("Tabs", Make("Shop", ui.transform, typeof(RectTransform)).transform, typeof(RectTransform)).transform;
+        ToggleGroup tabGroup = tabs.gameObject.AddComponent<ToggleGroup>();
+        for (int i = 0; i < 2; i++)
+        {
+            TabrectLastSetter tab = Make("Tab" + i, tabs, typeof(RectTransform)).AddComponent<TabrectLastSetter>();
+            tab.my_toggle = Make("Toggle", tab.transform, typeof(RectTransform)).AddComponent<Toggle>();
+            tab.my_toggle.group = tabGroup;
+            tab.my_toggle.isOn = i == 0;
+            tab.my_toggle.onValueChanged.AddListener(on => tab.SetPageSibling());
+            tab.my_frame = Make("Page", tab.transform).AddComponent<RectTransform>();
+            tab.my_def_id = i;
+        }
     }
 
     private static GameObject Make(string name, Transform parent = null, params Type[] components)
