@@ -85,7 +85,7 @@ static class Program
         object target = component == "GameObject" ? go
             : (object)go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == component)
               ?? throw new ArgumentException("no such component");
-        const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+        const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
         for (var t = target.GetType(); t != null; t = t.BaseType)
         {
             var f = t.GetField(member, all);

@@ -137,6 +137,8 @@ public class IOStick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IB
     private void UpdateVirtualAxes(Vector2 value)
     {
         ApplySens(ref value);
+        InputManager.SetAxis(horizontalAxisName, value.x);
+        InputManager.SetAxis(verticalAxisName, value.y);
     }
 
     private void ApplySens(ref Vector2 value)

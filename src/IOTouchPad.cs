@@ -84,6 +84,8 @@ public class IOTouchPad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
     {
         ApplySens(ref value);
         if (clamp01) ClampValue(ref value);
+        InputManager.SetAxis(horizontalAxisName, value.x);
+        InputManager.SetAxis(verticalAxisName, value.y);
     }
 
     private void ApplySens(ref Vector2 value)

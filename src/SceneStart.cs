@@ -236,6 +236,61 @@ public static class SceneStart
         messages.container = messages.gameObject.AddComponent<RectTransform>();
         messages.messagePrefab = Message(prefabs.gameObject, "Message");
         messages.messagePrefab_WO_Icon = Message(prefabs.gameObject, "MessageNoIcon");
+
+        SettingsAndControls(ui, prefabs, managers, cameraObject);
+    }
+
+    /// <summary>
+    /// Settings and controls: the volume slider, the language switches, the key list, the on-screen
+    /// stick and touch pad in the game HUD, and the shop's tabs with a buy button.
+    /// </summary>
+    private static void SettingsAndControls(BaseUIManager ui, Transform prefabs, GameObject managers, GameObject cameraObject)
+    {
+        cameraObject.AddComponent<AudioListener>();
+        GameObject settings = ui.SettingsWindow.gameObject;
+        AudioManager audio = managers.GetComponent<AudioManager>();
+        Slider volume = Make("Volume", settings.transform, typeof(RectTransform)).AddComponent<Slider>();
+        volume.value = 1;
+        volume.onValueChanged.AddListener(value => audio.Volume = value);
+
+        LocalizationManager localization = managers.GetComponent<LocalizationManager>();
+        SettingsMenuToggle langToggle = localization.langToggle;
+        langToggle.Do_On.AddListener(localization.LangEn);
+        langToggle.Do_Off.AddListener(localization.LangRu);
+        Button(langToggle.gameObject, "En", () => langToggle.SetToggleValue(true));
+        Button(langToggle.gameObject, "Ru", () => langToggle.SetToggleValue(false));
+
+        ui.SettingsWindow.keyRows = Make("Keys", settings.transform, typeof(RectTransform)).transform;
+        ui.SettingsWindow.keyRowPrefab = Make("KeyRow", prefabs, typeof(RectTransform), typeof(Image)).AddComponent<Button>();
+        Make("Title", ui.SettingsWindow.keyRowPrefab.transform, typeof(RectTransform), typeof(Text));
+        Make("Key", ui.SettingsWindow.keyRowPrefab.transform, typeof(RectTransform), typeof(Text));
+
+        // The stick bottom left, the pad over the screen's middle; UI positions are in pixels.
+        IOStick stick = Make("Stick", ui.InGameWindow.transform, typeof(RectTransform)).AddComponent<IOStick>();
+        stick.transform.position = new Vector3(200, 200, 0);
+        stick.stickBaseTransform = Make("Base", stick.transform, typeof(RectTransform), typeof(Image)).transform;
+        stick.stickTransform = Make("Knob", stick.transform, typeof(RectTransform), typeof(Image)).transform;
+        IOTouchPad pad = Make("TouchPad", ui.InGameWindow.transform, typeof(RectTransform)).AddComponent<IOTouchPad>();
+        pad.transform.position = new Vector3(960, 540, 0);
+        pad.horizontalAxisName = "Mouse X";
+        pad.verticalAxisName = "Mouse Y";
+        pad.clamp01 = true;
+
+        // BuyItemButton goes back to the first page's tab: the first child of the pages' parent.
+        managers.AddComponent<BinaryEgo.ShopManager>();
+        GameObject shop = Make("Shop", ui.transform, typeof(RectTransform), typeof(ToggleGroup));
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject page = Make("Page" + i, shop.transform, typeof(RectTransform));
+            TabrectLastSetter tab = page.AddComponent<TabrectLastSetter>();
+            tab.my_def_id = i;
+            tab.my_toggle = Make("Tab", page.transform, typeof(RectTransform), typeof(Image)).AddComponent<Toggle>();
+            tab.my_toggle.group = shop.GetComponent<ToggleGroup>();
+            tab.my_toggle.isOn = i == 0;
+        }
+        GameObject buy = Make("Buy", shop.transform.GetChild(1), typeof(RectTransform), typeof(Image), typeof(Button));
+        Make("Price", buy.transform, typeof(RectTransform), typeof(Text));
+        buy.AddComponent<BuyItemButton>().productId = "random_pack";
     }
 
     private static GameObject Make(string name, Transform parent = null, params Type[] components)
