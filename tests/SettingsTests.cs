@@ -1,0 +1,154 @@
+using System;
+using System.Linq;
+using PROJECT.Scripts;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Settings and controls, the shop button and the top messages, through the game's own scene.</summary>
+    public class SettingsTests : EngineTest
+    {
+        static void Click(string path)
+        {
+            EventSystem.Click(GameObject.Find(path));
+            Engine.Frame();
+        }
+
+        static T Get<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
+        static string KeyOf(string button) => Get<Text>("Canvas/SettingsWindow/Keys/" + button + "/Key").text;
+
+        [Fact]
+        public void VolumeIsKeptAndFocusLossMutesUntilItComesBack()
+        {
+            StartGame();
+            Get<Slider>("Canvas/SettingsWindow/Volume").value = 0.3f;
+            GameObject.Find("Managers").SendMessage("OnApplicationFocus", false);
+            Assert.Equal(0f, AudioListener.volume);
+            GameObject.Find("Managers").SendMessage("OnApplicationFocus", true);
+            Assert.Equal(0.3f, AudioListener.volume);
+
+            Restart();
+            Assert.Equal(0.3f, AudioManager.Instance.Volume);
+            Assert.Equal(0.3f, AudioListener.volume);
+        }
+
+        [Fact]
+        public void LanguageFollowsTheSystemFirstThenTheToggleAndIsKept()
+        {
+            Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", "Russian");
+            try { StartGame(); }
+            finally { Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", null); }
+            Assert.Equal("Доски", ItemInfo_Manager.Instance.GetItemNameById(1));
+
+            Click("Canvas/SettingsWindow/Language/En");
+            Assert.Equal("Planks", ItemInfo_Manager.Instance.GetItemNameById(1));
+            Restart();
+            Click("Canvas/MainMenuWindow/Settings");
+            Assert.Equal("Jump", Get<Text>("Canvas/SettingsWindow/Keys/Jump/Title").text);
+            Assert.True(LocalizationManager.Instance.langToggle.toggleRefs.toggleValue);
+        }
+
+        [Fact]
+        public void SensitivityAndStickSizeAreKept()
+        {
+            StartGame();
+            Assert.Equal(4f, Get<Slider>("Canvas/SettingsWindow/Sensitivity").value);
+            Get<Slider>("Canvas/SettingsWindow/Sensitivity").value = 7f;
+            Get<Slider>("Canvas/SettingsWindow/StickSize").value = 20f;
+            Restart();
+            Assert.Equal(7f, Get<Slider>("Canvas/SettingsWindow/Sensitivity").value);
+            Assert.Equal(20f, Get<Slider>("Canvas/SettingsWindow/StickSize").value);
+        }
+
+        [Fact]
+        public void ARowTakesThePressedKeyFromAnotherButtonAndKeepsIt()
+        {
+            StartGame();
+            Click("Canvas/MainMenuWindow/Settings");
+            Assert.Equal("Inventory", Get<Text>("Canvas/SettingsWindow/Keys/InventoryMenu/Title").text);
+            Assert.Equal("I", KeyOf("InventoryMenu"));
+            Click("Canvas/SettingsWindow/Keys/InventoryMenu");
+            Press(KeyCode.K);
+            Assert.Equal("K", KeyOf("InventoryMenu"));
+            Assert.Equal("", KeyOf("CraftMenu"));
+
+            Restart();
+            Click("Canvas/MainMenuWindow/Play");
+            Press(KeyCode.I);
+            Assert.False(BaseUIManager.Instance.InventoryWindow.IsOpenWindow());
+            Press(KeyCode.K);
+            Assert.True(BaseUIManager.Instance.InventoryWindow.IsOpenWindow());
+            Assert.False(BaseUIManager.Instance.CraftingWindow.IsOpenWindow());
+        }
+
+        [Fact]
+        public void TheStickMovesAndThePadTurnsThePlayer()
+        {
+            StartGame();
+            Click("Canvas/MainMenuWindow/Play");
+            Transform player = Player.Instance.fpsController.transform;
+            Vector3 start = player.position;
+            var stick = Get<IOStick>("Canvas/InGameWindow/Stick");
+            var data = new PointerEventData(EventSystem.current) { pressPosition = new Vector2(200, 200), position = new Vector2(200, 300) };
+            stick.OnPointerDown(data);
+            stick.OnDrag(data);
+            Engine.Run(0.5f);
+            stick.OnEndDrag(data);
+            Engine.Frame();
+            Assert.True(player.position.z - start.z > 2f);
+            Assert.Equal(start.x, player.position.x, 3);
+
+            EventSystem.Drag(GameObject.Find("Canvas/InGameWindow/TouchPad"), GameObject.Find("Canvas/InGameWindow/Stick"));
+            Engine.Run(0.1f);
+            Assert.InRange(player.eulerAngles.y, 350f, 359.9f);
+        }
+
+        [Fact]
+        public void UnpaidShopGoesBackToTheFirstTab()
+        {
+            StartGame();
+            Click("Canvas/Shop/Page1/Tab");
+            Assert.False(Get<Toggle>("Canvas/Shop/Page0/Tab").isOn);
+            Click("Canvas/Shop/Page1/Buy");
+            Assert.True(Get<Toggle>("Canvas/Shop/Page0/Tab").isOn);
+            Assert.False(Get<Toggle>("Canvas/Shop/Page1/Tab").isOn);
+        }
+
+        [Fact]
+        public void PickupsShowGainsOrInventoryFullAtMostTwoAtOnce()
+        {
+            StartGame();
+            Click("Canvas/MainMenuWindow/Play");
+            Pickable Planks()
+            {
+                var item = Add<Pickable>("Planks");
+                item.gameObject.AddComponent<BoxCollider>();
+                item.tag = "Pickable";
+                item.isItem = true;
+                item.propID = new[] { 1 };
+                item.quantity = new[] { 3 };
+                item.propCond = new[] { 100 };
+                item.maxStack = new[] { 20 };
+                item.transform.position = Player.Instance.fpsCamera.transform.position + Vector3.forward;
+                return item;
+            }
+            string[] Open() => UnityEngine.Object.FindObjectsOfType<BaseMessageInfoUI>()
+                .Where(m => m.IsOpenWindow()).Select(m => m.messageText.text).ToArray();
+
+            Pickable first = Planks();
+            Press(KeyCode.Mouse0);
+            Assert.Equal(new[] { "+3 Planks" }, Open());
+            UnityEngine.Object.Destroy(first.gameObject);
+
+            foreach (Pickable slot in Player.Instance.inventory.inventory) slot.propID[0] = 2;
+            Planks();
+            Press(KeyCode.Mouse0);
+            Press(KeyCode.Mouse0);
+            Assert.Equal(2, Open().Length);
+            Assert.All(Open(), text => Assert.Equal("Inventory is full", text));
+        }
+    }
+}
