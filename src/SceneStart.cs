@@ -84,13 +84,18 @@ public static class SceneStart
         }
         player.inventory.inventory = slots.ToArray();
 
+        // Shark: a swimming body whose trigger reaches from under the water up to the floors it bites.
         GameObject sharkObject = Make("Shark", null, typeof(Rigidbody), typeof(BoxCollider));
         sharkObject.tag = "Shark";
         sharkObject.layer = LayerMask.NameToLayer("Shark");
         sharkObject.GetComponent<Rigidbody>().isKinematic = true;
+        sharkObject.GetComponent<Rigidbody>().useGravity = false;
+        sharkObject.GetComponent<BoxCollider>().isTrigger = true;
+        sharkObject.GetComponent<BoxCollider>().size = new Vector3(1, 2.5f, 2);
         sharkObject.transform.position = new Vector3(-30, 0.2f, -45);
         Shark shark = sharkObject.AddComponent<Shark>();
         shark.animator = sharkObject.AddComponent<Animator>();
+        shark.canHurt = true;
         sharkObject.SetActive(false);
 
         // The raft's prefabs, in SaveLoadManager.GetPrefabObject's order.
@@ -100,7 +105,14 @@ public static class SceneStart
         floorPrefab.layer = LayerMask.NameToLayer("Raft");
         floorPrefab.GetComponent<BoxCollider>().size = new Vector3(2, 0.2f, 2);
         floorPrefab.AddComponent<Floor>();
-        Make("SharkAttackPoint", floorPrefab.transform).tag = "SharkAttackPoint";
+        // Shark attack points: one under each edge of the floor at the shark's depth, facing the floor.
+        for (int side = 0; side < 4; side++)
+        {
+            Transform point = Make("SharkAttackPoint", floorPrefab.transform).transform;
+            point.tag = "SharkAttackPoint";
+            point.localRotation = Quaternion.Euler(0, side * 90, 0);
+            point.localPosition = point.localRotation * new Vector3(0, -1.13f, -1.2f);
+        }
         buildPrefabs[0] = floorPrefab;
 
         // UI
@@ -139,6 +151,8 @@ public static class SceneStart
         player.Stats.craftingItemCells = MenuCells<CraftingItemCellUI>(ui.CraftingWindow.gameObject, 6);
         player.Stats.buildingItemCells = MenuCells<BuildingItemCellUI>(ui.BuildingWindow.gameObject, 3);
         ui.DeadWindow = Window<DeadWindow>(canvas);
+        Button(ui.DeadWindow.gameObject, "Respawn", ui.DeadWindow.Button_Respawn);
+        Button(ui.DeadWindow.gameObject, "NewGame", ui.DeadWindow.Button_NewGame);
         ui.SettingsWindow = Window<SettingsWindow>(canvas);
         Button(ui.SettingsWindow.gameObject, "Close", ui.SettingsWindow.CloseWindow);
         SettingsMenuToggle langToggle = Make("Language", ui.SettingsWindow.transform).AddComponent<SettingsMenuToggle>();
@@ -164,7 +178,7 @@ public static class SceneStart
         Button(ui.CreativeModeLockWindow.gameObject, "Ok", ui.CreativeModeLockWindow.Button_Ok);
 
         ui.DamageIndicator = Make("DamageIndicator", canvas.transform).AddComponent<DamageIndicator>();
-        ui.DamageIndicator.hurtOverlay = Make("HurtOverlay", ui.DamageIndicator.transform);
+        ui.DamageIndicator.hurtOverlay = Make("HurtOverlay", ui.DamageIndicator.transform, false);
         ui.CharacterStatsUI = Make("CharacterStats", canvas.transform).AddComponent<CharacterStatsUI>();
         ui.CharacterStatsUI.healthBar = Make("Health", ui.CharacterStatsUI.transform).AddComponent<Image>();
         ui.CharacterStatsUI.foodBar = Make("Food", ui.CharacterStatsUI.transform).AddComponent<Image>();

@@ -35,6 +35,25 @@ namespace PROJECT.Scripts
         }
 
         /// <summary>
+        /// Death at zero health, in play: the hook comes back and the controller stops (Hook.Death), the
+        /// in-game HUD gives way to the dead window.
+        /// </summary>
+        private void Update()
+        {
+            if (GameManager.Instance.gameState != GameManager.GameState.InGame || !IsDead())
+            {
+                return;
+            }
+            if (hook)
+            {
+                hook.Death();
+            }
+            fpsController.gameObject.SetActive(false);
+            BaseUIManager.Instance.InGameWindow.CloseWindow();
+            GameManager.Instance.ChangeState(GameManager.GameState.Dead);
+        }
+
+        /// <summary>
         /// A fresh start: full health, food and water, no experience, level 1.
         /// </summary>
         public void ResetPlayerStats()
