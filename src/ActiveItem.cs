@@ -99,11 +99,18 @@ public class ActiveItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Wear only: the callers decide what a worn-out item becomes.
+    /// Wears the held item by one use; worn out, it breaks and goes from the hand.
     /// </summary>
     public void DamageItem()
     {
         theirSlot.propCond[0] = Mathf.Max(0, theirSlot.propCond[0] - wearPerUse);
+        if (theirSlot.propCond[0] == 0)
+        {
+            theirSlot.propID[0] = 0;
+            theirSlot.quantity[0] = 0;
+            theirSlot.maxStack[0] = 0;
+            DisableItem();
+        }
         if (itemHolder != null)
         {
             itemHolder.SetID_in_that_cell();

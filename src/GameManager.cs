@@ -172,6 +172,25 @@ public class GameManager : SimpleSingleton<GameManager>
                 {
                     ChangeState(GameState.BuildingMenu);
                 }
+
+                // The hotbar: a QuickBar key picks a cell, the wheel steps (in build mode it turns
+                // the piece instead); not while the hook or the rod is out.
+                if (CanUseInventory)
+                {
+                    for (int i = 0; i < 5; i++)
+                    {
+                        if (InputManager.GetButtonDown("QuickBar" + (i + 1)))
+                        {
+                            BaseUIManager.Instance.BottomPanelWindow.SelectSlot(i);
+                        }
+                    }
+                    float wheel = InputManager.GetAxis("Mouse ScrollWheel");
+                    if (wheel != 0 && !Player.Instance.Interactions.buildMode)
+                    {
+                        if (wheel < 0) BaseUIManager.Instance.BottomPanelWindow.NextSlot();
+                        else BaseUIManager.Instance.BottomPanelWindow.PrevSlot();
+                    }
+                }
                 break;
             case GameState.CraftMenu:
                 if (InputManager.GetButtonDown("CraftMenu") || InputManager.GetButtonDown("Cancel"))

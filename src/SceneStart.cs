@@ -236,6 +236,84 @@ public static class SceneStart
         messages.container = messages.gameObject.AddComponent<RectTransform>();
         messages.messagePrefab = Message(prefabs.gameObject, "Message");
         messages.messagePrefab_WO_Icon = Message(prefabs.gameObject, "MessageNoIcon");
+
+        InventoryUI(canvas, ui, cells, itemInfo, player.Stats);
+        FloatingLoot();
+        // An idle hook, never thrown: a pickup lets go of the hook if it holds the loot.
+        player.hook = Make("ThrownHook", null, false).AddComponent<Hook>();
+    }
+
+    /// <summary>
+    /// Inventory: cells drag (IconDragger) onto cells or the trash; selecting a cell of the inventory,
+    /// crafting or building window opens its item's info panel (one panel an item).
+    /// </summary>
+    private static void InventoryUI(GameObject canvas, BaseUIManager ui, List<MyId> cells, ItemInfo_Manager itemInfo, CharacterStats stats)
+    {
+        GameObject dragIcon = Make("DragIcon", canvas.transform, false, typeof(RectTransform), typeof(Image));
+        Make("Trash", ui.InventoryWindow.transform, typeof(RectTransform), typeof(Image)).tag = "ItemDestroyZone";
+        foreach (MyId cell in cells)
+        {
+            if (cell.transform.parent.gameObject != ui.BottomPanelWindow.FastInventoryPanel_ingame)
+            {
+                cell.gameObject.AddComponent<IconDragger>().iconDragger = dragIcon;
+                cell.GetComponent<Toggle>().onValueChanged.AddListener(on => itemInfo.Inventory_ItemToggle(cell));
+            }
+        }
+        for (int id = 1; id < 50; id++)
+        {
+            itemInfo.inventory_items.Add(InfoPanel(ui.InventoryWindow.gameObject, id));
+        }
+
+        // The recipe cells show what they make: crafting hammer, bucket, cup, rod, spear, axe;
+        // building floor, fireplace, watermaker.
+        int[] craftIds = { 12, 7, 30, 34, 19, 13 };
+        int[] buildIds = { 100, 106, 105 };
+        for (int i = 0; i < stats.craftingItemCells.Length; i++)
+        {
+            MyId cell = stats.craftingItemCells[i].gameObject.AddComponent<MyId>();
+            cell.id = craftIds[i];
+            cell.GetComponent<Toggle>().onValueChanged.AddListener(on => itemInfo.Crafting_ItemToggle(cell));
+            itemInfo.crafting_items.Add(InfoPanel(ui.CraftingWindow.gameObject, cell.id));
+        }
+        for (int i = 0; i < stats.buildingItemCells.Length; i++)
+        {
+            MyId cell = stats.buildingItemCells[i].gameObject.AddComponent<MyId>();
+            cell.id = buildIds[i];
+            cell.GetComponent<Toggle>().onValueChanged.AddListener(on => itemInfo.Building_ItemToggle(cell));
+            itemInfo.building_items.Add(InfoPanel(ui.BuildingWindow.gameObject, cell.id));
+        }
+    }
+
+    private static ItemInfo_Manager.ItemInfoPanel InfoPanel(GameObject window, int id)
+    {
+        return new ItemInfo_Manager.ItemInfoPanel { infoPanelWindow = Window<ItemInfoWindow>(window, "Info" + id), my_id = id };
+    }
+
+    /// <summary>
+    /// Loot washed onto the raft's edge, in reach of the player on the floor: planks and thatch ahead,
+    /// planks behind.
+    /// </summary>
+    private static void FloatingLoot()
+    {
+        int[][] loot = { new[] { 1, 4 }, new[] { 1 } };
+        for (int i = 0; i < loot.Length; i++)
+        {
+            GameObject piece = Make("Loot" + i, null, typeof(BoxCollider));
+            piece.tag = "Pickable";
+            piece.transform.position = new Vector3(0, 1.2f, i == 0 ? 0.8f : -0.8f);
+            piece.GetComponent<BoxCollider>().size = new Vector3(0.6f, 0.3f, 0.6f);
+            Pickable pickable = piece.AddComponent<Pickable>();
+            pickable.isItem = true;
+            pickable.propID = loot[i];
+            pickable.propCond = new int[loot[i].Length];
+            pickable.quantity = new int[loot[i].Length];
+            pickable.maxStack = new int[loot[i].Length];
+            for (int z = 0; z < loot[i].Length; z++)
+            {
+                pickable.quantity[z] = 3;
+                pickable.maxStack[z] = 50;
+            }
+        }
     }
 
     private static GameObject Make(string name, Transform parent = null, params Type[] components)
