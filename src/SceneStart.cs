@@ -137,7 +137,8 @@ public static class SceneStart
         ui.BuildingWindow = Window<BuildingWindow>(canvas);
         ui.CraftingWindow = Window<CraftingWindow>(canvas);
         player.Stats.craftingItemCells = MenuCells<CraftingItemCellUI>(ui.CraftingWindow.gameObject, 6);
-        player.Stats.buildingItemCells = MenuCells<BuildingItemCellUI>(ui.BuildingWindow.gameObject, 3);
+        player.Stats.buildingItemCells = MenuCells<BuildingItemCellUI>(ui.BuildingWindow.gameObject, 15);
+        Recipes(ui.CraftingWindow, player.Stats);
         ui.DeadWindow = Window<DeadWindow>(canvas);
         ui.SettingsWindow = Window<SettingsWindow>(canvas);
         Button(ui.SettingsWindow.gameObject, "Close", ui.SettingsWindow.CloseWindow);
@@ -231,11 +232,66 @@ public static class SceneStart
         ItemInfo_Manager itemInfo = managers.AddComponent<ItemInfo_Manager>();
         itemInfo.Sprites_by_id = new Sprite[120];
         managers.AddComponent<EntitiesManager>();
+        managers.AddComponent<TutorialCheats>();
 
         TopMessagingInfoController messages = Make("TopMessages", canvas.transform).AddComponent<TopMessagingInfoController>();
         messages.container = messages.gameObject.AddComponent<RectTransform>();
         messages.messagePrefab = Message(prefabs.gameObject, "Message");
         messages.messagePrefab_WO_Icon = Message(prefabs.gameObject, "MessageNoIcon");
+    }
+
+    /// <summary>
+    /// Crafting and levels: a Crafting recipe on each crafting cell, checked when its toggle turns on
+    /// or off, and the craft button, which crafts the chosen recipe once Check found its materials
+    /// (the craft sound gives the experience). Cells 0 to 5 are what the tutorial waits for after
+    /// crafting (hammer, bucket, cup, fishing rod, spear, rope). The building cells past those that
+    /// the tutorial and Continue open carry the levels SetLvlTexts opens them at.
+    /// </summary>
+    private static void Recipes(CraftingWindow window, CharacterStats stats)
+    {
+        // result id, result quantity, max stack, condition, then ingredient id and quantity pairs
+        int[][] recipes =
+        {
+            new[] { 12, 1, 1, 100, 1, 2, 10, 2 },  // hammer: planks, rope
+            new[] { 7, 1, 1, 100, 2, 2 },          // bucket: scrap
+            new[] { 30, 1, 1, 100, 2, 2 },         // cup: scrap
+            new[] { 34, 1, 1, 100, 1, 2, 10, 3 },  // fishing rod: planks, rope
+            new[] { 19, 1, 1, 100, 1, 2, 2, 2 },   // spear: planks, scrap
+            new[] { 10, 1, 50, 0, 4, 2 },          // rope: seaweed
+        };
+        window.ToggleGroup = window.gameObject.AddComponent<ToggleGroup>();
+        window.ToggleGroup.allowSwitchOff = true;
+        var craftings = new Crafting[recipes.Length];
+        for (int i = 0; i < recipes.Length; i++)
+        {
+            int[] r = recipes[i];
+            Toggle toggle = stats.craftingItemCells[i].toggle;
+            Crafting crafting = craftings[i] = toggle.gameObject.AddComponent<Crafting>();
+            crafting.resultId = r[0];
+            crafting.resultQ = r[1];
+            crafting.resultMS = r[2];
+            crafting.resultC = r[3];
+            crafting.neededIds = r.Length > 6 ? new[] { r[4], r[6] } : new[] { r[4] };
+            crafting.neededQs = r.Length > 6 ? new[] { r[5], r[7] } : new[] { r[5] };
+            toggle.group = window.ToggleGroup;
+            toggle.onValueChanged.AddListener(on => crafting.Check(toggle));
+        }
+        Button(window.gameObject, "Craft", () =>
+        {
+            Crafting chosen = Array.Find(craftings, c => c.bttnAct);
+            if (chosen != null)
+            {
+                chosen.Craft();
+                stats.PlayCraft();
+            }
+        });
+
+        // Building cells 0 to 2 (levels 3 to 5) are opened by the tutorial and by Continue.
+        int[] buildingLevels = { 3, 4, 5, 6, 7, 8, 13, 10, 13, 15, 17, 19, 21, 23, 25 };
+        for (int i = 3; i < stats.buildingItemCells.Length; i++)
+        {
+            stats.buildingItemCells[i].gameObject.AddComponent<CraftButtonLevelDependency>().minLevel = buildingLevels[i];
+        }
     }
 
     private static GameObject Make(string name, Transform parent = null, params Type[] components)

@@ -1,0 +1,104 @@
+using PROJECT.Scripts;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static GameManager;
+
+namespace Tests
+{
+    /// <summary>The crafting menu, the recipes, experience and level locks, through the game's own scene.</summary>
+    public class CraftingTests : EngineTest
+    {
+        static void Click(string path)
+        {
+            EventSystem.Click(GameObject.Find(path));
+            Engine.Frame();
+        }
+
+        static Pickable Slot(int i) => Player.Instance.inventory.inventory[i];
+        static CharacterStats Stats => Player.Instance.Stats;
+        static Toggle BuildingCell(int i) => GameObject.Find("Canvas/BuildingWindow/Cell" + i).GetComponent<Toggle>();
+
+        static void Put(int slot, int id, int quantity)
+        {
+            Slot(slot).propID[0] = id;
+            Slot(slot).quantity[0] = quantity;
+            Slot(slot).maxStack[0] = 50;
+        }
+
+        void Play()
+        {
+            StartGame();
+            Click("Canvas/MainMenuWindow/Play");
+        }
+
+        [Fact]
+        public void KOpensTheCraftMenuAndKOrEscapeClosesIt()
+        {
+            Play();
+            Press(KeyCode.K);
+            Assert.Equal(GameState.CraftMenu, GameManager.Instance.gameState);
+            Assert.True(BaseUIManager.Instance.CraftingWindow.IsOpenWindow());
+            Press(KeyCode.K);
+            Assert.Equal(GameState.InGame, GameManager.Instance.gameState);
+
+            Press(KeyCode.K);
+            Press(KeyCode.Escape);
+            Assert.Equal(GameState.InGame, GameManager.Instance.gameState);
+            Assert.False(BaseUIManager.Instance.CraftingWindow.IsOpenWindow());
+        }
+
+        [Fact]
+        public void CraftingTakesTheSmallestStacksFirstAndGivesTheResultAndExperience()
+        {
+            Play();
+            Put(0, 1, 5);
+            Put(1, 1, 1);
+            Put(2, 10, 3);
+            Press(KeyCode.K);
+            Click("Canvas/CraftingWindow/Cell0");
+            Click("Canvas/CraftingWindow/Craft");
+
+            Assert.Equal(4, Slot(0).quantity[0]);
+            Assert.Equal(12, Slot(1).propID[0]);
+            Assert.Equal(1, Slot(2).quantity[0]);
+            Assert.Equal(50, Stats.currentExp);
+            Assert.Equal(12, SaveLoadManager.Instance.SavingData.savingPlayerSlots[1].propId);
+
+            Click("Canvas/CraftingWindow/Craft");
+            Assert.Equal(4, Slot(0).quantity[0]);
+            Assert.Equal(1, Slot(2).quantity[0]);
+            Assert.Equal(50, Stats.currentExp);
+        }
+
+        [Fact]
+        public void LevelsOpenTheirCellsAndPastTheLastCreativeIsUnlocked()
+        {
+            Play();
+            Assert.False(BuildingCell(3).interactable);
+            Assert.Equal("Lvl. 6", BuildingCell(3).transform.Find("TitleText").GetComponent<Text>().text);
+
+            Stats.lvl = 5;
+            Stats.currentExp = Stats.expToLvl - 50;
+            Put(0, 4, 4);
+            Press(KeyCode.K);
+            Click("Canvas/CraftingWindow/Cell5");
+            Click("Canvas/CraftingWindow/Craft");
+            Assert.Equal(6, Stats.lvl);
+            Assert.True(BuildingCell(3).interactable);
+            Assert.False(BuildingCell(4).interactable);
+
+            Stats.lvl = 25;
+            Stats.currentExp = Stats.expToLvl - 50;
+            Click("Canvas/CraftingWindow/Craft");
+            Assert.Equal(25, Stats.lvl);
+            Assert.True(GameManager.Instance.IsCreativeModeUnlocked());
+
+            Stats.lvl = 6;
+            Restart();
+            Assert.True(BuildingCell(3).interactable);
+            Assert.False(BuildingCell(4).interactable);
+        }
+    }
+}
