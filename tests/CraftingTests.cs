@@ -100,5 +100,28 @@ namespace Tests
             Assert.True(BuildingCell(3).interactable);
             Assert.False(BuildingCell(4).interactable);
         }
+
+        [Fact]
+        public void PickingUpLootGivesExperience()
+        {
+            Play();
+            Transform camera = Player.Instance.fpsCamera.transform;
+            var go = new GameObject("Loot", typeof(BoxCollider));
+            go.SetActive(false);
+            var loot = go.AddComponent<Pickable>();
+            loot.isItem = true;
+            loot.tag = "Pickable";
+            loot.transform.position = camera.position + camera.forward;
+            loot.propID = new[] { 1 };
+            loot.quantity = new[] { 3 };
+            loot.maxStack = new[] { 50 };
+            loot.propCond = new[] { 0 };
+            go.SetActive(true);
+            Engine.Frame();
+            Press(KeyCode.Mouse0);
+
+            Assert.Equal(1, Slot(0).propID[0]);
+            Assert.Equal(10, Stats.currentExp);
+        }
     }
 }
