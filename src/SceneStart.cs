@@ -137,7 +137,7 @@ public static class SceneStart
         ui.BuildingWindow = Window<BuildingWindow>(canvas);
         ui.CraftingWindow = Window<CraftingWindow>(canvas);
         player.Stats.craftingItemCells = MenuCells<CraftingItemCellUI>(ui.CraftingWindow.gameObject, 6);
-        player.Stats.buildingItemCells = MenuCells<BuildingItemCellUI>(ui.BuildingWindow.gameObject, 3);
+        player.Stats.buildingItemCells = MenuCells<BuildingItemCellUI>(ui.BuildingWindow.gameObject, BuildingCells.Length);
         ui.DeadWindow = Window<DeadWindow>(canvas);
         ui.SettingsWindow = Window<SettingsWindow>(canvas);
         Button(ui.SettingsWindow.gameObject, "Close", ui.SettingsWindow.CloseWindow);
@@ -230,12 +230,298 @@ public static class SceneStart
         managers.AddComponent<InputConfigure>();
         ItemInfo_Manager itemInfo = managers.AddComponent<ItemInfo_Manager>();
         itemInfo.Sprites_by_id = new Sprite[120];
-        managers.AddComponent<EntitiesManager>();
+        EntitiesManager entities = managers.AddComponent<EntitiesManager>();
+        BuildPrefabs(prefabs, buildPrefabs, entities);
+        BuildingMenu(ui, player.Stats.buildingItemCells);
+        managers.AddComponent<TutorialCheats>();
 
         TopMessagingInfoController messages = Make("TopMessages", canvas.transform).AddComponent<TopMessagingInfoController>();
         messages.container = messages.gameObject.AddComponent<RectTransform>();
         messages.messagePrefab = Message(prefabs.gameObject, "Message");
         messages.messagePrefab_WO_Icon = Message(prefabs.gameObject, "MessageNoIcon");
+    }
+
+    // Building: what each piece costs, as (item id, quantity) pairs (Planks 1, Scrap 2, Dirt 3, Rope 10,
+    // Rags 42), and the building menu's cells in the order CharacterStats unlocks them by level; the
+    // floor's cell stands apart and is always open, since the tutorial builds a floor before any unlock.
+    private static readonly Dictionary<ItemId, int[]> Recipes = new Dictionary<ItemId, int[]>
+    {
+        { ItemId.Floor, new[] { 1, 4 } }, { ItemId.Wall, new[] { 1, 3 } }, { ItemId.Door, new[] { 1, 4 } },
+        { ItemId.Window, new[] { 1, 3 } }, { ItemId.Column, new[] { 1, 2 } }, { ItemId.Ceil, new[] { 1, 4 } },
+        { ItemId.Stairs, new[] { 1, 4 } }, { ItemId.Spikes, new[] { 1, 2, 2, 2 } }, { ItemId.ResourceNet, new[] { 10, 3, 1, 2 } },
+        { ItemId.TorchWall, new[] { 1, 1, 10, 1 } }, { ItemId.TorchFloor, new[] { 1, 2 } }, { ItemId.Bed, new[] { 1, 6, 42, 2 } },
+        { ItemId.Table, new[] { 1, 6 } }, { ItemId.Chest, new[] { 1, 6 } }, { ItemId.Fireplace, new[] { 1, 2, 2, 3 } },
+        { ItemId.Watermaker, new[] { 1, 3, 2, 3 } }, { ItemId.PalmBox, new[] { 1, 4, 3, 2 } }, { ItemId.RagSmall, new[] { 42, 1 } }
+    };
+
+    private static readonly ItemId[] BuildingCells =
+    {
+        ItemId.Watermaker, ItemId.Fireplace, ItemId.Wall, ItemId.Door, ItemId.Window, ItemId.Column, ItemId.Ceil,
+        ItemId.Stairs, ItemId.Chest, ItemId.Spikes, ItemId.ResourceNet, ItemId.TorchFloor, ItemId.TorchWall,
+        ItemId.Bed, ItemId.Table, ItemId.PalmBox, ItemId.RagSmall
+    };
+
+    /// <summary>
+    /// Building: every raft piece as a prefab, in SaveLoadManager.GetPrefabObject's order and in
+    /// EntitiesManager.itemPrefabs (the wall torch has none: it is added to a wall), each piece's phantom
+    /// under "Phantoms", and the build points on floors, ceilings and walls.
+    /// </summary>
+    private static void BuildPrefabs(Transform prefabs, GameObject[] buildPrefabs, EntitiesManager entities)
+    {
+        RaftPoints(buildPrefabs[0].transform, true);
+
+        GameObject wall = Piece(prefabs, "Wall", new Vector3(0.2f, 2.5f, 2f), 1.25f);
+        WallTorchController torches = wall.AddComponent<WallTorchController>();
+        torches.torchRight = Piece(wall.transform, "wall_torch_right", Vector3.one * 0.2f, 0f);
+        torches.torchLeft = Piece(wall.transform, "wall_torch_left", Vector3.one * 0.2f, 0f);
+        torches.fireRight = Make("Fire", torches.torchRight.transform, false);
+        torches.fireLeft = Make("Fire", torches.torchLeft.transform, false);
+        Transform torchPoints = Group(Controller(wall.transform), "TorchPoints", ItemId.TorchWall);
+        foreach (GameObject torch in new[] { torches.torchRight, torches.torchLeft })
+        {
+            torch.transform.localPosition = new Vector3(0.6f, 1.5f, torch == torches.torchRight ? 0.5f : -0.5f);
+            torch.SetActive(false);
+            Point(torchPoints, torch == torches.torchRight ? "TorchTriggerRight" : "TorchTriggerLeft",
+                torch.transform.localPosition, 0f, new Vector3(0.3f, 0.5f, 0.3f), 0f).layer = LayerMask.NameToLayer("WallTorch");
+        }
+
+        GameObject door = Piece(prefabs, "Door", new Vector3(0.2f, 2.5f, 2f), 1.25f);
+        door.AddComponent<Door>().door = Make("DoorBox", door.transform).transform;
+        GameObject stairs = Make("Stairs", prefabs);
+        stairs.tag = "Raft";
+        stairs.AddComponent<Floor>();
+        Piece(stairs.transform, "StairsModel", new Vector3(1.8f, 2.5f, 1.8f), 1.25f);
+        GameObject ceil = Piece(prefabs, "Ceil", new Vector3(2f, 0.1f, 2f), 0f);
+        ceil.tag = "Ceil";
+        ceil.AddComponent<Floor>();
+        RaftPoints(ceil.transform, false);
+
+        WaterMaker waterMaker = Device(prefabs, "Watermaker", out GameObject watermakerPiece).AddComponent<WaterMaker>();
+        waterMaker.cup = Make("Cup", waterMaker.transform, false);
+        waterMaker.cupWater = Make("CupWater", waterMaker.transform, false);
+        waterMaker.fire = Make("Fire", waterMaker.transform, false);
+        waterMaker.water = Make("Water", waterMaker.transform, false);
+        waterMaker.wood = Make("Wood", waterMaker.transform, false);
+        FirePlace fire = Device(prefabs, "Fireplace", out GameObject fireplacePiece, "Furnace").AddComponent<FirePlace>();
+        fire.wood = Make("Wood", fire.transform, false);
+        fire.foodFish = Make("Fish", fire.transform, false);
+        fire.foodFishFry = Make("FishFry", fire.transform, false);
+        fire.foodShark = Make("Shark", fire.transform, false);
+        fire.foodSharkFry = Make("SharkFry", fire.transform, false);
+        fire.fire = Make("Fire", fire.transform, false);
+        Device(prefabs, "Chest", out GameObject chestPiece).AddComponent<Chest>();
+
+        GameObject palmBoxPiece = Piece(prefabs, "PalmBox", Vector3.one, 0.5f);
+        PalmBox palmBox = Make("Box", palmBoxPiece.transform).AddComponent<PalmBox>();
+        palmBox.dirt = Make("Dirt", palmBox.transform, false, typeof(MeshRenderer));
+        palmBox.palm = Make("Palm", palmBox.transform, false);
+        palmBox.palmAnim = palmBox.palm.AddComponent<Animator>();
+        palmBox.leafs = Make("Leafs", palmBox.palm.transform);
+        palmBox.nut_1_script = Make("Nut1", palmBox.palm.transform).AddComponent<Coconut>();
+        palmBox.nut_2_script = Make("Nut2", palmBox.palm.transform).AddComponent<Coconut>();
+        palmBox.nut_3_script = Make("Nut3", palmBox.palm.transform).AddComponent<Coconut>();
+
+        GameObject spikes = Piece(prefabs, "Spikes", new Vector3(0.3f, 0.5f, 2f), 0.25f);
+        Make("thorns", spikes.transform, typeof(BoxCollider), typeof(Thorns)).layer = LayerMask.NameToLayer("Spikes");
+        GameObject floorTorch = Piece(prefabs, "TorchFloor", new Vector3(0.3f, 1.5f, 0.3f), 0.75f);
+        FloorTorch floorTorchScript = floorTorch.AddComponent<FloorTorch>();
+        floorTorchScript.fire = Make("Fire", floorTorch.transform, false);
+        floorTorchScript.fat = Make("Fat", floorTorch.transform, false);
+        Make("FloorTorchInteractionTrigger", floorTorch.transform);
+        GameObject net = Piece(prefabs, "ResourceNet", new Vector3(1f, 0.1f, 2f), 0f);
+        net.AddComponent<ResourceNet>();
+        Make("web", net.transform, typeof(BoxCollider)).layer = LayerMask.NameToLayer("Spikes");
+        GameObject rag = Piece(prefabs, "RagSmall", new Vector3(1f, 0.05f, 1f), 0f);
+        rag.AddComponent<Scripts.Items.BuildItem>().itemId = ItemId.RagSmall;
+
+        GameObject[] pieces =
+        {
+            buildPrefabs[0], wall, door, stairs, ceil, watermakerPiece, fireplacePiece, chestPiece,
+            Piece(prefabs, "Window", new Vector3(0.2f, 2.5f, 2f), 1.25f), Piece(prefabs, "Column", new Vector3(0.3f, 2.5f, 0.3f), 1.25f),
+            null, palmBoxPiece, spikes, null, floorTorch, net,
+            Piece(prefabs, "Bed", new Vector3(1f, 0.5f, 2f), 0.25f), Piece(prefabs, "Table", Vector3.one, 0.5f), rag
+        };
+        ItemId[] ids =
+        {
+            ItemId.Floor, ItemId.Wall, ItemId.Door, ItemId.Stairs, ItemId.Ceil, ItemId.Watermaker, ItemId.Fireplace, ItemId.Chest,
+            ItemId.Window, ItemId.Column, 0, ItemId.PalmBox, ItemId.Spikes, ItemId.TorchWall, ItemId.TorchFloor, ItemId.ResourceNet,
+            ItemId.Bed, ItemId.Table, ItemId.RagSmall
+        };
+        Transform phantoms = Make("Phantoms").transform;
+        for (int i = 0; i < pieces.Length; i++)
+        {
+            buildPrefabs[i] = pieces[i];
+            if (pieces[i] != null)
+            {
+                entities.itemPrefabs[ids[i]] = pieces[i];
+            }
+            if (ids[i] != 0)
+            {
+                entities.phantoms[ids[i]] = Phantom(phantoms, ids[i]);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A piece's plainest form: a box on the raft layer, tagged Raft, standing on its origin.
+    /// </summary>
+    private static GameObject Piece(Transform parent, string name, Vector3 size, float centerY)
+    {
+        GameObject piece = Make(name, parent, typeof(BoxCollider), typeof(MeshRenderer));
+        piece.tag = "Raft";
+        piece.layer = LayerMask.NameToLayer("Raft");
+        piece.GetComponent<BoxCollider>().size = size;
+        piece.GetComponent<BoxCollider>().center = new Vector3(0f, centerY, 0f);
+        return piece;
+    }
+
+    /// <summary>
+    /// A device: its piece, and under its "Trigger" child (turned with the piece when placed) the object
+    /// named as Interactions knows it, which carries the device component.
+    /// </summary>
+    private static GameObject Device(Transform prefabs, string name, out GameObject piece, string deviceName = null)
+    {
+        piece = Piece(prefabs, name, Vector3.one, 0.5f);
+        return Make(deviceName ?? name, Make("Trigger", piece.transform).transform);
+    }
+
+    /// <summary>
+    /// The build points a floor or a ceiling offers: the next floors, the walls (also doors, windows,
+    /// spikes and nets) on its edges, columns on its corners, a ceiling above, and the rest on its middle.
+    /// </summary>
+    private static void RaftPoints(Transform piece, bool floor)
+    {
+        BuildTrigger controller = Controller(piece);
+        if (floor)
+        {
+            Transform floors = Group(controller, "FloorPoints", ItemId.Floor);
+            Transform ceils = Group(controller, "CeilPoints", ItemId.Ceil);
+            Point(ceils, "Trigger", new Vector3(0f, 2.6f, 0f), 0f, new Vector3(2f, 0.1f, 2f), 0f);
+            for (int side = 0; side < 4; side++)
+            {
+                Point(floors, "Trigger", Quaternion.Euler(0f, side * 90f, 0f) * new Vector3(2f, 0f, 0f), 0f, new Vector3(2f, 0.2f, 2f), 0f);
+            }
+        }
+        Transform edges = Group(controller, "EdgePoints", ItemId.Wall, ItemId.Door, ItemId.Window, ItemId.Spikes, ItemId.ResourceNet);
+        Transform corners = Group(controller, "CornerPoints", ItemId.Column);
+        Transform middle = Group(controller, "MiddlePoints", ItemId.Stairs, ItemId.Watermaker, ItemId.Fireplace, ItemId.Chest,
+            ItemId.Bed, ItemId.Table, ItemId.TorchFloor, ItemId.PalmBox, ItemId.RagSmall);
+        Point(middle, "Trigger", new Vector3(0f, 0.1f, 0f), 0f, new Vector3(1f, 0.5f, 1f), 0.25f);
+        for (int side = 0; side < 4; side++)
+        {
+            Quaternion turn = Quaternion.Euler(0f, side * 90f, 0f);
+            Point(edges, "Trigger", turn * new Vector3(1f, 0.1f, 0f), side * 90f, new Vector3(0.2f, 2.5f, 2f), 1.25f);
+            Point(corners, "Trigger", turn * new Vector3(1f, 0.1f, 1f), 0f, new Vector3(0.3f, 2.5f, 0.3f), 1.25f);
+        }
+    }
+
+    private static BuildTrigger Controller(Transform piece)
+    {
+        GameObject controller = Make("BuildController", piece, typeof(BoxCollider));
+        controller.tag = "BuildController";
+        controller.layer = LayerMask.NameToLayer("Ignore Raycast");
+        controller.GetComponent<BoxCollider>().size = Vector3.one * 0.1f;
+        controller.transform.localPosition = new Vector3(0f, -0.3f, 0f);
+        return controller.AddComponent<BuildTrigger>();
+    }
+
+    private static Transform Group(BuildTrigger controller, string name, params ItemId[] ids)
+    {
+        GameObject group = Make(name, controller.transform, false);
+        group.transform.localPosition = new Vector3(0f, 0.3f, 0f);
+        foreach (ItemId id in ids)
+        {
+            controller.triggersNew[id] = group;
+        }
+        return group.transform;
+    }
+
+    private static GameObject Point(Transform group, string name, Vector3 position, float yaw, Vector3 size, float centerY)
+    {
+        GameObject point = Piece(group, name, size, centerY);
+        point.tag = "BuildTrigger";
+        point.transform.localPosition = position;
+        point.transform.localEulerAngles = new Vector3(0f, yaw, 0f);
+        return point;
+    }
+
+    /// <summary>
+    /// A piece's phantom: hidden, its space check and trigger box off until a build point shows it; it
+    /// asks the piece's materials, and its name tells CheckFreeSpace which tests to run.
+    /// </summary>
+    private static GameObject Phantom(Transform phantoms, ItemId id)
+    {
+        string name = id == ItemId.ResourceNet ? "net" : id == ItemId.PalmBox ? "palmbox" : char.ToLower(id.ToString()[0]) + id.ToString().Substring(1);
+        GameObject phantom = Make(name + "Phantom", phantoms, false, typeof(BoxCollider), typeof(MeshRenderer));
+        phantom.tag = "Phantom";
+        phantom.layer = LayerMask.NameToLayer("Ignore Raycast");
+        BoxCollider box = phantom.GetComponent<BoxCollider>();
+        box.size = Vector3.one * 0.2f;
+        box.isTrigger = true;
+        box.enabled = false;
+        PhantomScript script = phantom.AddComponent<PhantomScript>();
+        script.itemId = id;
+        script.collider = box;
+        script.renderers = new[] { phantom.GetComponent<MeshRenderer>() };
+        script.renderers[0].enabled = false;
+        script.renderers[0].material = new Material(Shader.Find("Standard"));
+        CheckFreeSpace check = phantom.AddComponent<CheckFreeSpace>();
+        check.enabled = false;
+        check.phantomScript = script;
+        check.neededIds = Recipe(id, 0);
+        check.neededQs = Recipe(id, 1);
+        check.isFloor = id == ItemId.Floor;
+        check.isCeil = id == ItemId.Ceil;
+        check.isBed = id == ItemId.Bed;
+        check.isPalmbox = id == ItemId.PalmBox;
+        phantom.SetActive(true);
+        return phantom;
+    }
+
+    /// <summary>
+    /// The ids (part 0) or the quantities (part 1) of a piece's materials.
+    /// </summary>
+    private static int[] Recipe(ItemId id, int part)
+    {
+        int[] pairs = Recipes[id];
+        var result = new int[pairs.Length / 2];
+        for (int i = 0; i < result.Length; i++)
+        {
+            result[i] = pairs[i * 2 + part];
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// The building menu: a cell a piece, each with its BuildingScript; choosing a cell whose materials
+    /// are there closes the menu and starts build mode with that piece.
+    /// </summary>
+    private static void BuildingMenu(BaseUIManager ui, BuildingItemCellUI[] cells)
+    {
+        BuildingWindow window = ui.BuildingWindow;
+        window.ToggleGroup = window.gameObject.AddComponent<ToggleGroup>();
+        window.ToggleGroup.allowSwitchOff = true;
+        Button(window.gameObject, "Close", window.Button_CloseWindow);
+        var floorCell = MenuCells<BuildingItemCellUI>(window.gameObject, 1)[0];
+        floorCell.name = "FloorCell";
+        for (int i = 0; i <= cells.Length; i++)
+        {
+            ItemId id = i < cells.Length ? BuildingCells[i] : ItemId.Floor;
+            Toggle toggle = (i < cells.Length ? cells[i] : floorCell).toggle;
+            toggle.group = window.ToggleGroup;
+            BuildingScript recipe = toggle.gameObject.AddComponent<BuildingScript>();
+            recipe.neededIds = Recipe(id, 0);
+            recipe.neededQs = Recipe(id, 1);
+            toggle.onValueChanged.AddListener(isOn =>
+            {
+                recipe.Check(toggle);
+                if (recipe.bttnAct)
+                {
+                    window.CloseWindow();
+                    Player.Instance.Interactions.BuildOn(id);
+                }
+            });
+        }
     }
 
     private static GameObject Make(string name, Transform parent = null, params Type[] components)

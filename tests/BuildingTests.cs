@@ -1,0 +1,149 @@
+using PROJECT.Scripts;
+using Raft.Enums;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using static GameManager;
+
+namespace Tests
+{
+    /// <summary>Building and dismantling the raft through the game's own scene: the menu, build mode, the axe, support, the save.</summary>
+    public class BuildingTests : EngineTest
+    {
+        const int Hammer = 12;
+
+        static void Click(string path)
+        {
+            EventSystem.Click(GameObject.Find(path));
+            Engine.Frame();
+        }
+
+        static Pickable Slot(int i) => SaveLoadManager.Instance.playerSlots[i];
+        static Interactions Builder => Player.Instance.Interactions;
+        static SavingData Saved => SaveLoadManager.Instance.SavingData;
+
+        static void Give(int slot, int id, int quantity, int cond = 0)
+        {
+            Slot(slot).propID[0] = id;
+            Slot(slot).quantity[0] = quantity;
+            Slot(slot).propCond[0] = cond;
+            Slot(slot).maxStack[0] = 50;
+        }
+
+        /// <summary>Plays with the item in the first hotbar slot in hand and the planks given, looking from the floor's middle.</summary>
+        void Play(int inHand, int planks)
+        {
+            StartGame();
+            Click("Canvas/MainMenuWindow/Play");
+            Give(15, inHand, 1, 100);
+            Give(0, 1, planks);
+            Engine.Frame();
+        }
+
+        /// <summary>The camera at a point, looking at another.</summary>
+        static void Aim(Vector3 from, Vector3 at)
+        {
+            Transform player = Player.Instance.fpsController.transform;
+            player.position = from - new Vector3(0, 0.65f, 0);
+            Player.Instance.fpsCamera.transform.rotation = Quaternion.LookRotation(at - from);
+            Engine.Frame();
+        }
+
+        static Transform StartFloor => Saved.floors[0].Transform;
+        static Vector3 OnFloor(float x, float y, float z) => StartFloor.TransformPoint(new Vector3(x, y, z));
+
+        void BuildMode(string cell)
+        {
+            Press(KeyCode.Mouse0);
+            Assert.Equal(GameState.BuildingMenu, GameManager.Instance.gameState);
+            Click("Canvas/BuildingWindow/" + cell);
+        }
+
+        /// <summary>Chooses the cell, aims from the middle of the start floor and builds once, then leaves build mode.</summary>
+        void Place(string cell, Vector3 at)
+        {
+            BuildMode(cell);
+            Aim(OnFloor(0, 1.65f, -0.3f), at);
+            Engine.Frame();
+            Engine.Frame();
+            Press(KeyCode.Mouse0);
+            Press(KeyCode.Mouse1);
+        }
+
+        [Fact]
+        public void TheHammerOpensTheMenuAndACellStartsBuildMode()
+        {
+            Play(Hammer, 2);
+            Assert.True(BaseUIManager.Instance.buildingPlan.activeSelf);
+            BuildMode("FloorCell");
+            Assert.Equal(GameState.BuildingMenu, GameManager.Instance.gameState);
+            Assert.False(Builder.buildMode);
+            Press(KeyCode.Escape);
+            Assert.Equal(GameState.InGame, GameManager.Instance.gameState);
+
+            Give(0, 1, 4);
+            BuildMode("FloorCell");
+            Assert.Equal(GameState.InGame, GameManager.Instance.gameState);
+            Assert.True(Builder.buildMode);
+            Press(KeyCode.Escape);
+            Assert.False(Builder.buildMode);
+            Assert.True(BaseUIManager.Instance.buildingPlan.activeSelf);
+        }
+
+        [Fact]
+        public void AFloorIsPlacedAtTheNextPointAndRecorded()
+        {
+            Play(Hammer, 6);
+            BuildMode("FloorCell");
+            Aim(OnFloor(0, 1.65f, -0.5f), OnFloor(0, 0.1f, 2f));
+            Engine.Frame();
+            Engine.Frame();
+            Assert.True(Builder.canBuild);
+            Press(KeyCode.Mouse0);
+
+            Assert.Equal(2, Saved.floors.Count);
+            Assert.True(Vector3.Distance(OnFloor(0, 0, 2), Saved.floors[1].Transform.position) < 0.1f);
+            Assert.Equal(2, Slot(0).quantity[0]);
+            Assert.Equal(95, Slot(15).propCond[0]);
+            Engine.Frame();
+            Engine.Frame();
+            Assert.False(Builder.canBuild);
+            Press(KeyCode.Mouse0);
+            Assert.Equal(2, Saved.floors.Count);
+        }
+    
+        [Fact]
+        public void PiecesStayUnderTheirFloorAfterARestartAndTheAxeTakesThemOff()
+        {
+            Play(Hammer, 20);
+            Place("Cell2", OnFloor(0, 1.2f, 1f));
+            Place("Cell6", OnFloor(0, 2.6f, 0.3f));
+            Assert.Equal(StartFloor, Saved.walls[0].Transform.parent);
+            Assert.Equal(StartFloor, Saved.ceils[0].Transform.parent);
+            Assert.Equal(13, Slot(0).quantity[0]);
+
+            Restart();
+            Click("Canvas/MainMenuWindow/Play");
+            Assert.Equal(StartFloor, Saved.walls[0].Transform.parent);
+            Assert.Equal(StartFloor, Saved.ceils[0].Transform.parent);
+
+            Give(15, (int)ItemId.Axe, 1, 100);
+            WallTorchController wall = Saved.walls[0].Transform.GetComponent<WallTorchController>();
+            wall.AddTorch(1);
+            Aim(OnFloor(0, 1.65f, 2f), wall.torchRight.transform.position);
+            Press(KeyCode.Mouse0);
+            Assert.Equal(0, wall.hasTorches);
+
+            Aim(OnFloor(0, 1.65f, -0.3f), OnFloor(0, 1.2f, 1f));
+            Press(KeyCode.Mouse0);
+            Engine.Run(0.1f);
+            Assert.Empty(Saved.walls);
+            Assert.Empty(Saved.ceils);
+            Assert.Equal(95, Slot(15).propCond[0]);
+
+            Restart();
+            Assert.Empty(Saved.walls);
+            Assert.Single(Saved.floors);
+        }
+    }
+}
