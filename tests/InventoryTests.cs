@@ -121,7 +121,7 @@ namespace Tests
 
             Click("Canvas/BuildingWindow/Cell0");
             Click("Canvas/BuildingWindow/Cell1");
-            Assert.False(Open("Canvas/BuildingWindow/Info100"));
+            Assert.False(Open("Canvas/BuildingWindow/Info105"));
             Assert.True(Open("Canvas/BuildingWindow/Info106"));
         }
 
