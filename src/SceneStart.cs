@@ -36,7 +36,7 @@ public static class SceneStart
         sea.tag = "Water";
         sea.layer = LayerMask.NameToLayer("Water");
         sea.GetComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
-        sea.transform.position = new Vector3(0, -0.5f, 0);
+        sea.transform.position = new Vector3(0, 0.5f, 0); // the surface at y 1, where floors and loot ride
         Make("WaterCollider", sea.transform, typeof(BoxCollider)).GetComponent<BoxCollider>().isTrigger = true;
         Light sun = Make("Sun", null, typeof(Light)).GetComponent<Light>();
 
@@ -236,6 +236,113 @@ public static class SceneStart
         messages.container = messages.gameObject.AddComponent<RectTransform>();
         messages.messagePrefab = Message(prefabs.gameObject, "Message");
         messages.messagePrefab_WO_Icon = Message(prefabs.gameObject, "MessageNoIcon");
+
+        HookAndRod(player, activeItem, cameraObject.transform);
+        FloatingLoot();
+    }
+
+    /// <summary>
+    /// Salvage and fishing: the hook on its rope and the rod with its cork, in the hand in front of the
+    /// body (clear of the player's collider), the cast marker and the catch ring.
+    /// </summary>
+    private static void HookAndRod(Player player, ActiveItem activeItem, Transform camera)
+    {
+        Transform arms = activeItem.transform;
+        Transform hand = Make("Hand", arms).transform;
+        hand.localPosition = new Vector3(0.3f, -0.6f, 1.2f);
+        GameObject hookObject = activeItem.hook;
+        hookObject.transform.SetParent(hand, false);
+        hookObject.transform.localScale = Vector3.one * 0.2f;
+        hookObject.tag = "Hook";
+        hookObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+        hookObject.AddComponent<MeshRenderer>();
+        hookObject.AddComponent<MeshCollider>();
+        hookObject.AddComponent<Rigidbody>().isKinematic = true;
+        LookAtTarget lookAt = hookObject.AddComponent<LookAtTarget>();
+        lookAt.target = hand;
+        lookAt.enabled = false;
+        Hook hook = player.hook = hookObject.AddComponent<Hook>();
+        hook.activeSlot = activeItem;
+        hook.hand = hand;
+        hook.lr = hookObject.AddComponent<LineRenderer>();
+        hook.hookTarget = Make("HookTarget", camera).transform;
+        hook.hookTarget.localPosition = new Vector3(0, 10, 30);
+        hook.ropePosL = Make("RopeL", arms).transform;
+        hook.ropePosR = Make("RopeR", arms).transform;
+        hook.ropePosZ = Make("RopeZ", arms).transform;
+        // The rope's end: a light body that the reel pulls to the hand, tied to the hook.
+        GameObject handFinder = Make("HandFinder", player.transform, false, typeof(Rigidbody), typeof(SpringJoint));
+        handFinder.GetComponent<Rigidbody>().mass = 0.2f;
+        handFinder.GetComponent<Rigidbody>().useGravity = false;
+        handFinder.GetComponent<SpringJoint>().connectedBody = hookObject.GetComponent<Rigidbody>();
+        handFinder.GetComponent<SpringJoint>().maxDistance = 0.3f;
+        hook.handFinder = handFinder.transform;
+
+        GameObject rodObject = activeItem.fishingRod;
+        rodObject.transform.localPosition = new Vector3(0.3f, -0.3f, 0.8f);
+        FishingRod rod = player.fishingRod = rodObject.AddComponent<FishingRod>();
+        rod.activeSlot = activeItem;
+        rod.cachedAnimator = rodObject.AddComponent<Animator>();
+        rod.lr = rodObject.AddComponent<LineRenderer>();
+        rod.lr.positionCount = 2;
+        rod.rodTop = Make("Top", rodObject.transform).transform;
+        rod.corkParent = Make("CorkParent", rodObject.transform).transform;
+        rod.corkParent.localPosition = new Vector3(0, 0, 0.5f);
+        rod.craftScript = rodObject.AddComponent<Crafting>();
+        rod.craftScript.resultId = (int) ItemId.RawFish;
+        rod.craftScript.resultQ = 1;
+        rod.craftScript.resultMS = 10;
+        rod.craftScript.myIdScripts = player.inventoryCells;
+
+        GameObject corkObject = Make("Cork", rod.corkParent, typeof(Rigidbody), typeof(BoxCollider), typeof(SpringJoint));
+        corkObject.layer = LayerMask.NameToLayer("Ignore Raycast");
+        corkObject.transform.localScale = Vector3.one * 0.1f;
+        Cork cork = player.cork = corkObject.AddComponent<Cork>();
+        cork.cachedRigidbody = corkObject.GetComponent<Rigidbody>();
+        cork.cachedRigidbody.isKinematic = true;
+        cork.joint = corkObject.GetComponent<SpringJoint>();
+        cork.corkTop = Make("Top", corkObject.transform).transform;
+        cork.activeWaves = Make("ActiveWaves", corkObject.transform, false, typeof(ParticleSystem));
+        cork.idleWaves = Make("IdleWaves", corkObject.transform, false);
+        cork.splash = Make("Splash", corkObject.transform, false);
+        cork.fish_1 = Make("Fish1", corkObject.transform, false);
+        cork.fish_2 = Make("Fish2", corkObject.transform, false);
+
+        GameObject zone = Make("FishingZone", camera, false, typeof(SpriteRenderer));
+        zone.transform.localPosition = new Vector3(0, -0.85f, 5);
+        FishingZone fishingZone = cork.fishZone = player.fishingZone = zone.AddComponent<FishingZone>();
+        fishingZone.sr = zone.GetComponent<SpriteRenderer>();
+        fishingZone.colorBlue = Color.blue;
+        fishingZone.colorRed = Color.red;
+        fishingZone.colorGreen = Color.green;
+        GameObject ring = Make("FishCatchZone", null, false, typeof(SpriteRenderer));
+        player.fishCatchZone = ring.AddComponent<FishCatchZone>();
+        player.fishCatchZone.sr = ring.GetComponent<SpriteRenderer>();
+        player.fishCatchZone.colorBlue = Color.blue;
+    }
+
+    /// <summary>
+    /// Salvage: pieces that float toward the raft on the waves (-x), ahead of it on both sides.
+    /// </summary>
+    private static void FloatingLoot()
+    {
+        var places = new[] { new Vector3(12, 1, 6), new Vector3(30, 1, -5), new Vector3(45, 1, 9) };
+        foreach (Vector3 place in places)
+        {
+            GameObject piece = Make("Pickable", null, typeof(MeshRenderer), typeof(MeshCollider), typeof(Rigidbody));
+            piece.tag = "Pickable";
+            piece.transform.position = place;
+            piece.transform.localScale = new Vector3(1, 0.4f, 1);
+            piece.GetComponent<Rigidbody>().useGravity = false;
+            Pickable pickable = piece.AddComponent<Pickable>();
+            pickable.center = Make("Center", piece.transform).transform;
+            pickable.propID = new[] { 1, 2, 4 }; // wood, grass, straw, as TutorialManager reads them
+            pickable.propCond = new int[3];
+            pickable.quantity = new int[3];
+            pickable.maxStack = new[] { 20, 20, 20 };
+            pickable.randomizeHeight = true;
+            pickable.randomizeRotation = true;
+        }
     }
 
     private static GameObject Make(string name, Transform parent = null, params Type[] components)

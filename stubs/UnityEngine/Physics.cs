@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics (Physics, colliders, Rigidbody, CharacterController, joints,
-// LayerMask): approximate, no collision response. Colliders are world axis-aligned boxes; queries test
-// them; bodies move by velocity and gravity; overlapping pairs get trigger and collision messages.
+// LayerMask): approximate. Colliders are world axis-aligned boxes; queries test them; bodies move by
+// velocity and gravity; overlapping pairs get trigger and collision messages, and a moving body is
+// pushed out of a solid collider it meets.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -200,17 +201,22 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Joints hold their values; nothing is simulated.</summary>
+    /// <summary>A joint with a connected body keeps the two within its reach, as a rope would (anchors are
+    /// not used); one with none holds its values only.</summary>
     public class Joint : Component
     {
         [SerializeField] Vector3 m_Anchor;
+        [SerializeField] Rigidbody m_ConnectedBody;
         public Vector3 anchor { get => m_Anchor; set => m_Anchor = value; }
+        public Rigidbody connectedBody { get => m_ConnectedBody; set => m_ConnectedBody = value; }
+        internal virtual float Reach => 0f;
     }
 
     public class SpringJoint : Joint
     {
         [SerializeField] float m_MaxDistance;
         public float maxDistance { get => m_MaxDistance; set => m_MaxDistance = value; }
+        internal override float Reach => m_MaxDistance;
     }
 
     public static class Physics
@@ -236,6 +242,10 @@ namespace UnityEngine
                 if (g.activeInHierarchy)
                     foreach (var rb in g.components.OfType<Rigidbody>().ToList())
                         if (Object.Alive(rb)) rb.Integrate(dt);
+            foreach (var g in Engine.AllObjects())
+                if (g.activeInHierarchy)
+                    foreach (var j in g.components.OfType<Joint>().ToList())
+                        Hold(j);
 
             var cols = Live().Select(c => (c, box: c.bounds, rb: c.attachedRigidbody, cc: c is CharacterController ch && ch.detectCollisions))
                 .Where(x => x.rb == null || x.rb.detectCollisions).ToList();
@@ -256,6 +266,8 @@ namespace UnityEngine
                     now.Add(A.c.GetInstanceID() < B.c.GetInstanceID() ? new Pair { a = A.c, b = B.c, trigger = trigger } : new Pair { a = B.c, b = A.c, trigger = trigger });
                 }
             }
+            foreach (var p in now)
+                if (!p.trigger) Separate(p.a, p.b);
             var before = touching;
             touching = now;
             bool Same(Pair p, Pair q) => p.a == q.a && p.b == q.b && p.trigger == q.trigger;
@@ -263,6 +275,56 @@ namespace UnityEngine
                 if (!before.Any(q => Same(p, q))) Contact(p, "Enter");
             foreach (var p in before)
                 if (!now.Any(q => Same(p, q)) && p.a.Live && p.b.Live) Contact(p, "Exit");
+        }
+
+        /// <summary>Bodies too far apart are drawn together by their inverse masses (a kinematic one stays),
+        /// and lose the speed that parts them.</summary>
+        static void Hold(Joint j)
+        {
+            Rigidbody a = j.GetComponent<Rigidbody>(), b = j.connectedBody;
+            if (a == null || b == null || !b.gameObject.activeInHierarchy) return;
+            float wa = a.isKinematic ? 0f : 1f / a.mass, wb = b.isKinematic ? 0f : 1f / b.mass;
+            Vector3 gap = b.position - a.position;
+            float d = gap.magnitude;
+            if (wa + wb == 0f || d <= j.Reach) return;
+            Vector3 n = gap / d;
+            a.position += n * (d - j.Reach) * wa / (wa + wb);
+            b.position -= n * (d - j.Reach) * wb / (wa + wb);
+            float va = wa == 0f ? 0f : Vector3.Dot(a.velocity, n), vb = wb == 0f ? 0f : Vector3.Dot(b.velocity, n);
+            if (vb <= va) return;
+            float common = wa == 0f || wb == 0f ? 0f : (va * wb + vb * wa) / (wa + wb);
+            if (wa > 0f) a.velocity += n * (common - va);
+            if (wb > 0f) b.velocity += n * (common - vb);
+        }
+
+        /// <summary>The plainest solver: a body that is not kinematic leaves a solid collider along the
+        /// shallowest axis and loses its velocity into it; two such bodies share the way out.</summary>
+        static void Separate(Collider a, Collider b)
+        {
+            Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+            bool da = ra != null && !ra.isKinematic, db = rb != null && !rb.isKinematic;
+            Bounds A = a.bounds, B = b.bounds;
+            var normal = Vector3.zero;
+            float depth = float.MaxValue;
+            for (int k = 0; k < 3; k++)
+            {
+                float up = B.max[k] - A.min[k], down = A.max[k] - B.min[k];
+                if (Math.Min(up, down) >= depth) continue;
+                depth = Math.Min(up, down);
+                normal = Vector3.zero;
+                normal[k] = up < down ? 1 : -1;
+            }
+            float share = da && db ? 0.5f : 1f;
+            if (da) Push(ra, normal * depth * share);
+            if (db) Push(rb, -normal * depth * share);
+        }
+
+        static void Push(Rigidbody body, Vector3 by)
+        {
+            body.transform.position += by;
+            var n = by.normalized;
+            float into = Vector3.Dot(body.velocity, n);
+            if (into < 0) body.velocity -= n * into;
         }
 
         static void Contact(Pair p, string phase)
