@@ -272,8 +272,9 @@ public static class SceneStart
         hook.ropePosZ = Make("RopeZ", arms).transform;
         // The rope's end: a light body that the reel pulls to the hand, tied to the hook.
         GameObject handFinder = Make("HandFinder", player.transform, false, typeof(Rigidbody), typeof(SpringJoint));
-        handFinder.GetComponent<Rigidbody>().mass = 0.2f;
+        handFinder.GetComponent<Rigidbody>().mass = 0.05f;
         handFinder.GetComponent<Rigidbody>().useGravity = false;
+        handFinder.GetComponent<Rigidbody>().drag = 10;
         handFinder.GetComponent<SpringJoint>().connectedBody = hookObject.GetComponent<Rigidbody>();
         handFinder.GetComponent<SpringJoint>().maxDistance = 0.3f;
         hook.handFinder = handFinder.transform;
