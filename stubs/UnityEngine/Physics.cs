@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's physics (Physics, colliders, Rigidbody, CharacterController, joints,
 // LayerMask): approximate. Colliders are world axis-aligned boxes; queries test them; bodies move by
-// velocity and gravity; overlapping pairs get trigger and collision messages, and a moving body is
-// pushed out of a solid collider it meets.
+// velocity and gravity; a spring joint keeps its connected body within reach; overlapping pairs get trigger and
+// collision messages, and a moving body is pushed out of a solid collider it meets.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -201,22 +201,20 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A joint with a connected body keeps the two within its reach, as a rope would (anchors are
-    /// not used); one with none holds its values only.</summary>
+    /// <summary>Joints hold their values; a spring joint with a connected body keeps it within maxDistance,
+    /// as a rope would (anchors are not used).</summary>
     public class Joint : Component
     {
         [SerializeField] Vector3 m_Anchor;
         [SerializeField] Rigidbody m_ConnectedBody;
         public Vector3 anchor { get => m_Anchor; set => m_Anchor = value; }
         public Rigidbody connectedBody { get => m_ConnectedBody; set => m_ConnectedBody = value; }
-        internal virtual float Reach => 0f;
     }
 
     public class SpringJoint : Joint
     {
         [SerializeField] float m_MaxDistance;
         public float maxDistance { get => m_MaxDistance; set => m_MaxDistance = value; }
-        internal override float Reach => m_MaxDistance;
     }
 
     public static class Physics
@@ -244,7 +242,7 @@ namespace UnityEngine
                         if (Object.Alive(rb)) rb.Integrate(dt);
             foreach (var g in Engine.AllObjects())
                 if (g.activeInHierarchy)
-                    foreach (var j in g.components.OfType<Joint>().ToList())
+                    foreach (var j in g.components.OfType<SpringJoint>().ToList())
                         Hold(j);
 
             var cols = Live().Select(c => (c, box: c.bounds, rb: c.attachedRigidbody, cc: c is CharacterController ch && ch.detectCollisions))
@@ -279,17 +277,17 @@ namespace UnityEngine
 
         /// <summary>Bodies too far apart are drawn together by their inverse masses (a kinematic one stays),
         /// and lose the speed that parts them.</summary>
-        static void Hold(Joint j)
+        static void Hold(SpringJoint j)
         {
             Rigidbody a = j.GetComponent<Rigidbody>(), b = j.connectedBody;
             if (a == null || b == null || !b.gameObject.activeInHierarchy) return;
             float wa = a.isKinematic ? 0f : 1f / a.mass, wb = b.isKinematic ? 0f : 1f / b.mass;
             Vector3 gap = b.position - a.position;
             float d = gap.magnitude;
-            if (wa + wb == 0f || d <= j.Reach) return;
+            if (wa + wb == 0f || d <= j.maxDistance) return;
             Vector3 n = gap / d;
-            a.position += n * (d - j.Reach) * wa / (wa + wb);
-            b.position -= n * (d - j.Reach) * wb / (wa + wb);
+            a.position += n * (d - j.maxDistance) * wa / (wa + wb);
+            b.position -= n * (d - j.maxDistance) * wb / (wa + wb);
             float va = wa == 0f ? 0f : Vector3.Dot(a.velocity, n), vb = wb == 0f ? 0f : Vector3.Dot(b.velocity, n);
             if (vb <= va) return;
             float common = wa == 0f || wb == 0f ? 0f : (va * wb + vb * wa) / (wa + wb);
