@@ -37,7 +37,7 @@ namespace Tests
             Transform camera = Player.Instance.fpsCamera.transform;
             Vector3 at = camera.position;
             Assert.True(at.z > 1);
-            Assert.Equal(new Vector3((int)at.x, -0.5f, (int)at.z), Find("Sea").position);
+            Assert.Equal(new Vector3((int)at.x, 0.5f, (int)at.z), Find("Sea").position);
             Assert.Equal(new Vector3(at.x, 0, at.z), Find("SkyDome").position);
             Assert.Equal(at + camera.forward, Find("SunReflection").position);
             Assert.Equal(at.z + 2, SimpleSingleton<WeatherManager>.Instance.splashChar.transform.position.z, 3);

@@ -51,7 +51,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); pendingWake.Clear();
             loading = 0; Running = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
-            Physics.Reset();
+            Physics.Reset(); Random.Reset();
         }
 
         public static IEnumerable<GameObject> AllObjects() => objects.Where(g => !g.destroyed).ToList();

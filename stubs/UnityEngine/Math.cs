@@ -478,6 +478,8 @@ namespace UnityEngine
     {
         private static System.Random s_Rng = new System.Random(0);
 
+        internal static void Reset() => s_Rng = new System.Random(0);
+
         // 24-bit resolution, both ends reachable.
         public static float value => (float)(s_Rng.Next(0, 16777217) / 16777216.0);
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
