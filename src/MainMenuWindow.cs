@@ -39,6 +39,9 @@ public class MainMenuWindow : WindowPopup
     public void Button_Play()
     {
         AudioManager.Instance.PlayUIClick();
+        // A creative world without a save starts as New Game sets it up: the hammer and the axe.
+        if (GameManager.Instance.IsCreativeMode && !SaveLoadManager.Instance.HasSaves)
+            SaveLoadManager.Instance.NewGame();
         GameManager.Instance.Play();
     }
 

@@ -852,7 +852,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
                     position = trans.localPosition,
                     rotation = trans.localRotation.eulerAngles,
                     Transform = trans,
-                    dirt = pb.dirt,
+                    dirt = pb.gotDirt,
                     seed = pb.gotSeeds,
                     wet = pb.wet,
                     animTime = pb.currAnimTime,

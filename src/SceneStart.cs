@@ -208,15 +208,32 @@ public static class SceneStart
 
         WeatherManager weather = managers.AddComponent<WeatherManager>();
         weather.sun = sun;
+        // Weather and days: the sky's keys (night, dawn, morning, day, dusk, evening), plain greys and
+        // blues; the sun colour's alpha is the light's intensity.
+        float[] light = { 0.15f, 0.6f, 0.85f, 1, 0.6f, 0.35f };
         for (int i = 0; i < weather.colors.Length; i++)
         {
-            weather.colors[i] = new WeatherManager.ColorsPack();
+            Color sunColor = new Color(1, light[i], light[i], light[i]);
+            weather.colors[i] = new WeatherManager.ColorsPack
+            {
+                sunColor = sunColor,
+                highGradientColor = new Color(0.2f * light[i], 0.4f * light[i], light[i]),
+                lowGradientColor = new Color(0.5f * light[i], 0.6f * light[i], 0.8f * light[i])
+            };
         }
+        weather.highStormFactor = weather.lowStormFactor = new Color(0.5f, 0.5f, 0.5f);
         weather.rainChar_1 = Make("Rain1", cameraObject.transform, false, typeof(MeshRenderer));
         weather.rainChar_2 = Make("Rain2", cameraObject.transform, false, typeof(MeshRenderer));
         weather.splashChar = Make("Splash", cameraObject.transform, false, typeof(MeshRenderer));
         weather.rainPause = Make("RainPause", null, false, typeof(MeshRenderer));
         weather.splashPause = Make("SplashPause", null, false, typeof(MeshRenderer));
+        foreach (GameObject effect in new[] { weather.rainChar_1, weather.splashChar, weather.rainPause, weather.splashPause })
+        {
+            effect.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent"));
+        }
+
+        // Creative mode: the props go (PropsController); the sea's props belong under this object.
+        Make("Props").AddComponent<PropsController>();
 
         TutorialManager tutorial = managers.AddComponent<TutorialManager>();
         tutorial.craftingCells = player.Stats.craftingItemCells;

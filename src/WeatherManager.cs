@@ -190,6 +190,10 @@ public class WeatherManager : SimpleSingleton<WeatherManager>
         if (cycle > 5 && cycle < 18)
             hourInSeconds = 0.25f;
 
+        // Creative mode's clock stands still, as SaveLoadManager.NewGame sets it.
+        if (GameManager.Instance.IsCreativeMode)
+            hourInSeconds = 0;
+
         // doOnce makes sure NextDay fires once per wrap; it is rearmed only after cycle passes
         // 0.1.
         if (cycle < 0.01f && doOnce)

@@ -94,6 +94,7 @@ namespace UnityEngine
         [SerializeField] Dictionary<string, object> m_Values = new Dictionary<string, object>();
 
         Material() { }
+        public Material(Shader shader) { }
         public Material(Material source)
         {
             m_Values = new Dictionary<string, object>(source.m_Values);
@@ -117,6 +118,7 @@ namespace UnityEngine
         static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
 
         Shader() { }
+        public static Shader Find(string name) => new Shader { name = name };
 
         internal static T Read<T>(Dictionary<string, object> values, string name)
         {

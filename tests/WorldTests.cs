@@ -1,0 +1,148 @@
+using System.Linq;
+using PROJECT.Scripts;
+using Raft.Enums;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Weather and days, the world's save, creative mode and the Steam overlay, through the game's own scene.</summary>
+    public class WorldTests : EngineTest
+    {
+        static WeatherManager Weather => WeatherManager.Instance;
+
+        static void Click(string path)
+        {
+            EventSystem.Click(GameObject.Find(path));
+            Engine.Frame();
+        }
+
+        static void Play()
+        {
+            StartWithColumns();
+            Click("Canvas/MainMenuWindow/Play");
+        }
+
+        /// <summary>The scene with a plain column template, until the building pieces join it.</summary>
+        static void StartWithColumns()
+        {
+            Engine.Start(typeof(GameManager).Assembly, typeof(WorldTests).Assembly);
+            Engine.Frame();
+        }
+
+        [RuntimeInitializeOnLoadMethod]
+        static void AddColumnPrefab()
+        {
+            GameObject[] prefabs = Object.FindObjectOfType<SaveLoadManager>().prefabs;
+            prefabs[9] = new GameObject("Column");
+            prefabs[9].transform.SetParent(prefabs[0].transform.parent, false);
+        }
+
+        [Fact]
+        public void MidnightBeginsANewDayAndTheSkyFollowsTheHour()
+        {
+            Play();
+            float noonLight = Weather.sun.intensity;
+            Weather.cycle = 23.99f;
+            Engine.Run(2);
+
+            Assert.Equal(1, Weather.days);
+            Assert.Equal(1, PlayerPrefs.GetInt("TotalDays"));
+            Assert.InRange(Weather.cycle, 0, 0.1f);
+            Assert.True(Weather.sun.intensity < noonLight);
+            Assert.Equal(1, SaveLoadManager.Instance.SavingData.weatherStats.days);
+        }
+
+        [Fact]
+        public void RainComesAtItsHourWithCloudsAndWindThenStops()
+        {
+            Play();
+            Weather.days = 3;
+            Weather.rain = true;
+            Weather.rainStart = 12;
+            Weather.rainEnd = 20;
+            Weather.cloudiness = 0.65f;
+            Engine.Run(25);
+            Assert.True(Weather.rainChar_1.activeSelf);
+            Assert.True(Weather.cloudiness > 0.7f);
+            Assert.True(WeatherManager.WindSpeed > 0.8f);
+
+            Weather.rainEnd = 12;
+            Engine.Run(20);
+            Assert.False(Weather.rain);
+            Assert.False(Weather.rainChar_1.activeSelf);
+        }
+
+        [Fact]
+        public void QuitSavesTheRaftAndTheWeatherAndTheNextStartReadsThem()
+        {
+            Play();
+            SaveLoadManager saveLoad = SaveLoadManager.Instance;
+            GameObject floor = Object.Instantiate(saveLoad.prefabs[0]);
+            floor.transform.position = new Vector3(2, 1, 0);
+            saveLoad.AddNewBuildable(ItemId.Floor, floor.transform);
+            GameObject column = Object.Instantiate(saveLoad.prefabs[9], floor.transform, false);
+            column.transform.localPosition = new Vector3(0.5f, 0, 0.5f);
+            saveLoad.AddNewBuildable(ItemId.Column, column.transform);
+            Weather.days = 4;
+            Weather.cycle = 15;
+
+            Engine.Quit();
+            StartWithColumns();
+
+            Assert.Equal(4, Weather.days);
+            Assert.InRange(Weather.cycle, 15, 15.01f);
+            Assert.Equal(new Vector3(2, 1, 0), SaveLoadManager.Instance.SavingData.floors[1].position);
+            Transform loaded = SaveLoadManager.Instance.SavingData.columns.Single().Transform;
+            Assert.Equal(1, loaded.parent.GetComponent<Floor>().id);
+            Assert.Equal(new Vector3(0.5f, 0, 0.5f), loaded.localPosition);
+        }
+
+        [Fact]
+        public void APlanterIsSavedWithItsDirtFlagNotItsDirtObject()
+        {
+            Play();
+            var planter = new GameObject("PalmBox");
+            planter.transform.SetParent(SaveLoadManager.Instance.SavingData.floors[0].Transform, false);
+            var box = new GameObject("Box");
+            box.SetActive(false);
+            box.transform.SetParent(planter.transform, false);
+            PalmBox palmBox = box.AddComponent<PalmBox>();
+            palmBox.palmAnim = box.AddComponent<Animator>();
+            palmBox.dirt = Add<MeshRenderer>("Dirt", box.transform).gameObject;
+            palmBox.palm = new GameObject("Palm");
+            palmBox.palm.transform.SetParent(box.transform, false);
+            palmBox.nut_1_script = palmBox.nut_2_script = palmBox.nut_3_script = Add<Coconut>("Nut", palmBox.palm.transform);
+            box.SetActive(true);
+
+            SaveLoadManager.Instance.AddNewBuildable(ItemId.PalmBox, planter.transform);
+            Assert.False(SaveLoadManager.Instance.SavingData.palmBoxs.Single().dirt);
+        }
+
+        [Fact]
+        public void CreativeStartsWithHammerAndAxeAndNothingRunsDown()
+        {
+            StartGame();
+            GameManager.Instance.UnlockCreativeMode();
+            Click("Canvas/MainMenuWindow/Creative");
+            Engine.Frame();
+            Click("Canvas/MainMenuWindow/Play");
+            float cycle = Weather.cycle, food = Player.Instance.Stats.currentFood;
+            Engine.Run(10);
+
+            Assert.Equal(new[] { 12, 13 }, SaveLoadManager.Instance.playerSlots.Skip(15).Take(2).Select(s => s.propID[0]));
+            Assert.Equal(cycle, Weather.cycle);
+            Assert.Equal(food, Player.Instance.Stats.currentFood);
+            Assert.False(Engine.AllObjects().Single(g => g.GetComponent<PropsController>() != null).activeSelf);
+            Assert.All(Player.Instance.Stats.craftingItemCells, cell => Assert.True(cell.toggle.interactable));
+        }
+
+        [Fact]
+        public void WithoutASteamClientTheOverlayIsNotWatched()
+        {
+            StartGame();
+            Assert.Null(GameManager.Instance.GameOverlayActivated);
+        }
+    }
+}
