@@ -247,9 +247,6 @@ public static class SceneStart
             effect.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent"));
         }
 
-        // Creative mode: the props go (PropsController); the sea's props belong under this object.
-        Make("Props").AddComponent<PropsController>();
-
         TutorialManager tutorial = managers.AddComponent<TutorialManager>();
         tutorial.craftingCells = player.Stats.craftingItemCells;
         tutorial.buildingCells = player.Stats.buildingItemCells;

@@ -134,7 +134,7 @@ namespace Tests
             Assert.Equal(new[] { 12, 13 }, SaveLoadManager.Instance.playerSlots.Skip(15).Take(2).Select(s => s.propID[0]));
             Assert.Equal(cycle, Weather.cycle);
             Assert.Equal(food, Player.Instance.Stats.currentFood);
-            Assert.False(Engine.AllObjects().Single(g => g.GetComponent<PropsController>() != null).activeSelf);
+            Assert.False(Engine.AllObjects().Single(g => g.name == "Props(Clone)").activeSelf);
             Assert.All(Player.Instance.Stats.craftingItemCells, cell => Assert.True(cell.toggle.interactable));
         }
 
