@@ -1,5 +1,4 @@
 using System;
-using FMODUnity;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -8,7 +7,7 @@ using static GameManager;
 
 namespace Tests
 {
-    /// <summary>The game's own users of the plug-in stand-ins: key rebinding, language choice, saved volume.</summary>
+    /// <summary>The game's own users of the plug-in stand-ins: key rebinding, language choice.</summary>
     public class PluginTests : EngineTest
     {
         static string KeyName(string button) => InputConfigure.Instance.GetHumanNameFormButton(button);
@@ -69,20 +68,6 @@ namespace Tests
             {
                 Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", system);
             }
-        }
-
-        [Fact]
-        public void TheSavedVolumeComesBackAfterTheGameWasMutedInTheBackground()
-        {
-            StartGame();
-            AudioManager.Instance.Volume = 0.3f;
-            GameObject.Find("Managers").SendMessage("OnApplicationFocus", false);
-            Assert.Equal(0f, AudioListener.volume);
-
-            Restart();
-            RuntimeManager.GetBus("bus:/").getVolume(out var bus);
-            Assert.Equal(0.3f, AudioListener.volume);
-            Assert.Equal(0.3f, bus);
         }
     }
 }

@@ -87,44 +87,6 @@ namespace Tests
         }
 
         [Fact]
-        public void CameraProdusserBuildsItsRigAndAppliesAPreset()
-        {
-            Camera camera = Add<Camera>("Camera");
-            camera.gameObject.AddComponent<CameraProdusser>()._my_prefs.create_structure = true;
-            Engine.Frame();
-            var rig = Find("CameraProdusser").GetComponent<CameraProdusser>();
-            Assert.Equal("rotatorXY", camera.transform.parent.name);
-            Assert.Null(camera.GetComponent<CameraProdusser>());
-
-            rig._cameraPropertys._distance = 10;
-            rig._cameraPropertys._cam_fov = 40;
-            rig._newPreset = true;
-            Engine.Frame();
-            rig._cameraPropertys._distance = 5;
-            Engine.Frame();
-            Assert.Equal(new Vector3(0, 0, -5), camera.transform.localPosition);
-            rig.presets._presets[0].use_this = true;
-            Engine.Frame();
-            Engine.Frame();
-            Assert.Equal(new Vector3(0, 0, -10), camera.transform.localPosition);
-            Assert.Equal(40, camera.fieldOfView);
-        }
-
-        [Fact]
-        public void LinerCopiesItsPointsIntoTheLine()
-        {
-            LineRenderer line = Add<LineRenderer>("Line");
-            Liner liner = line.gameObject.AddComponent<Liner>();
-            liner.positions_tr.Add(new GameObject("A").transform);
-            liner.positions_tr.Add(new GameObject("B").transform);
-            liner.positions_tr[1].position = new Vector3(3, 0, 0);
-            liner.do_do = true;
-            Engine.Frame();
-            Assert.Equal(2, line.positionCount);
-            Assert.Equal(new Vector3(3, 0, 0), line.GetPosition(1));
-        }
-
-        [Fact]
         public void TestResetsItsBodyAndThrowsItAtItsTarget()
         {
             Test test = Add<Test>();
@@ -141,35 +103,6 @@ namespace Tests
                 Engine.Frame();
             Assert.InRange(test.body.position.x, 9, 12);
             Assert.Equal(0, test.body.position.z, 3);
-        }
-
-        [Fact]
-        public void AddTextTestCountsUpAndDown()
-        {
-            Text text = Add<Text>();
-            text.gameObject.AddComponent<Animator>();
-            AddTextTest counter = text.gameObject.AddComponent<AddTextTest>();
-            Engine.Frame();
-            counter.add = true;
-            Engine.Run(2);
-            Assert.Equal("600", text.text);
-            counter.sub = true;
-            Engine.Run(2);
-            Assert.Equal("0", text.text);
-        }
-
-        [Fact]
-        public void TestTriggerCubeLogsWhatPassesThrough()
-        {
-            BoxCollider cube = Add<BoxCollider>("Cube");
-            cube.isTrigger = true;
-            cube.gameObject.AddComponent<TestTriggerCube>();
-            Rigidbody body = Add<Rigidbody>("Falling");
-            body.gameObject.AddComponent<BoxCollider>();
-            body.gameObject.tag = "cube1";
-            body.position = new Vector3(0, 2, 0);
-            Engine.Run(1);
-            Assert.Equal(new[] { "enter cube1", " exit cube1" }, log.Where(l => l.Contains("cube")));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using FMODUnity;
 using PROJECT.Scripts;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -33,6 +34,8 @@ namespace Tests
             Restart();
             Assert.Equal(0.3f, AudioManager.Instance.Volume);
             Assert.Equal(0.3f, AudioListener.volume);
+            RuntimeManager.GetBus("bus:/").getVolume(out var bus);
+            Assert.Equal(0.3f, bus);
         }
 
         [Fact]
