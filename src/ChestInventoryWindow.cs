@@ -15,6 +15,7 @@ public class ChestInventoryWindow : WindowPopup
     public override void OpenWindow()
     {
         base.OpenWindow();
+        GetComponent<ChestCells>().OpenChest();
         SimpleSingleton<BaseUIManager>.Instance.BlackScreenWindow.OpenWindow();
         SimpleSingleton<BaseUIManager>.Instance.BottomPanelWindow.ChangeState(BottomPanelWindow.BottomType.Chest);
     }

@@ -206,6 +206,12 @@ public class GameManager : SimpleSingleton<GameManager>
                     BaseUIManager.Instance.InventoryWindow.CloseWindow();
                 }
                 break;
+            case GameState.ChestInventory:
+                if (InputManager.GetButtonDown("Cancel"))
+                {
+                    BaseUIManager.Instance.ChestInventoryWindow.CloseWindow();
+                }
+                break;
             case GameState.BuildingMenu:
              
                 if (InputManager.GetButtonDown("CancelAction") || InputManager.GetButtonDown("Cancel"))

@@ -176,6 +176,7 @@ public class IconDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
             // A drag that starts outside a chest saves player slots again, which also covers a
             // move from inventory into a chest.
             if (!isChest) SimpleSingleton<SaveLoadManager>.Instance.UpdateSlots();
+            else chestManager.SaveData();
         }
         
         currentHover = null;

@@ -1152,7 +1152,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
     }
 
     /// <summary>
-    /// Refreshes everything except furnaces and floor torches, then writes the file.
+    /// Refreshes everything except furnaces (FirePlace refreshes them on each change), then writes the file.
     /// </summary>
     public void SaveAll()
     {
@@ -1162,6 +1162,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
         UpdateFloorHP();
         UpdateWallTorch();
         UpdatePalmBox();
+        FloorTorchUpdate();
 
 
         SaveToFile();

@@ -17,6 +17,7 @@ public static class SceneStart
 {
     private const int SlotCount = 20;
     private const int HotbarStart = 15;
+    private const int ChestSlotCount = 10;
 
     [RuntimeInitializeOnLoadMethod]
     public static void Build()
@@ -37,7 +38,12 @@ public static class SceneStart
         sea.layer = LayerMask.NameToLayer("Water");
         sea.GetComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
         sea.transform.position = new Vector3(0, 0.5f, 0); // the surface at y 1, where floors and loot ride
-        Make("WaterCollider", sea.transform, typeof(BoxCollider)).GetComponent<BoxCollider>().isTrigger = true;
+        BoxCollider waterEdge = Make("WaterCollider", sea.transform, typeof(BoxCollider)).GetComponent<BoxCollider>();
+        waterEdge.isTrigger = true;
+        // Devices: where a bottle is filled, the sea's surface, just above the sea's own box.
+        waterEdge.tag = "Water";
+        waterEdge.size = new Vector3(1000, 1, 1000);
+        waterEdge.center = new Vector3(0, 0.05f, 0);
         Light sun = Make("Sun", null, typeof(Light)).GetComponent<Light>();
 
         // Player rig: the controller is off until play starts, as GameManager.GoMenu leaves it.
@@ -272,6 +278,7 @@ public static class SceneStart
         SceneHelpers(prefabs, sea, sun, cameraObject.transform, gameManager, weather, ui);
         SettingsAndControls(ui, prefabs, managers, cameraObject);
         InventoryUI(canvas, ui, cells, itemInfo, player.Stats);
+        ChestWindow(canvas, ui, player);
         HookAndRod(player, activeItem, cameraObject.transform);
         FloatingLoot();
     }
@@ -418,6 +425,30 @@ public static class SceneStart
         }
     }
 
+    /// <summary>
+    /// Devices: the chest window's cells, bound to the aimed-at chest's slots when it opens; items
+    /// drag between them and the hotbar's chest row.
+    /// </summary>
+    private static void ChestWindow(GameObject canvas, BaseUIManager ui, Player player)
+    {
+        ChestInventoryWindow window = ui.ChestInventoryWindow;
+        window.ToggleGroup = window.gameObject.AddComponent<ToggleGroup>();
+        window.ToggleGroup.allowSwitchOff = true;
+        ChestCells chestCells = window.gameObject.AddComponent<ChestCells>();
+        chestCells.actionsScript = player.Interactions;
+        var cells = new List<MyId>();
+        Cells(window.gameObject, window.ToggleGroup, new List<Pickable>(new Pickable[ChestSlotCount]), 0, cells, ChestSlotCount);
+        chestCells.myIdScripts = cells.ToArray();
+        foreach (MyId cell in cells)
+        {
+            cell.tag = "ChestSlot";
+            IconDragger dragger = cell.gameObject.AddComponent<IconDragger>();
+            dragger.iconDragger = canvas.transform.Find("DragIcon").gameObject;
+            dragger.isChest = true;
+            dragger.chestManager = chestCells;
+        }
+    }
+
     private static ItemInfo_Manager.ItemInfoPanel InfoPanel(GameObject window, int id)
     {
         return new ItemInfo_Manager.ItemInfoPanel { infoPanelWindow = Window<ItemInfoWindow>(window, "Info" + id), my_id = id };
@@ -516,13 +547,16 @@ public static class SceneStart
         foreach (GameObject torch in new[] { torches.torchRight, torches.torchLeft })
         {
             torch.transform.localPosition = new Vector3(0.6f, 1.5f, torch == torches.torchRight ? 0.5f : -0.5f);
+            Interactable(Make(torch == torches.torchRight ? "r_torch_interact_trigger" : "l_torch_interact_trigger", torch.transform), Vector3.one * 0.3f, 0f);
             torch.SetActive(false);
             Point(torchPoints, torch == torches.torchRight ? "TorchTriggerRight" : "TorchTriggerLeft",
                 torch.transform.localPosition, 0f, new Vector3(0.3f, 0.5f, 0.3f), 0f).layer = LayerMask.NameToLayer("WallTorch");
         }
 
         GameObject door = Piece(prefabs, "Door", new Vector3(0.2f, 2.5f, 2f), 1.25f);
-        door.AddComponent<Door>().door = Make("DoorBox", door.transform).transform;
+        Door doorLeaf = Interactable(Make("DoorBox", door.transform), new Vector3(0.3f, 2.5f, 2f), 1.25f).AddComponent<Door>();
+        doorLeaf.door = doorLeaf.transform;
+        doorLeaf.closed = true;
         GameObject stairs = Make("Stairs", prefabs);
         stairs.tag = "Raft";
         stairs.AddComponent<Floor>();
@@ -545,17 +579,43 @@ public static class SceneStart
         fire.foodShark = Make("Shark", fire.transform, false);
         fire.foodSharkFry = Make("SharkFry", fire.transform, false);
         fire.fire = Make("Fire", fire.transform, false);
-        Device(prefabs, "Chest", out GameObject chestPiece).AddComponent<Chest>();
+        fire.slot = Slot(fire.transform, "Slot");
+        Chest chest = Device(prefabs, "Chest", out GameObject chestPiece).AddComponent<Chest>();
+        for (int i = 0; i < ChestSlotCount; i++)
+        {
+            chest.slots.Add(Slot(chest.transform, "Slot" + i));
+            chest.IDs.Add(0);
+            chest.conds.Add(0);
+            chest.quants.Add(0);
+            chest.stacks.Add(0);
+        }
 
         GameObject palmBoxPiece = Piece(prefabs, "PalmBox", Vector3.one, 0.5f);
-        PalmBox palmBox = Make("Box", palmBoxPiece.transform).AddComponent<PalmBox>();
+        PalmBox palmBox = Interactable(Make("Box", palmBoxPiece.transform), Vector3.one, 0.5f).AddComponent<PalmBox>();
         palmBox.dirt = Make("Dirt", palmBox.transform, false, typeof(MeshRenderer));
-        palmBox.palm = Make("Palm", palmBox.transform, false);
+        palmBox.palm = Make("Palm", palmBox.transform);
         palmBox.palmAnim = palmBox.palm.AddComponent<Animator>();
         palmBox.leafs = Make("Leafs", palmBox.palm.transform);
-        palmBox.nut_1_script = Make("Nut1", palmBox.palm.transform).AddComponent<Coconut>();
-        palmBox.nut_2_script = Make("Nut2", palmBox.palm.transform).AddComponent<Coconut>();
-        palmBox.nut_3_script = Make("Nut3", palmBox.palm.transform).AddComponent<Coconut>();
+        // A grown nut drops a coconut to pick up (eaten as FruitSalad).
+        GameObject coconut = Make("Coconut", prefabs, typeof(BoxCollider));
+        coconut.tag = "Pickable";
+        coconut.transform.localScale = Vector3.one * 0.3f;
+        Pickable nutItem = coconut.AddComponent<Pickable>();
+        nutItem.isItem = true;
+        nutItem.propID = new[] { (int)ItemId.FruitSalad };
+        nutItem.propCond = new int[1];
+        nutItem.quantity = new[] { 1 };
+        nutItem.maxStack = new[] { 10 };
+        Coconut[] nuts = new Coconut[3];
+        for (int i = 0; i < nuts.Length; i++)
+        {
+            nuts[i] = Make("Nut" + (i + 1), palmBox.palm.transform).AddComponent<Coconut>();
+            nuts[i].transform.localPosition = new Vector3(0.3f * (i - 1), 1.2f, 0.3f);
+            nuts[i].coconut = coconut;
+        }
+        palmBox.nut_1_script = nuts[0];
+        palmBox.nut_2_script = nuts[1];
+        palmBox.nut_3_script = nuts[2];
 
         GameObject spikes = Piece(prefabs, "Spikes", new Vector3(0.3f, 0.5f, 2f), 0.25f);
         Make("thorns", spikes.transform, typeof(BoxCollider), typeof(Thorns)).layer = LayerMask.NameToLayer("Spikes");
@@ -563,7 +623,7 @@ public static class SceneStart
         FloorTorch floorTorchScript = floorTorch.AddComponent<FloorTorch>();
         floorTorchScript.fire = Make("Fire", floorTorch.transform, false);
         floorTorchScript.fat = Make("Fat", floorTorch.transform, false);
-        Make("FloorTorchInteractionTrigger", floorTorch.transform);
+        Interactable(Make("FloorTorchInteractionTrigger", floorTorch.transform), new Vector3(0.4f, 1.6f, 0.4f), 0.75f);
         GameObject net = Piece(prefabs, "ResourceNet", new Vector3(1f, 0.1f, 2f), 0f);
         net.AddComponent<ResourceNet>();
         Make("web", net.transform, typeof(BoxCollider)).layer = LayerMask.NameToLayer("Spikes");
@@ -575,7 +635,7 @@ public static class SceneStart
             buildPrefabs[0], wall, door, stairs, ceil, watermakerPiece, fireplacePiece, chestPiece,
             Piece(prefabs, "Window", new Vector3(0.2f, 2.5f, 2f), 1.25f), Piece(prefabs, "Column", new Vector3(0.3f, 2.5f, 0.3f), 1.25f),
             null, palmBoxPiece, spikes, null, floorTorch, net,
-            Piece(prefabs, "Bed", new Vector3(1f, 0.5f, 2f), 0.25f), Piece(prefabs, "Table", Vector3.one, 0.5f), rag
+            Seat(prefabs, "Bed", new Vector3(1f, 0.5f, 2f), 0.25f), Seat(prefabs, "Table", Vector3.one, 0.5f), rag
         };
         ItemId[] ids =
         {
@@ -618,7 +678,48 @@ public static class SceneStart
     private static GameObject Device(Transform prefabs, string name, out GameObject piece, string deviceName = null)
     {
         piece = Piece(prefabs, name, Vector3.one, 0.5f);
-        return Make(deviceName ?? name, Make("Trigger", piece.transform).transform);
+        return Interactable(Make(deviceName ?? name, Make("Trigger", piece.transform).transform), Vector3.one, 0.5f);
+    }
+
+    /// <summary>
+    /// Devices: what the Action ray finds, a trigger box on the Interactions layer tagged Interactable.
+    /// </summary>
+    private static GameObject Interactable(GameObject target, Vector3 size, float centerY)
+    {
+        target.tag = "Interactable";
+        target.layer = LayerMask.NameToLayer("Interactions");
+        BoxCollider box = target.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = size;
+        box.center = new Vector3(0f, centerY, 0f);
+        return target;
+    }
+
+    /// <summary>
+    /// Devices: a bed or a table, its lower-case child that Action finds and the "CamPos" that the
+    /// camera moves to (a bed's under the bed child, a table's beside it).
+    /// </summary>
+    private static GameObject Seat(Transform prefabs, string name, Vector3 size, float centerY)
+    {
+        GameObject piece = Piece(prefabs, name, size, centerY);
+        GameObject seat = Interactable(Make(name.ToLower(), piece.transform), size, centerY);
+        Transform camPos = Make("CamPos", name == "Bed" ? seat.transform : piece.transform).transform;
+        camPos.localPosition = name == "Bed" ? new Vector3(0f, 0.8f, -0.6f) : new Vector3(0f, 1.2f, -0.9f);
+        return piece;
+    }
+
+    /// <summary>
+    /// Devices: a slot that a device holds items in, as the player's slots are.
+    /// </summary>
+    private static Pickable Slot(Transform parent, string name)
+    {
+        Pickable slot = Make(name, parent).AddComponent<Pickable>();
+        slot.isSlot = true;
+        slot.propID = new int[1];
+        slot.propCond = new int[1];
+        slot.quantity = new int[1];
+        slot.maxStack = new int[1];
+        return slot;
     }
 
     /// <summary>

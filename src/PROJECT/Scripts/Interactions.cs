@@ -189,7 +189,7 @@ namespace PROJECT.Scripts
 
         /// <summary>
         /// Same motion as CamToBed but ends without a day skip; the player leaves through
-        /// ActionCancel/Cancel in Update, which runs CamToChar.
+        /// CancelAction/Cancel in Update, which runs CamToChar.
         /// </summary>
         private IEnumerator CamToTable()
         {
@@ -940,7 +940,7 @@ namespace PROJECT.Scripts
             {
                 // Cancel while sitting runs the same return path as waking, which also clears
                 // isSitting.
-                if (InputManager.GetButtonUp("ActionCancel") || InputManager.GetButtonUp("Cancel"))
+                if (InputManager.GetButtonUp("CancelAction") || InputManager.GetButtonUp("Cancel"))
                     StartCoroutine(CamToChar());
             }
 
