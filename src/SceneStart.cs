@@ -278,7 +278,7 @@ public static class SceneStart
         SceneHelpers(prefabs, sea, sun, cameraObject.transform, gameManager, weather, ui);
         SettingsAndControls(ui, prefabs, managers, cameraObject);
         InventoryUI(canvas, ui, cells, itemInfo, player.Stats);
-        ChestWindow(canvas, ui, player);
+        DevicesUI(canvas, ui, player, tutorial);
         HookAndRod(player, activeItem, cameraObject.transform);
         FloatingLoot();
     }
@@ -427,10 +427,11 @@ public static class SceneStart
 
     /// <summary>
     /// Devices: the chest window's cells, bound to the aimed-at chest's slots when it opens; items
-    /// drag between them and the hotbar's chest row.
+    /// drag between them and the hotbar's chest row. The hint a floor torch with no oil shows.
     /// </summary>
-    private static void ChestWindow(GameObject canvas, BaseUIManager ui, Player player)
+    private static void DevicesUI(GameObject canvas, BaseUIManager ui, Player player, TutorialManager tutorial)
     {
+        tutorial.floorTorchTutor = Make("FloorTorchTutor", canvas.transform, false, typeof(RectTransform));
         ChestInventoryWindow window = ui.ChestInventoryWindow;
         window.ToggleGroup = window.gameObject.AddComponent<ToggleGroup>();
         window.ToggleGroup.allowSwitchOff = true;
@@ -743,7 +744,7 @@ public static class SceneStart
         Transform corners = Group(controller, "CornerPoints", ItemId.Column);
         Transform middle = Group(controller, "MiddlePoints", ItemId.Stairs, ItemId.Watermaker, ItemId.Fireplace, ItemId.Chest,
             ItemId.Bed, ItemId.Table, ItemId.TorchFloor, ItemId.PalmBox, ItemId.RagSmall);
-        Point(middle, "Trigger", new Vector3(0f, 0.1f, 0f), 0f, new Vector3(1f, 0.5f, 1f), 0.25f);
+        Point(middle, "Trigger", new Vector3(0f, 0.1f, 0f), 0f, new Vector3(1f, 0.4f, 1f), 0.2f);
         for (int side = 0; side < 4; side++)
         {
             Quaternion turn = Quaternion.Euler(0f, side * 90f, 0f);
