@@ -163,12 +163,11 @@ namespace PROJECT.Scripts
         }
 
         /// <summary>
-        /// Loops until the camera exactly matches the target pose; exact equality is reached
-        /// because MoveTowards and MoveTowardsAngle clamp at the target.
+        /// Loops until the camera is at the target pose (AtPose).
         /// </summary>
         private IEnumerator CamToBed()//IEnumerator nearly the same as CamToChar
         {
-            while (FpsCamera.transform.eulerAngles != bedCamRot || FpsCamera.transform.position != bedCamPos)
+            while (!AtPose(bedCamPos, bedCamRot))
             {
                 // At 5 units per second a 2-unit move takes about 0.4 s; angles turn at 125
                 // degrees per second.
@@ -193,7 +192,7 @@ namespace PROJECT.Scripts
         /// </summary>
         private IEnumerator CamToTable()
         {
-            while (FpsCamera.transform.eulerAngles != bedCamRot || FpsCamera.transform.position != bedCamPos)
+            while (!AtPose(bedCamPos, bedCamRot))
             {
                 FpsCamera.transform.position = Vector3.MoveTowards(FpsCamera.transform.position, bedCamPos, Time.deltaTime * 5f);
                 Vector3 eulerAngles = FpsCamera.transform.eulerAngles;
@@ -203,6 +202,17 @@ namespace PROJECT.Scripts
                 FpsCamera.transform.eulerAngles = new Vector3(x, y, z);
                 yield return new WaitForFixedUpdate();
             }
+        }
+
+        /// <summary>
+        /// Within 0.05 units and a degree of the pose: the raft under the bed or table bobs on the
+        /// waves between steps, so an exact match may never come.
+        /// </summary>
+        private bool AtPose(Vector3 pos, Vector3 rot)
+        {
+            Transform cam = FpsCamera.transform;
+            Quaternion target = Quaternion.Euler(rot);
+            return Vector3.Distance(cam.position, pos) < 0.05f && Vector3.Angle(cam.forward, target * Vector3.forward) < 1f && Vector3.Angle(cam.up, target * Vector3.up) < 1f;
         }
 
         /// <summary>
@@ -240,7 +250,7 @@ namespace PROJECT.Scripts
         /// </summary>
         private IEnumerator CamToChar()//IEnumerator nearly the same as CamToBed
         {
-            while (FpsCamera.transform.eulerAngles != camRot || FpsCamera.transform.position != camPos)
+            while (!AtPose(camPos, camRot))
             {
                 FpsCamera.transform.position = Vector3.MoveTowards(FpsCamera.transform.position, camPos, Time.deltaTime * 5f);
                 Vector3 eulerAngles = FpsCamera.transform.eulerAngles;
