@@ -347,9 +347,8 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
     }
 
     /// <summary>
-    /// Rebuilds scene objects from SavingData. Floors come first and walls next, and many later
-    /// kinds are parented to floors, ceilings or stairs. Stairs and ceilings are built near the
-    /// end, so items that point to them at this point find no Transform and stay at the root.
+    /// Rebuilds scene objects from SavingData. Floors come first, then ceilings and stairs, so the
+    /// later kinds find the floor, ceiling or stair they are parented to.
     /// </summary>
     void LoadBuildings()
     {
@@ -370,6 +369,42 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
                 // Transform from here, and a null Transform means the object was removed.
                 floor.Transform = go.transform;
                 floor.id = go.GetComponent<Floor>().id;
+            }
+
+        if (SavingData.ceils.Count > 0)
+            foreach (var ceil in SavingData.ceils)
+            {
+                var go = Instantiate(GetPrefabObject(ItemId.Ceil));
+
+                FindAndSetParent_FloorCeilStair(ceil.pid, go);
+
+                ceil.Transform = go.transform;
+                go.transform.localPosition = ceil.position;
+                go.transform.localRotation = Quaternion.Euler(ceil.rotation);
+
+
+                var floor = go.GetComponent<Floor>();
+                floor.id = ceil.id;
+                floor.health = ceil.health;
+            }
+
+        if (SavingData.stairs.Count > 0)
+            foreach (var stair in SavingData.stairs)
+            {
+                var go = Instantiate(GetPrefabObject(ItemId.Stairs));
+
+                FindAndSetParent_FloorCeilStair(stair.pid, go);
+
+                stair.Transform = go.transform;
+                go.transform.localPosition = stair.position;
+                go.transform.localRotation = Quaternion.Euler(stair.rotation);
+
+
+                // Stairs and ceilings carry a Floor component and share the floor id sequence, so
+                // they can be parents too.
+                var floor = go.GetComponent<Floor>();
+                floor.id = stair.id;
+                floor.health = stair.health;
             }
 
         if (SavingData.walls.Count > 0)
@@ -607,43 +642,6 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
                     setChest.slots[i].maxStack[0] = chest.stacks[i];
                 }
             }
-
-        if (SavingData.stairs.Count > 0)
-            foreach (var stair in SavingData.stairs)
-            {
-                var go = Instantiate(GetPrefabObject(ItemId.Stairs));
-
-                FindAndSetParent_FloorCeilStair(stair.pid, go);
-
-                stair.Transform = go.transform;
-                go.transform.localPosition = stair.position;
-                go.transform.localRotation = Quaternion.Euler(stair.rotation);
-
-
-                // Stairs and ceilings carry a Floor component and share the floor id sequence, so
-                // they can be parents too.
-                var floor = go.GetComponent<Floor>();
-                floor.id = stair.id;
-                floor.health = stair.health;
-            }
-
-        if (SavingData.ceils.Count > 0)
-            foreach (var ceil in SavingData.ceils)
-            {
-                var go = Instantiate(GetPrefabObject(ItemId.Ceil));
-
-                FindAndSetParent_FloorCeilStair(ceil.pid, go);
-
-                ceil.Transform = go.transform;
-                go.transform.localPosition = ceil.position;
-                go.transform.localRotation = Quaternion.Euler(ceil.rotation);
-
-
-                var floor = go.GetComponent<Floor>();
-                floor.id = ceil.id;
-                floor.health = ceil.health;
-            }
-
 
         if (SavingData.ragSmalls.Count > 0)
             foreach (var rag in SavingData.ragSmalls)

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using PROJECT.Scripts;
 using Raft.Enums;
 using UnityEngine;
@@ -62,10 +64,10 @@ namespace Tests
         }
 
         /// <summary>Chooses the cell, aims from the middle of the start floor and builds once, then leaves build mode.</summary>
-        void Place(string cell, Vector3 at)
+        void Place(string cell, Vector3 at, Vector3? from = null)
         {
             BuildMode(cell);
-            Aim(OnFloor(0, 1.65f, -0.3f), at);
+            Aim(from ?? OnFloor(0, 1.65f, -0.3f), at);
             Engine.Frame();
             Engine.Frame();
             Press(KeyCode.Mouse0);
@@ -146,6 +148,56 @@ namespace Tests
             Restart();
             Assert.Empty(Saved.walls);
             Assert.Single(Saved.floors);
+        }
+
+        static IEnumerable<IEnumerable<SavingBuildableItem>> Records() =>
+            typeof(SavingData).GetFields().Select(f => f.GetValue(Saved)).OfType<IEnumerable<SavingBuildableItem>>();
+
+        /// <summary>Each placed piece's parent id, its parent's id and its place there, from every record but the floors'.</summary>
+        static List<(int, int, Vector3)> Parents() => Records().SelectMany(list => list).Where(r => !(r is SBIFloor))
+            .Select(r => ((int)((dynamic)r).pid, r.Transform.parent.GetComponent<Floor>().id, r.Transform.localPosition)).ToList();
+
+        [Fact]
+        public void EveryKindOfPieceComesBackUnderItsParentAfterARestart()
+        {
+            Play(Hammer, 50);
+            Give(1, 2, 50);
+            Give(2, 3, 50);
+            Give(3, 10, 50);
+            Give(4, 42, 50);
+            Give(5, 1, 50);
+            Give(6, 1, 50);
+            Slot(15).propCond[0] = 1000;
+            // Seven floors round the start floor, a bed over the first two; a wall, a ceiling over it and on the
+            // ceiling a door, a window, a column and stairs; spikes and a net on outer edges; the other pieces
+            // on the floors' middles, but the planter, which the boxes' overlap never lets place, as Interactions places it.
+            int[,] floors = { { 0, 2 }, { 0, -2 }, { 2, 0 }, { -2, 0 }, { 2, 2 }, { 2, -2 }, { -2, 2 } };
+            for (int i = 0; i < 7; i++)
+            {
+                Place("FloorCell", OnFloor(floors[i, 0], 0.1f, floors[i, 1]), OnFloor(0, 1.65f, i < 4 ? 0 : floors[i, 1]));
+                if (i == 0) Place("Cell2", OnFloor(0, 1.2f, 1f));
+                if (i == 0) Place("Cell6", OnFloor(0, 2.6f, 0.3f));
+                if (i == 1) Place("Cell13", OnFloor(0, 0.3f, 0), OnFloor(0, 1.65f, 1.2f));
+            }
+            Place("Cell3", OnFloor(1, 3.5f, 0), OnFloor(0, 4.25f, -0.3f));
+            Place("Cell4", OnFloor(0, 3.5f, 1), OnFloor(0, 4.25f, -0.3f));
+            Place("Cell5", OnFloor(-1, 3.5f, -1), OnFloor(0, 4.25f, -0.3f));
+            Place("Cell7", OnFloor(0, 2.9f, 0), OnFloor(0, 4.25f, 1.2f));
+            Place("Cell9", OnFloor(3, 0.3f, 0), OnFloor(2, 1.65f, 0));
+            Place("Cell10", OnFloor(-3, 0.3f, 0), OnFloor(-2, 1.65f, 0));
+            string[] middles = { "Cell0", "Cell1", "Cell8", "Cell14", "Cell11", "Cell16" };
+            for (int i = 0; i < middles.Length; i++)
+            {
+                int f = i == 0 ? 0 : i + 1;
+                Place(middles[i], OnFloor(floors[f, 0], 0.3f, floors[f, 1]), OnFloor(floors[f, 0], 1.65f, floors[f, 1] + 1.2f));
+            }
+            SaveLoadManager.Instance.AddNewBuildable(ItemId.PalmBox, Object.Instantiate(SaveLoadManager.Instance.prefabs[11], Saved.floors[1].Transform, false).transform);
+            Assert.All(Records(), Assert.NotEmpty);
+            Assert.Equal(24, Records().Sum(list => list.Count()));
+            List<(int, int, Vector3)> placed = Parents();
+
+            Restart();
+            Assert.Equal(placed, Parents());
         }
     }
 }
