@@ -18,25 +18,10 @@ namespace Tests
             Engine.Frame();
         }
 
-        static void Play()
+        void Play()
         {
-            StartWithColumns();
+            StartGame();
             Click("Canvas/MainMenuWindow/Play");
-        }
-
-        /// <summary>The scene with a plain column template, until the building pieces join it.</summary>
-        static void StartWithColumns()
-        {
-            Engine.Start(typeof(GameManager).Assembly, typeof(WorldTests).Assembly);
-            Engine.Frame();
-        }
-
-        [RuntimeInitializeOnLoadMethod]
-        static void AddColumnPrefab()
-        {
-            GameObject[] prefabs = Object.FindObjectOfType<SaveLoadManager>().prefabs;
-            prefabs[9] = new GameObject("Column");
-            prefabs[9].transform.SetParent(prefabs[0].transform.parent, false);
         }
 
         [Fact]
@@ -88,8 +73,7 @@ namespace Tests
             Weather.days = 4;
             Weather.cycle = 15;
 
-            Engine.Quit();
-            StartWithColumns();
+            Restart();
 
             Assert.Equal(4, Weather.days);
             Assert.InRange(Weather.cycle, 15, 15.01f);
@@ -103,21 +87,10 @@ namespace Tests
         public void APlanterIsSavedWithItsDirtFlagNotItsDirtObject()
         {
             Play();
-            var planter = new GameObject("PalmBox");
-            planter.transform.SetParent(SaveLoadManager.Instance.SavingData.floors[0].Transform, false);
-            var box = new GameObject("Box");
-            box.SetActive(false);
-            box.transform.SetParent(planter.transform, false);
-            PalmBox palmBox = box.AddComponent<PalmBox>();
-            palmBox.palmAnim = box.AddComponent<Animator>();
-            palmBox.dirt = Add<MeshRenderer>("Dirt", box.transform).gameObject;
-            palmBox.palm = new GameObject("Palm");
-            palmBox.palm.transform.SetParent(box.transform, false);
-            palmBox.nut_1_script = palmBox.nut_2_script = palmBox.nut_3_script = Add<Coconut>("Nut", palmBox.palm.transform);
-            box.SetActive(true);
-
+            GameObject planter = Object.Instantiate(SaveLoadManager.Instance.prefabs[11], SaveLoadManager.Instance.SavingData.floors[0].Transform, false);
+            planter.GetComponentInChildren<PalmBox>().gotDirt = true;
             SaveLoadManager.Instance.AddNewBuildable(ItemId.PalmBox, planter.transform);
-            Assert.False(SaveLoadManager.Instance.SavingData.palmBoxs.Single().dirt);
+            Assert.True(SaveLoadManager.Instance.SavingData.palmBoxs.Single().dirt);
         }
 
         [Fact]
