@@ -558,15 +558,22 @@ public static class SceneStart
         palmBox.nut_3_script = Make("Nut3", palmBox.palm.transform).AddComponent<Coconut>();
 
         GameObject spikes = Piece(prefabs, "Spikes", new Vector3(0.3f, 0.5f, 2f), 0.25f);
-        Make("thorns", spikes.transform, typeof(BoxCollider), typeof(Thorns)).layer = LayerMask.NameToLayer("Spikes");
+        GameObject thorns = Make("thorns", spikes.transform, typeof(BoxCollider), typeof(Thorns));
+        thorns.layer = LayerMask.NameToLayer("Spikes");
+        thorns.GetComponent<BoxCollider>().isTrigger = true;
         GameObject floorTorch = Piece(prefabs, "TorchFloor", new Vector3(0.3f, 1.5f, 0.3f), 0.75f);
         FloorTorch floorTorchScript = floorTorch.AddComponent<FloorTorch>();
         floorTorchScript.fire = Make("Fire", floorTorch.transform, false);
         floorTorchScript.fat = Make("Fat", floorTorch.transform, false);
         Make("FloorTorchInteractionTrigger", floorTorch.transform);
         GameObject net = Piece(prefabs, "ResourceNet", new Vector3(1f, 0.1f, 2f), 0f);
-        net.AddComponent<ResourceNet>();
-        Make("web", net.transform, typeof(BoxCollider)).layer = LayerMask.NameToLayer("Spikes");
+        GameObject web = Make("web", net.transform, typeof(BoxCollider), typeof(ResourceNet));
+        web.layer = LayerMask.NameToLayer("Spikes");
+        GameObject netTrigger = Make("Net", web.transform, typeof(BoxCollider));
+        netTrigger.tag = "Net";
+        netTrigger.layer = LayerMask.NameToLayer("Ignore Raycast");
+        netTrigger.GetComponent<BoxCollider>().isTrigger = true;
+        netTrigger.GetComponent<BoxCollider>().size = new Vector3(1f, 0.5f, 2f);
         GameObject rag = Piece(prefabs, "RagSmall", new Vector3(1f, 0.05f, 1f), 0f);
         rag.AddComponent<Scripts.Items.BuildItem>().itemId = ItemId.RagSmall;
 
@@ -842,11 +849,12 @@ public static class SceneStart
     }
 
     /// <summary>
-    /// Salvage: pieces that float toward the raft on the waves (-x), ahead of it on both sides.
+    /// Salvage: pieces that float toward the raft on the waves (-x), ahead of it on both sides, one
+    /// past its edge within reach.
     /// </summary>
     private static void FloatingLoot()
     {
-        var places = new[] { new Vector3(12, 1, 6), new Vector3(30, 1, -5), new Vector3(45, 1, 9) };
+        var places = new[] { new Vector3(12, 1, 6), new Vector3(20, 1, -1.9f), new Vector3(45, 1, 9) };
         foreach (Vector3 place in places)
         {
             GameObject piece = Make("Pickable", null, typeof(MeshRenderer), typeof(MeshCollider), typeof(Rigidbody));
