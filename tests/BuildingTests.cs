@@ -66,8 +66,10 @@ namespace Tests
         /// <summary>Chooses the cell, aims from the middle of the start floor and builds once, then leaves build mode.</summary>
         void Place(string cell, Vector3 at, Vector3? from = null)
         {
+            Vector3 eye = from ?? OnFloor(0, 1.65f, -0.3f);
+            Aim(eye, eye + Vector3.up);
             BuildMode(cell);
-            Aim(from ?? OnFloor(0, 1.65f, -0.3f), at);
+            Aim(eye, at);
             Engine.Frame();
             Engine.Frame();
             Press(KeyCode.Mouse0);
@@ -170,7 +172,7 @@ namespace Tests
             Slot(15).propCond[0] = 1000;
             // Seven floors round the start floor, a bed over the first two; a wall, a ceiling over it and on the
             // ceiling a door, a window, a column and stairs; spikes and a net on outer edges; the other pieces
-            // on the floors' middles, but the planter, which the boxes' overlap never lets place, as Interactions places it.
+            // on the floors' middles, the planter as Interactions places it (its build check stands among fewer pieces in DeviceTests).
             int[,] floors = { { 0, 2 }, { 0, -2 }, { 2, 0 }, { -2, 0 }, { 2, 2 }, { 2, -2 }, { -2, 2 } };
             for (int i = 0; i < 7; i++)
             {
