@@ -265,7 +265,15 @@ public class GameManager : SimpleSingleton<GameManager>
         Player.Instance.fpsController.gameObject.SetActive(true);
         SetShark();
         ChangeState(GameState.InGame);
+        // The session's first play resumes a tutorial at its stage.
+        if (!played)
+        {
+            played = true;
+            TutorialManager.Instance.Check();
+        }
     }
+
+    private bool played;
     
     /// <summary>
     /// Requesting the current state does nothing, so a window is never reopened twice. None and

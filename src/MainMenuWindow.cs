@@ -42,7 +42,11 @@ public class MainMenuWindow : WindowPopup
         // A creative world without a save starts as New Game sets it up: the hammer and the axe.
         if (GameManager.Instance.IsCreativeMode && !SaveLoadManager.Instance.HasSaves)
             SaveLoadManager.Instance.NewGame();
+        // A survival world without a save is new: the tutorial is offered.
+        bool isNew = !GameManager.Instance.IsCreativeMode && !SaveLoadManager.Instance.HasSaves;
         GameManager.Instance.Play();
+        if (isNew)
+            TutorialManager.Instance.tutorialWindows[0].OpenWindow();
     }
 
     public void Button_NewGame()

@@ -6,7 +6,7 @@ using UnityEngine;
 public class NewGameAcceptWindow : WindowPopup
 {
     /// <summary>
-    /// Yes: the saved game is replaced by a new one, which starts at once.
+    /// Yes: the saved game is replaced by a new one, which starts at once (survival offers the tutorial).
     /// </summary>
     public void Button_Yes()
     {
@@ -14,6 +14,9 @@ public class NewGameAcceptWindow : WindowPopup
         CloseWindow();
         SaveLoadManager.Instance.NewGame();
         GameManager.Instance.Play();
+        // A new survival game offers the tutorial.
+        if (!GameManager.Instance.IsCreativeMode)
+            TutorialManager.Instance.tutorialWindows[0].OpenWindow();
     }
 
     /// <summary>

@@ -274,6 +274,76 @@ public static class SceneStart
         InventoryUI(canvas, ui, cells, itemInfo, player.Stats);
         HookAndRod(player, activeItem, cameraObject.transform);
         FloatingLoot();
+        Tutorial(tutorial, canvas, buildPrefabs[0], gameManager);
+    }
+
+    /// <summary>
+    /// The tutorial: its dialog windows (0 offers it to a new survival game; each other page's button
+    /// turns to the next page or calls the stage it leads to), the torch hint, and on each floor the
+    /// limits that hold the player on the raft, which only the player meets.
+    /// </summary>
+    private static void Tutorial(TutorialManager tutorial, GameObject canvas, GameObject floorPrefab, GameManager gameManager)
+    {
+        tutorial.floorTorchTutor = Make("FloorTorchTutor", canvas.transform, false);
+        var stages = new UnityEngine.Events.UnityAction[45];
+        stages[2] = tutorial.Tutor_2;
+        stages[3] = tutorial.Tutor_3;
+        stages[5] = tutorial.Tutor_4;
+        stages[6] = tutorial.Tutor_5;
+        stages[7] = tutorial.Tutor_6;
+        stages[8] = () => { tutorial.Button_Tutor7_8(); tutorial.Tutor_7(); };
+        stages[9] = tutorial.Tutor_8;
+        stages[10] = () => { tutorial.Button_Tutor7_8_1(); tutorial.Tutor_7(); };
+        stages[12] = () => { tutorial.Button_Tutor8(); tutorial.Tutor_9(); };
+        stages[13] = tutorial.Tutor_10;
+        stages[14] = tutorial.Tutor_10_1;
+        stages[16] = tutorial.Tutor_11;
+        stages[21] = tutorial.Tutor_12;
+        stages[24] = tutorial.Tutor_13;
+        stages[25] = tutorial.Tutor_14;
+        stages[26] = tutorial.Tutor_15;
+        stages[27] = tutorial.Tutor_16;
+        stages[28] = tutorial.Tutor_17;
+        stages[33] = tutorial.Tutor_18;
+        stages[35] = tutorial.Tutor_19;
+        stages[36] = tutorial.Tutor_20;
+        stages[39] = tutorial.Tutor_21;
+        stages[40] = tutorial.SharkGreetings;
+        stages[43] = tutorial.Tutor_22;
+        stages[44] = tutorial.Tutor_25;
+        tutorial.tutorialWindows = new UI.InGame.TutorialWindow[stages.Length];
+        for (int i = stages.Length - 1; i >= 0; i--)
+        {
+            UI.InGame.TutorialWindow window = tutorial.tutorialWindows[i] = Window<UI.InGame.TutorialWindow>(canvas, "TutorialWindow" + i);
+            UI.InGame.TutorialWindow page = i + 1 < stages.Length ? tutorial.tutorialWindows[i + 1] : null;
+            UnityEngine.Events.UnityAction next = stages[i] ?? page.OpenWindow;
+            if (i == 0)
+            {
+                next = () => { tutorial.NewGame(); tutorial.TutorStart(); gameManager.SetShark(); };
+                Button(window.gameObject, "Skip", () => { window.CloseWindow(); tutorial.TutorSkip(); gameManager.SetShark(); });
+            }
+            window.nextButton = Button(window.gameObject, i == 0 ? "Start" : "Next", () => { window.CloseWindow(); next(); });
+        }
+
+        int limitLayer = LayerMask.NameToLayer("TutorialLimit");
+        for (int layer = 1; layer < 32; layer++)
+        {
+            Physics.IgnoreLayerCollision(limitLayer, layer);
+        }
+        var limits = new BoxCollider[4];
+        for (int side = 0; side < 4; side++)
+        {
+            GameObject limit = Make("TutorialLimit", floorPrefab.transform, typeof(BoxCollider));
+            limit.tag = "TutorialLimit";
+            limit.layer = limitLayer;
+            limit.transform.localRotation = Quaternion.Euler(0, side * 90, 0);
+            limit.transform.localPosition = limit.transform.localRotation * new Vector3(1.05f, 0, 0);
+            limits[side] = limit.GetComponent<BoxCollider>();
+            limits[side].size = new Vector3(0.05f, 2.5f, 1.2f);
+            limits[side].center = new Vector3(0, 1.25f, 0);
+            limits[side].enabled = false;
+        }
+        floorPrefab.GetComponent<Floor>().tutorialLimites = limits;
     }
 
     /// <summary>

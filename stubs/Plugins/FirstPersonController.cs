@@ -1,6 +1,8 @@
 // Stand-in for the project's modified Standard Assets FirstPersonController
 // (UnityStandardAssets.Characters.FirstPerson): walks by the Horizontal/Vertical axes, turns by Mouse X
-// (body yaw) and Mouse Y (the child camera's pitch), and knows whether the raft is just below it.
+// (body yaw) and Mouse Y (the child camera's pitch), is stopped by a solid collider it would walk into (or on into) above
+// its step height, and knows whether the raft is just below it.
+using System.Linq;
 using UnityEngine;
 
 namespace UnityStandardAssets.Characters.FirstPerson
@@ -20,7 +22,8 @@ namespace UnityStandardAssets.Characters.FirstPerson
             var right = transform.right; right.y = 0f; right.Normalize();
             var move = new Vector2(InputManager.GetAxis("Horizontal"), InputManager.GetAxis("Vertical"));
             if (move.sqrMagnitude > 1f) move.Normalize();
-            transform.position += (forward * move.y + right * move.x) * m_WalkSpeed * Time.deltaTime;
+            var step = (forward * move.y + right * move.x) * m_WalkSpeed * Time.deltaTime;
+            if (step != Vector3.zero && !Blocked(step)) transform.position += step;
 
             float yaw = InputManager.GetAxis("Mouse X") * Sensitivity, pitch = InputManager.GetAxis("Mouse Y") * Sensitivity;
             if (yaw != 0f) transform.Rotate(0f, yaw, 0f, Space.World);
@@ -33,6 +36,15 @@ namespace UnityStandardAssets.Characters.FirstPerson
             }
 
             onRaft = Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, 1.5f, LayerMask.GetMask("Raft"));
+        }
+
+        bool Blocked(Vector3 step)
+        {
+            var body = GetComponent<CharacterController>();
+            if (body == null) return false;
+            Bounds now = body.bounds, next = new Bounds(now.center + step, now.size);
+            return Physics.Live().Any(c => !c.isTrigger && !c.transform.IsChildOf(transform) && c.bounds.max.y > now.min.y + body.stepOffset
+                && !Physics.GetIgnoreLayerCollision(gameObject.layer, c.gameObject.layer) && c.bounds.Intersects(next) && Vector3.Dot(step, c.bounds.center - now.center) > 0f);
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's physics (Physics, colliders, Rigidbody, CharacterController, joints,
 // LayerMask): approximate. Colliders are world axis-aligned boxes; queries test them; bodies move by
 // velocity and gravity; a spring joint keeps its connected body within reach; overlapping pairs get trigger and
-// collision messages, and a moving body is pushed out of a solid collider it meets.
+// collision messages, and a moving body is pushed out of a solid collider it meets; layers set to ignore each
+// other (the project's collision matrix) neither touch nor push.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +27,7 @@ namespace UnityEngine
         static readonly string[] names = new string[32];
         static LayerMask()
         {
-            string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Raft", "Interactions", "Spikes", "WallTorch", "Shark" };
+            string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Raft", "Interactions", "Spikes", "WallTorch", "Shark", "TutorialLimit" };
             for (int i = 0; i < builtIn.Length; i++) names[i] = builtIn[i];
         }
 
@@ -227,7 +228,11 @@ namespace UnityEngine
         class Pair { public Collider a, b; public bool trigger; }
         static List<Pair> touching = new List<Pair>();
 
-        internal static void Reset() { touching = new List<Pair>(); gravity = new Vector3(0, -9.81f, 0); queriesHitTriggers = true; }
+        internal static void Reset() { touching = new List<Pair>(); gravity = new Vector3(0, -9.81f, 0); queriesHitTriggers = true; ignored = new bool[32, 32]; }
+
+        static bool[,] ignored = new bool[32, 32];
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) => ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
 
         /// <summary>Every enabled collider on an active object, in creation order.</summary>
         internal static IEnumerable<Collider> Live() => Engine.AllObjects().Where(g => g.activeInHierarchy)
@@ -258,6 +263,7 @@ namespace UnityEngine
                     var B = cols[j];
                     if (i == j || (j < i && (B.rb != null || B.cc))) continue;
                     if (A.c.gameObject == B.c.gameObject || (A.rb != null && A.rb == B.rb)) continue;
+                    if (ignored[A.c.gameObject.layer, B.c.gameObject.layer]) continue;
                     bool trigger = A.c.isTrigger || B.c.isTrigger;
                     if (!trigger && !(A.rb != null && !A.rb.isKinematic) && !(B.rb != null && !B.rb.isKinematic)) continue;
                     if (!A.box.Intersects(B.box)) continue;
