@@ -148,7 +148,7 @@ public static class SceneStart
         ui.ChestInventoryWindow = Window<ChestInventoryWindow>(canvas);
         ui.BuildingWindow = Window<BuildingWindow>(canvas);
         ui.CraftingWindow = Window<CraftingWindow>(canvas);
-        player.Stats.craftingItemCells = MenuCells<CraftingItemCellUI>(ui.CraftingWindow.gameObject, 6);
+        player.Stats.craftingItemCells = MenuCells<CraftingItemCellUI>(ui.CraftingWindow.gameObject, 7);
         player.Stats.buildingItemCells = MenuCells<BuildingItemCellUI>(ui.BuildingWindow.gameObject, BuildingCells.Length);
         CraftingRecipes(ui.CraftingWindow, player.Stats);
         ui.DeadWindow = Window<DeadWindow>(canvas);
@@ -285,6 +285,19 @@ public static class SceneStart
     private static void Tutorial(TutorialManager tutorial, GameObject canvas, GameObject floorPrefab, GameManager gameManager)
     {
         tutorial.floorTorchTutor = Make("FloorTorchTutor", canvas.transform, false);
+        // The cells the tutorial locks and opens stage by stage; the rope, crafted from its start, is not
+        // among them.
+        CraftingItemCellUI[] cells = tutorial.craftingCells;
+        tutorial.craftingCells = new[] { cells[0], cells[1], cells[2], cells[3], cells[4], cells[6] };
+        // They open as the tutorial, Continue or the creative mode opens them.
+        foreach (CraftingItemCellUI cell in tutorial.craftingCells)
+        {
+            cell.toggle.interactable = false;
+        }
+        for (int i = 0; i < 3; i++)
+        {
+            tutorial.buildingCells[i].toggle.interactable = false;
+        }
         var stages = new UnityEngine.Events.UnityAction[45];
         stages[2] = tutorial.Tutor_2;
         stages[3] = tutorial.Tutor_3;
@@ -497,7 +510,8 @@ public static class SceneStart
     /// Crafting and levels: a Crafting recipe on each crafting cell, checked when its toggle turns on
     /// or off, and the craft button, which crafts the chosen recipe once Check found its materials
     /// (the craft sound gives the experience). Cells 0 to 5 are what the tutorial waits for after
-    /// crafting (hammer, bucket, cup, fishing rod, spear, rope). The building cells past those that
+    /// crafting (hammer, bucket, cup, fishing rod, spear, rope); the axe is the tutorial's sixth locked
+    /// cell, since the rope must stay open in it. The building cells past those that
     /// the tutorial and Continue open carry the levels SetLvlTexts opens them at.
     /// </summary>
     private static void CraftingRecipes(CraftingWindow window, CharacterStats stats)
@@ -511,6 +525,7 @@ public static class SceneStart
             new[] { 34, 1, 1, 100, 1, 2, 10, 3 },  // fishing rod: planks, rope
             new[] { 19, 1, 1, 100, 1, 2, 2, 2 },   // spear: planks, scrap
             new[] { 10, 1, 50, 0, 4, 2 },          // rope: seaweed
+            new[] { 13, 1, 1, 100, 1, 2, 2, 2 },   // axe: planks, scrap
         };
         window.ToggleGroup = window.gameObject.AddComponent<ToggleGroup>();
         window.ToggleGroup.allowSwitchOff = true;
