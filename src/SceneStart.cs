@@ -138,6 +138,7 @@ public static class SceneStart
         bottom.chestToggleGroup = bottom.FastInventoryPanel_in_chest.AddComponent<ToggleGroup>();
         bottom.chestHotbarCells = Cells(bottom.FastInventoryPanel_in_chest, bottom.chestToggleGroup, slots, HotbarStart, cells);
         bottom.gameHotbarCells[0].isOn = true;
+        activeItem.itemHolder = bottom.gameHotbarCells[0].GetComponent<MyId>(); // in hand from the start
 
         ui.InventoryWindow = Window<InventoryWindow>(canvas);
         ui.InventoryWindow.ToggleGroup = ui.InventoryWindow.gameObject.AddComponent<ToggleGroup>();

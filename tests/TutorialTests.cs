@@ -205,16 +205,17 @@ namespace Tests
         {
             StartTutorial();
             Next(1, 2);
-            TM.TutorialStage = 12;
+            TM.TutorialStage = 14;
             Restart();
             Assert.True(TM.isTutor);
             Click("Canvas/MainMenuWindow/Play");
+            Engine.Frame();
             Assert.False(Open(0));
-            Assert.Equal(GameState.CraftMenu, GameManager.Instance.gameState);
-            Assert.Equal("Get planks, a bucket and a cup: craft what you lack.", Quest);
+            Assert.Equal("Put planks and the cup into the water purifier.", Quest);
             Assert.True(CraftCell(2) && BuildCell(0));
             Assert.False(CraftCell(3) || BuildCell(1));
             Assert.False(GameManager.Instance.shark.gameObject.activeSelf);
+            Assert.DoesNotContain(log, line => line.StartsWith("Exception"));
         }
 
         [Fact]
