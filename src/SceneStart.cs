@@ -292,7 +292,6 @@ public static class SceneStart
     /// </summary>
     private static void Tutorial(TutorialManager tutorial, GameObject canvas, GameObject floorPrefab, GameManager gameManager)
     {
-        tutorial.floorTorchTutor = Make("FloorTorchTutor", canvas.transform, false);
         // The cells the tutorial locks and opens stage by stage; the rope, crafted from its start, is not
         // among them.
         CraftingItemCellUI[] cells = tutorial.craftingCells;
