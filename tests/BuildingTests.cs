@@ -3,7 +3,6 @@ using System.Linq;
 using PROJECT.Scripts;
 using Raft.Enums;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using static GameManager;
 
@@ -13,12 +12,6 @@ namespace Tests
     public class BuildingTests : EngineTest
     {
         const int Hammer = 12;
-
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
 
         static Pickable Slot(int i) => SaveLoadManager.Instance.playerSlots[i];
         static Interactions Builder => Player.Instance.Interactions;

@@ -1,6 +1,5 @@
 using PROJECT.Scripts;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static GameManager;
@@ -10,12 +9,6 @@ namespace Tests
     /// <summary>The crafting menu, the recipes, experience and level locks, through the game's own scene.</summary>
     public class CraftingTests : EngineTest
     {
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
-
         static Pickable Slot(int i) => Player.Instance.inventory.inventory[i];
         static CharacterStats Stats => Player.Instance.Stats;
         static Toggle BuildingCell(int i) => GameObject.Find("Canvas/BuildingWindow/Cell" + i).GetComponent<Toggle>();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -40,6 +41,13 @@ namespace Tests
             Input.SetKey(key, true);
             Engine.Frame();
             Input.SetKey(key, false);
+            Engine.Frame();
+        }
+
+        /// <summary>A UI click on the object at the path, as the host's click.</summary>
+        protected static void Click(string path)
+        {
+            EventSystem.Click(GameObject.Find(path));
             Engine.Frame();
         }
 

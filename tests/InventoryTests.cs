@@ -10,12 +10,6 @@ namespace Tests
     /// <summary>The hotbar and held item, the inventory window, drags, item info, pickups, eating and wear.</summary>
     public class InventoryTests : EngineTest
     {
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
-
         static void Drag(string from, string to)
         {
             EventSystem.Drag(GameObject.Find(from), GameObject.Find(to));

@@ -2,7 +2,6 @@ using System.Linq;
 using CyneVik.Utils;
 using PROJECT.Scripts;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,12 +10,6 @@ namespace Tests
     /// <summary>The scene's helpers as the scene joins them, and the editor tools as the editor calls them.</summary>
     public class SceneHelperTests : EngineTest
     {
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
-
         static Transform Find(string path) => GameObject.Find(path).transform;
 
         [Fact]

@@ -12,12 +12,6 @@ namespace Tests
     /// <summary>Settings and controls, the shop button and the top messages, through the game's own scene.</summary>
     public class SettingsTests : EngineTest
     {
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
-
         static T Get<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
         static string KeyOf(string button) => Get<Text>("Canvas/SettingsWindow/Keys/" + button + "/Key").text;
 

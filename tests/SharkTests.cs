@@ -1,6 +1,5 @@
 using PROJECT.Scripts;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using static GameManager;
 
@@ -12,12 +11,6 @@ namespace Tests
         static Shark Shark => GameManager.Instance.shark;
         static CharacterStats Stats => Player.Instance.Stats;
         static Transform Me => Player.Instance.fpsController.transform;
-
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
 
         void Play()
         {

@@ -1,7 +1,6 @@
 using System.Linq;
 using PROJECT.Scripts;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using static GameManager;
 
@@ -10,12 +9,6 @@ namespace Tests
     /// <summary>The start, the main menu and its flows, through the game's own scene.</summary>
     public class StartTests : EngineTest
     {
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
-
         static GameState State => GameManager.Instance.gameState;
         static int Floors => GameObject.FindGameObjectsWithTag("Raft").Count(g => g.GetComponent<Floor>() != null);
         static int[] SlotIds => SaveLoadManager.Instance.playerSlots.Select(s => s.propID[0]).ToArray();

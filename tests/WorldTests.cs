@@ -2,7 +2,6 @@ using System.Linq;
 using PROJECT.Scripts;
 using Raft.Enums;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests
@@ -11,12 +10,6 @@ namespace Tests
     public class WorldTests : EngineTest
     {
         static WeatherManager Weather => WeatherManager.Instance;
-
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
 
         void Play()
         {
