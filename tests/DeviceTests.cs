@@ -34,6 +34,14 @@ namespace Tests
         /// <summary>Plays with a hammer and the materials, builds the building menu's cell on the start floor's middle, and aims at it.</summary>
         void Build(string cell)
         {
+            Play();
+            Place(cell, OnFloor(0, 0.3f, 0), OnFloor(0, 1.65f, -1.6f));
+            AimAtDevice();
+        }
+
+        /// <summary>Plays with a hammer in hand and the materials.</summary>
+        void Play()
+        {
             StartGame();
             EventSystem.Click(GameObject.Find("Canvas/MainMenuWindow/Play"));
             Engine.Frame();
@@ -46,14 +54,17 @@ namespace Tests
             Give(3, (ItemId)42, 50, 0);
             Give(4, ItemId.Dirt, 50, 0);
             Engine.Frame();
+        }
+
+        static void Place(string cell, Vector3 at, Vector3 from)
+        {
             Press(KeyCode.Mouse0);
             EventSystem.Click(GameObject.Find("Canvas/BuildingWindow/" + cell));
             Engine.Frame();
-            Aim(OnFloor(0, 1.65f, -1.6f), OnFloor(0, 0.3f, 0));
+            Aim(from, at);
             Engine.Frame();
             Press(KeyCode.Mouse0);
             Press(KeyCode.Mouse1);
-            AimAtDevice();
         }
 
         static void AimAtDevice() => Aim(OnFloor(0, 1.65f, -1.2f), OnFloor(0, 0.5f, 0));
@@ -319,6 +330,38 @@ namespace Tests
             Player.Instance.Stats.currentFood = 0.5f;
             Press(KeyCode.Mouse0);
             Assert.InRange(Player.Instance.Stats.currentFood, 0.8f, 0.85f);
+            Engine.Run(1);
+            Press(KeyCode.Mouse1);
+            Engine.Run(1);
+            Assert.False(Player.Instance.Interactions.isSitting);
+            Assert.True(Player.Instance.fpsController.enabled);
+        }
+
+        [Fact]
+        public void TheBedSleepsOnlyAtNightAndWakesAtSevenTheNextDay()
+        {
+            Play();
+            Place("FloorCell", OnFloor(0, 0.1f, -2), OnFloor(0, 1.65f, 0));
+            Aim(OnFloor(0, 1.65f, 0), OnFloor(0, 10, 0));
+            Place("Cell13", OnFloor(0, 0.3f, 0), OnFloor(0, 1.65f, 1.2f));
+            Assert.Single(Saved.beds);
+            Give(15, 0, 0, 0);
+            Aim(OnFloor(0, 1.65f, 1.2f), Saved.beds[0].Transform.Find("bed").position);
+            WeatherManager.Instance.cycle = 12;
+            Press(KeyCode.Mouse0);
+            Assert.False(Player.Instance.Interactions.isSleeping);
+            WeatherManager.Instance.cycle = 20;
+            int day = WeatherManager.Instance.days;
+            Press(KeyCode.Mouse0);
+            Assert.True(Player.Instance.Interactions.isSleeping);
+            Assert.False(Player.Instance.fpsController.enabled);
+            Engine.Run(3);
+            Assert.True(BaseUIManager.Instance.eyesAnimator.IsTriggerSet("Close"));
+            Assert.Equal(day + 1, WeatherManager.Instance.days);
+            Assert.InRange(WeatherManager.Instance.cycle, 7, 7.1f);
+            Engine.Run(2);
+            Assert.False(Player.Instance.Interactions.isSleeping);
+            Assert.True(Player.Instance.fpsController.enabled);
         }
     }
 }
