@@ -201,6 +201,7 @@ public class Pickable : MonoBehaviour
 		{
 			netScript.gotProp = false;
 			netScript = null;
+			atNet = false;
 		}
 		onRaft = false;
 		for (int i = 0; i < propID.Length; i++)

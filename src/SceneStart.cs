@@ -714,6 +714,7 @@ public static class SceneStart
         Interactable(Make("FloorTorchInteractionTrigger", floorTorch.transform), new Vector3(0.4f, 1.6f, 0.4f), 0.75f);
         GameObject net = Piece(prefabs, "ResourceNet", new Vector3(1f, 0.1f, 2f), 0f);
         GameObject web = Make("web", net.transform, typeof(BoxCollider), typeof(ResourceNet));
+        web.GetComponent<BoxCollider>().size = new Vector3(1f, 0.1f, 2f);
         web.layer = LayerMask.NameToLayer("Spikes");
         GameObject netTrigger = Make("Net", web.transform, typeof(BoxCollider));
         netTrigger.tag = "Net";
@@ -1057,6 +1058,7 @@ public static class SceneStart
             pickable.maxStack = new[] { 20, 20, 20 };
             pickable.randomizeHeight = true;
             pickable.randomizeRotation = true;
+            pickable.howDeep = 0.9f; // a net holds it 0.1 above this: at the surface, within reach
         }
     }
 

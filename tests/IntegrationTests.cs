@@ -63,6 +63,20 @@ namespace Tests
             loot.transform.position = net.position + new Vector3(6, 0, 0);
             Engine.Run(15);
             Assert.True(loot.atNet);
+            // Taken with Action from the floor's edge beside the net; a piece that drifts in again is held again.
+            Vector3 eye = StartFloor.TransformPoint(new Vector3(0, 1.65f, 0.6f));
+            Player.Instance.fpsController.transform.position = eye - new Vector3(0, 0.65f, 0);
+            Player.Instance.fpsCamera.transform.rotation = Quaternion.LookRotation(loot.transform.position - eye);
+            Give(15, 0, 0);
+            Press(KeyCode.Mouse0);
+            Player.Instance.armsAnimator.gameObject.SendMessage("CanTake");
+            Engine.Frame();
+            Assert.True(Slot(0).quantity[0] > 30);
+            Assert.False(loot.atNet || net.GetComponentInChildren<ResourceNet>().gotProp);
+            Give(15, 12, 1);
+            loot.transform.position = net.position + new Vector3(6, 0, 0);
+            Engine.Run(15);
+            Assert.True(loot.atNet);
 
             Shark.netAttkProb = 100;
             Shark.transform.position = net.Find("web/Net").position;
