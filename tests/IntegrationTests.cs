@@ -13,12 +13,6 @@ namespace Tests
         static Shark Shark => GameManager.Instance.shark;
         static Transform StartFloor => SaveLoadManager.Instance.SavingData.floors[0].Transform;
 
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
-
         static void Give(int slot, int id, int quantity)
         {
             Slot(slot).propID[0] = id;
