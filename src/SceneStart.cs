@@ -222,7 +222,7 @@ public static class SceneStart
         gameManager.IsCreativeMode = modeSwitcher.switchMode;
         gameManager.shark = shark;
         gameManager.lookAtPoint = Make("LookAtPoint");
-        gameManager.globalIgnoreLayerMask = LayerMask.GetMask("Ignore Raycast");
+        gameManager.globalIgnoreLayerMask = LayerMask.GetMask("Ignore Raycast", "TutorialLimit");
 
         SaveLoadManager saveLoad = managers.AddComponent<SaveLoadManager>();
         saveLoad.prefabs = buildPrefabs;

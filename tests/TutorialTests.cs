@@ -60,13 +60,31 @@ namespace Tests
         {
             Press(KeyCode.Mouse0);
             Click("Canvas/BuildingWindow/" + cell);
-            Transform camera = Player.Instance.fpsCamera.transform;
-            camera.rotation = Quaternion.LookRotation(StartFloor.TransformPoint(onFloor) - camera.position);
-            Engine.Frame();
+            Look(StartFloor.TransformPoint(onFloor));
             Engine.Frame();
             Press(KeyCode.Mouse0);
             Press(KeyCode.Mouse1);
             Engine.Run(1.1f);
+        }
+
+        static void Look(Vector3 at)
+        {
+            Transform camera = Player.Instance.fpsCamera.transform;
+            camera.rotation = Quaternion.LookRotation(at - camera.position);
+            Engine.Frame();
+        }
+
+        /// <summary>Action on what is looked at with the hotbar cell's item, and the place or take animation's events.</summary>
+        static void Use(KeyCode cell, Vector3 at)
+        {
+            Press(cell);
+            Look(at);
+            Press(KeyCode.Mouse0);
+            GameObject arms = Player.Instance.armsAnimator.gameObject;
+            arms.SendMessage("CanTake");
+            Engine.Frame();
+            arms.SendMessage("TakeEnd");
+            Engine.Frame();
         }
 
         static void Walk(KeyCode key)
@@ -109,7 +127,6 @@ namespace Tests
             Assert.Equal("Hold the hook and catch 2 planks and 4 seaweed.", Quest);
         }
 
-        /// <summary>The water maker's and the fire place's own steps (their flags) stand for the devices' use.</summary>
         [Fact]
         public void TheTutorialRunsFromItsStartToItsEnd()
         {
@@ -158,37 +175,47 @@ namespace Tests
             ToHotbar(4, 4);
             Assert.Equal(14, TM.TutorialStage);
             Next(25);
-            TM.watermakerWaitCup = TM.watermakerWaitWood = false;
+            Vector3 maker = SaveLoadManager.Instance.SavingData.waterMakers[0].Transform.position + Vector3.up * 0.5f;
+            Use(KeyCode.Alpha3, maker);
+            Use(KeyCode.Alpha5, maker);
             Engine.Run(1.1f);
             Next(26);
-            TM.watermakerWaitWater = false;
+            Use(KeyCode.Alpha4, StartFloor.TransformPoint(new Vector3(-1.8f, 0, 0)));
+            Use(KeyCode.Alpha4, maker);
             Engine.Run(1.1f);
             Assert.Equal(16, TM.TutorialStage);
-            TM.watermakerWaitWaterDone = false;
-            Engine.Run(1.1f);
+            Press(KeyCode.Alpha1);
+            Engine.Run(21);
             Next(27);
-            TM.watermakerWaitWhileDrinkWater = false;
+            Use(KeyCode.Alpha5, maker);
+            Press(KeyCode.Mouse0);
             Engine.Run(1.1f);
             Assert.True(BuildCell(1));
             Next(28);
+            Cheat();
             Press(KeyCode.Alpha2);
-            Build("FloorCell", new Vector3(0, 0.1f, -2));
-            Build("Cell1", new Vector3(0, 0.2f, -2));
+            Build("FloorCell", new Vector3(-2, 0.1f, 0));
+            Build("Cell1", new Vector3(-2, 0.2f, 0));
             Assert.Equal(18, TM.TutorialStage);
             Next(29, 30, 31, 32, 33);
             Press(KeyCode.K);
             Craft(3);
             Next(34, 35);
-            ToHotbar(0, 0);
+            ToHotbar(1, 0);
             Next(36);
             Cheat();
             Next(37, 38, 39);
-            TM.waitWhileFirePlaceStartWork = false;
+            Vector3 fire = SaveLoadManager.Instance.SavingData.furnaces[0].Transform.position + Vector3.up * 0.5f;
+            Press(KeyCode.I);
+            ToHotbar(5, 4);
+            Press(KeyCode.I);
+            Use(KeyCode.Alpha3, fire);
+            Use(KeyCode.Alpha5, fire);
             Engine.Run(1.1f);
             Assert.False(GameManager.Instance.shark.gameObject.activeSelf);
             Next(40);
-            Walk(KeyCode.A);
-            Assert.True(Body.x < -1);
+            Walk(KeyCode.S);
+            Assert.True(Body.z < -1);
             Engine.Run(25);
             Assert.True(Vector3.Distance(GameManager.Instance.shark.transform.position, Body) < 25);
             Next(41, 42, 43);
