@@ -18,12 +18,6 @@ namespace Tests
         static Vector3 Body => Player.Instance.fpsController.transform.position;
         static Transform StartFloor => SaveLoadManager.Instance.SavingData.floors[0].Transform;
 
-        static void Click(string path)
-        {
-            EventSystem.Click(GameObject.Find(path));
-            Engine.Frame();
-        }
-
         /// <summary>Each window's button in turn, then the stage's first poll.</summary>
         static void Next(params int[] windows)
         {
