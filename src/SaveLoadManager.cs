@@ -91,6 +91,7 @@ public class SBIColumn : SavingBuildableItem
 public class SBIDoor : SavingBuildableItem
 {
     public int pid;
+    public bool closed = true;
 }
 
 [System.Serializable]

@@ -267,7 +267,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheDoorOpensAndClosesWithAction()
+        public void TheDoorOpensAndClosesWithActionAndStaysAsItWasLeft()
         {
             StartGame();
             EventSystem.Click(GameObject.Find("Canvas/MainMenuWindow/Play"));
@@ -287,6 +287,11 @@ namespace Tests
             Press(KeyCode.Mouse0);
             Engine.Run(4);
             Assert.Equal(105, door.door.localEulerAngles.y, 1);
+
+            Continue();
+            door = Saved.doors[0].Transform.GetComponentInChildren<Door>();
+            Assert.Equal(105, door.door.localEulerAngles.y, 1);
+            Aim(OnFloor(0, 1.65f, -0.3f), OnFloor(0, 1.2f, 1f));
             Press(KeyCode.Mouse0);
             Engine.Run(4);
             Assert.Equal(0, door.door.localEulerAngles.y, 1);
