@@ -80,13 +80,7 @@ public static class SceneStart
         Transform slotRoot = Make("Slots", playerRoot.transform).transform;
         for (int i = 0; i < SlotCount; i++)
         {
-            Pickable slot = Make("Slot" + i, slotRoot).AddComponent<Pickable>();
-            slot.isSlot = true;
-            slot.propID = new int[1];
-            slot.propCond = new int[1];
-            slot.quantity = new int[1];
-            slot.maxStack = new int[1];
-            slots.Add(slot);
+            slots.Add(Slot(slotRoot, "Slot" + i));
         }
         player.inventory.inventory = slots.ToArray();
 
@@ -803,7 +797,7 @@ public static class SceneStart
     }
 
     /// <summary>
-    /// Devices: a slot that a device holds items in, as the player's slots are.
+    /// A slot that the player or a device holds items in.
     /// </summary>
     private static Pickable Slot(Transform parent, string name)
     {
