@@ -33,10 +33,7 @@ public class ActiveItem : MonoBehaviour
 
     private void Awake()
     {
-        if (theirSlot == null && itemHolder != null)
-        {
-            theirSlot = itemHolder.slot;
-        }
+        theirSlot = itemHolder.slot;
     }
 
     /// <summary>
@@ -56,7 +53,7 @@ public class ActiveItem : MonoBehaviour
             if (cell.isOn)
             {
                 MyId holder = cell.GetComponent<MyId>();
-                if (holder != null && holder != itemHolder)
+                if (holder != itemHolder)
                 {
                     itemHolder = holder;
                     theirSlot = holder.slot;
@@ -111,10 +108,7 @@ public class ActiveItem : MonoBehaviour
             theirSlot.maxStack[0] = 0;
             DisableItem();
         }
-        if (itemHolder != null)
-        {
-            itemHolder.SetID_in_that_cell();
-        }
+        itemHolder.SetID_in_that_cell();
     }
 
     /// <summary>
@@ -136,7 +130,7 @@ public class ActiveItem : MonoBehaviour
     {
         foreach (GameObject model in new[] { hook, fishingRod, hammer, axe, spear })
         {
-            if (model != null && model != kept)
+            if (model != kept)
             {
                 model.SetActive(false);
             }
@@ -152,7 +146,7 @@ public class ActiveItem : MonoBehaviour
 
     private static bool IsInHand(GameObject model)
     {
-        return model != null && model.activeSelf;
+        return model.activeSelf;
     }
 
     private GameObject ModelFor(int itemId)

@@ -86,11 +86,6 @@ public class Floor : MonoBehaviour
     {
         foreach (BoxCollider limit in tutorialLimites)
         {
-            if (limit == null)
-            {
-                continue;
-            }
-
             Transform t = limit.transform;
             Vector3 halfExtents = Vector3.Scale(limit.size, t.lossyScale) * 0.5f;
             foreach (Collider hit in Physics.OverlapBox(t.TransformPoint(limit.center), halfExtents, t.rotation))

@@ -37,16 +37,9 @@ public class MyId : MonoBehaviour
             my_item.GetComponent<Image>().sprite = SimpleSingleton<ItemInfo_Manager>.Instance.FindSprite_ByID(id);
         }
 
-        if (quantityText != null)
-        {
-            quantityText.text = id != 0 && shownQuantity > 1 ? shownQuantity.ToString() : "";
-        }
-
-        if (conditionFill != null)
-        {
-            conditionFill.gameObject.SetActive(id != 0 && shownCond > 0);
-            conditionFill.fillAmount = shownCond / 100f;
-        }
+        quantityText.text = id != 0 && shownQuantity > 1 ? shownQuantity.ToString() : "";
+        conditionFill.gameObject.SetActive(id != 0 && shownCond > 0);
+        conditionFill.fillAmount = shownCond / 100f;
     }
 
     /// <summary>
@@ -73,11 +66,6 @@ public class MyId : MonoBehaviour
     public Toggle LastToggleInGroup()
     {
         Toggle toggle = GetComponent<Toggle>();
-        if (toggle == null || toggle.group == null)
-        {
-            return null;
-        }
-
         foreach (Toggle other in toggle.group.ActiveToggles())
         {
             if (other != toggle && other.GetComponent<MyId>() != null)

@@ -500,9 +500,6 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
 
                 go.transform.localPosition = door.position;
                 go.transform.localRotation = Quaternion.Euler(door.rotation);
-                Door doorScript = go.GetComponentInChildren<Door>();
-                doorScript.closed = door.closed;
-                if (!door.closed) doorScript.door.localEulerAngles += new Vector3(0, 105, 0);
             }
 
         if (SavingData.windows.Count > 0)
@@ -1153,7 +1150,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
     }
 
     /// <summary>
-    /// Refreshes everything except furnaces (FirePlace refreshes them on each change), with the doors' state, then writes the file.
+    /// Refreshes everything except furnaces (FirePlace refreshes them on each change), then writes the file.
     /// </summary>
     public void SaveAll()
     {
@@ -1164,8 +1161,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
         UpdateWallTorch();
         UpdatePalmBox();
         FloorTorchUpdate();
-        foreach (SBIDoor doorData in SavingData.doors)
-            doorData.closed = doorData.Transform.GetComponentInChildren<Door>().closed;
+
 
         SaveToFile();
     }

@@ -91,7 +91,6 @@ public class SBIColumn : SavingBuildableItem
 public class SBIDoor : SavingBuildableItem
 {
     public int pid;
-    public bool closed = true;
 }
 
 [System.Serializable]

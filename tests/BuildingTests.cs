@@ -33,7 +33,7 @@ namespace Tests
             Give(15, inHand, 1, 100);
             Give(0, 1, planks);
             Player.Instance.Stats.lvl = 25;
-            foreach (var levelLock in Object.FindObjectsOfType<CraftButtonLevelDependency>()) levelLock.Sync();
+            foreach (var levelLock in All<CraftButtonLevelDependency>()) levelLock.Sync();
             Engine.Frame();
         }
 

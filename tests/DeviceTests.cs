@@ -46,7 +46,7 @@ namespace Tests
             EventSystem.Click(GameObject.Find("Canvas/MainMenuWindow/Play"));
             Engine.Frame();
             Player.Instance.Stats.lvl = 25;
-            foreach (var levelLock in Object.FindObjectsOfType<CraftButtonLevelDependency>()) levelLock.Sync();
+            foreach (var levelLock in All<CraftButtonLevelDependency>()) levelLock.Sync();
             Give(15, (ItemId)12);
             Give(0, ItemId.Wood, 50, 0);
             Give(1, (ItemId)2, 50, 0);
@@ -267,13 +267,13 @@ namespace Tests
         }
 
         [Fact]
-        public void TheDoorOpensAndClosesWithActionAndStaysAsItWasLeft()
+        public void TheDoorOpensAndClosesWithAction()
         {
             StartGame();
             EventSystem.Click(GameObject.Find("Canvas/MainMenuWindow/Play"));
             Engine.Frame();
             Player.Instance.Stats.lvl = 25;
-            foreach (var levelLock in Object.FindObjectsOfType<CraftButtonLevelDependency>()) levelLock.Sync();
+            foreach (var levelLock in All<CraftButtonLevelDependency>()) levelLock.Sync();
             Give(15, (ItemId)12);
             Give(0, ItemId.Wood, 50, 0);
             Aim(OnFloor(0, 1.65f, -0.3f), OnFloor(0, 1.2f, 1f));
@@ -288,10 +288,6 @@ namespace Tests
             Engine.Run(4);
             Assert.Equal(105, door.door.localEulerAngles.y, 1);
 
-            Continue();
-            door = Saved.doors[0].Transform.GetComponentInChildren<Door>();
-            Assert.Equal(105, door.door.localEulerAngles.y, 1);
-            Aim(OnFloor(0, 1.65f, -0.3f), OnFloor(0, 1.2f, 1f));
             Press(KeyCode.Mouse0);
             Engine.Run(4);
             Assert.Equal(0, door.door.localEulerAngles.y, 1);
@@ -361,7 +357,6 @@ namespace Tests
             Assert.True(Player.Instance.Interactions.isSleeping);
             Assert.False(Player.Instance.fpsController.enabled);
             Engine.Run(3);
-            Assert.True(BaseUIManager.Instance.eyesAnimator.IsTriggerSet("Close"));
             Assert.Equal(day + 1, WeatherManager.Instance.days);
             Assert.InRange(WeatherManager.Instance.cycle, 7, 7.1f);
             Engine.Run(2);

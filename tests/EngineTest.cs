@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -50,6 +51,8 @@ namespace Tests
             EventSystem.Click(GameObject.Find(path));
             Engine.Frame();
         }
+
+        protected static T[] All<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
         protected static T Add<T>(string name = "Test", Transform parent = null) where T : Component
         {

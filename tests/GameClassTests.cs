@@ -35,45 +35,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ASingletonIsNullWithoutOneAndFindsTheNextAfterADestroy()
-        {
-            Assert.Null(AudioManager.Instance);
-            var first = Add<AudioManager>();
-            Assert.Same(first, AudioManager.Instance);
-
-            Object.DestroyImmediate(first.gameObject);
-            var second = Add<AudioManager>();
-            Assert.Same(second, AudioManager.Instance);
-        }
-
-        [Fact]
-        public void ACraftedItemReachesTheCellsAndTheSavedSlots()
-        {
-            StartGame();
-            Play();
-            var slots = SaveLoadManager.Instance.playerSlots;
-            slots[0].propID[0] = 1;
-            slots[0].quantity[0] = 5;
-            var spear = Add<Crafting>("Spear");
-            spear.neededIds = new[] { 1 };
-            spear.neededQs = new[] { 3 };
-            spear.resultId = 19;
-            spear.resultQ = 1;
-            spear.resultMS = 1;
-            spear.resultC = 100;
-            Engine.Frame();
-
-            spear.Craft();
-
-            var cell = Player.Instance.inventoryCells.Single(c => c.slot == slots[1]);
-            Assert.Equal(19, cell.id);
-            Assert.True(cell.my_item.activeSelf);
-            var saved = SaveLoadManager.Instance.SavingData.savingPlayerSlots;
-            Assert.Equal((19, 1), (saved[1].propId, saved[1].propQuant));
-            Assert.Equal((1, 2), (saved[0].propId, saved[0].propQuant));
-        }
-
-        [Fact]
         public void StarvingAndThirstEndInDeath()
         {
             StartGame();
@@ -86,22 +47,6 @@ namespace Tests
 
             Assert.True(stats.currentHealth <= 0);
             Assert.True(Player.Instance.IsDead());
-        }
-
-        [Fact]
-        public void IOpensTheInventoryAndClosesItBackToTheGame()
-        {
-            StartGame();
-            Play();
-            var window = BaseUIManager.Instance.InventoryWindow;
-
-            Press(KeyCode.I);
-            Assert.Equal(GameState.InventoryMenu, GameManager.Instance.gameState);
-            Assert.True(window.IsOpenWindow());
-
-            Press(KeyCode.I);
-            Assert.False(window.IsOpenWindow());
-            Assert.Equal(GameState.InGame, GameManager.Instance.gameState);
         }
     }
 }

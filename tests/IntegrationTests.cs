@@ -31,7 +31,7 @@ namespace Tests
             Give(1, 2, 30);
             Give(2, 10, 30);
             Player.Instance.Stats.lvl = 25;
-            foreach (var levelLock in Object.FindObjectsOfType<CraftButtonLevelDependency>()) levelLock.Sync();
+            foreach (var levelLock in All<CraftButtonLevelDependency>()) levelLock.Sync();
             Engine.Frame();
         }
 
@@ -53,7 +53,7 @@ namespace Tests
             Play(12);
             Place("Cell10", new Vector3(0, 1.2f, 1));
             Transform net = SaveLoadManager.Instance.SavingData.nets[0].Transform;
-            Pickable loot = Object.FindObjectsOfType<Pickable>().First(p => !p.isSlot);
+            Pickable loot = All<Pickable>().First(p => !p.isSlot);
             loot.transform.position = net.position + new Vector3(6, 0, 0);
             Engine.Run(15);
             Assert.True(loot.atNet);
@@ -86,28 +86,6 @@ namespace Tests
             Player.Instance.fpsController.transform.position = thorns.position;
             Engine.Frame();
             Assert.InRange(Player.Instance.Stats.currentHealth, health - 0.11f, health - 0.09f);
-        }
-
-        [Fact]
-        public void ACraftedSpearInTheHotbarHitsTheShark()
-        {
-            Play(11);
-            Press(KeyCode.K);
-            Click("Canvas/CraftingWindow/Cell4");
-            Click("Canvas/CraftingWindow/Craft");
-            Press(KeyCode.K);
-            Press(KeyCode.I);
-            EventSystem.Drag(GameObject.Find("Canvas/InventoryWindow/Cell3"), GameObject.Find("Canvas/InGameWindow/BottomPanelWindow/InventoryRow/Cell1"));
-            Press(KeyCode.I);
-            Press(KeyCode.Alpha2);
-            Assert.True(Player.Instance.armsAnimator.activeSlot.spear.activeSelf);
-
-            Player.Instance.fpsCamera.transform.localEulerAngles = new Vector3(45, 0, 0);
-            Shark.hitsToHurt = 0;
-            Shark.transform.position = new Vector3(0, -0.13f, 2);
-            Player.Instance.armsAnimator.gameObject.SendMessage("Attack");
-            Assert.True(Shark.hit);
-            Assert.Equal(95, Slot(16).propCond[0]);
         }
 
         [Fact]

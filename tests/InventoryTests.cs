@@ -18,7 +18,7 @@ namespace Tests
 
         static Pickable Slot(int i) => Player.Instance.inventory.inventory[i];
         static ActiveItem Held => Player.Instance.Interactions.activeSlot;
-        static string[] Toasts() => Object.FindObjectsOfType<BaseMessageInfoUI>().Where(m => m.IsOpenWindow()).Select(m => m.messageText.text).OrderBy(t => t).ToArray();
+        static string[] Toasts() => All<BaseMessageInfoUI>().Where(m => m.IsOpenWindow()).Select(m => m.messageText.text).OrderBy(t => t).ToArray();
         static bool Open(string path) => GameObject.Find(path).GetComponent<WindowPopup>().IsOpenWindow();
 
         static void Put(int slot, int id, int quantity, int stack, int cond = 0)
@@ -123,7 +123,7 @@ namespace Tests
         public void ActionTakesTheLootInReachUnlessTheInventoryIsFull()
         {
             Play();
-            Pickable loot = Object.FindObjectsOfType<Pickable>().First(p => !p.isSlot);
+            Pickable loot = All<Pickable>().First(p => !p.isSlot);
             loot.transform.position = new Vector3(0, 1.2f, 0.8f);
             loot.propID = new[] { 1, 4 };
             loot.quantity = new[] { 3, 3 };

@@ -11,7 +11,7 @@ namespace Tests
     {
         static Player P => Player.Instance;
         static Pickable[] Slots => P.inventory.inventory;
-        static Pickable FirstLoot => Object.FindObjectsOfType<Pickable>().First(p => !p.isSlot);
+        static Pickable FirstLoot => All<Pickable>().First(p => !p.isSlot);
 
         void Play()
         {

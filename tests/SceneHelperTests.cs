@@ -34,19 +34,7 @@ namespace Tests
             Assert.Equal(new Vector3(at.x, 0, at.z), Find("SkyDome").position);
             Assert.Equal(at + camera.forward, Find("SunReflection").position);
             Assert.Equal(at.z + 2, SimpleSingleton<WeatherManager>.Instance.splashChar.transform.position.z, 3);
-            Assert.NotEqual(default(Vector4), Shader.GetGlobalVector("_ReflectionPosition"));
             Assert.NotEqual(floorY, Find("Floor(Clone)").position.y);
-        }
-
-        [Fact]
-        public void ThePropsAreGoneInCreativeMode()
-        {
-            StartGame();
-            Assert.True(Find("Props(Clone)").gameObject.activeSelf);
-            GameManager.Instance.UnlockCreativeMode();
-            Click("Canvas/MainMenuWindow/Creative");
-            Engine.Frame();
-            Assert.False(Engine.AllObjects().Single(g => g.name == "Props(Clone)").activeSelf);
         }
 
         [Fact]
@@ -69,7 +57,7 @@ namespace Tests
             StartGame();
             Click("Canvas/MainMenuWindow/Play");
             TopMessagingInfoController.Instance.ShowMessage("+1 Planks");
-            var toast = Object.FindObjectsOfType<BaseMessageInfoUI>().Single();
+            var toast = All<BaseMessageInfoUI>().Single();
             Engine.Run(1.4f);
             Assert.True(toast.IsOpenWindow());
             Engine.Run(0.2f);

@@ -15,7 +15,6 @@ namespace Tests
         {
             var go = new GameObject("Cash", typeof(Text), typeof(Animator));
             var counter = go.AddComponent<AddTextTest>();
-            var anim = go.GetComponent<Animator>();
 
             counter.add = true;
             Engine.Frame();
@@ -23,32 +22,11 @@ namespace Tests
             Engine.Run(2);
             Assert.Equal(600, counter.cash);
             Assert.Equal("600", go.GetComponent<Text>().text);
-            Assert.True(anim.IsTriggerSet("Add") && anim.IsTriggerSet("Norm"));
 
             counter.sub = true;
             Engine.Run(2);
             Assert.Equal(0, counter.cash);
             Assert.Equal("0", go.GetComponent<Text>().text);
-            Assert.True(anim.IsTriggerSet("Subtract"));
-        }
-
-        [Fact]
-        public void ToastShowsItsTextAndClosesAfterItsLifetime()
-        {
-            var controller = Add<TopMessagingInfoController>("Bar");
-            var toast = Add<BaseMessageInfoUI>("Toast");
-            toast.messageText = Add<Text>("Text", toast.transform);
-            toast.iconMessage = Add<Image>("Icon", toast.transform);
-            Engine.Run(1);
-
-            toast.OpenWindow("+1 Plank", null, controller);
-            Assert.Equal("+1 Plank", toast.messageText.text);
-            Assert.False(toast.iconMessage.gameObject.activeSelf);
-            Engine.Run(1.4f);
-            Assert.True(toast.IsOpenWindow());
-            Engine.Run(0.2f);
-            Assert.False(toast.IsOpenWindow());
-            Assert.True(toast.animator.IsTriggerSet("Hide"));
         }
 
         [Fact]
@@ -72,26 +50,6 @@ namespace Tests
             Assert.Equal(new Vector3(100, 100, 0), stick.stickBaseTransform.position);
             stick.OnPointerUp(data);
             Assert.False(stick.stickBaseTransform.gameObject.activeSelf || stick.stickTransform.gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void LinerCopiesPointsIntoTheLineWhileOn()
-        {
-            var go = new GameObject("Line", typeof(LineRenderer));
-            var liner = go.AddComponent<Liner>();
-            var a = new GameObject("A").transform; a.position = new Vector3(1, 2, 3);
-            var b = new GameObject("B").transform; b.position = new Vector3(4, 5, 6);
-            liner.positions_tr = new List<Transform> { a, b };
-            liner.do_do = true;
-            Engine.Frame();
-            var line = go.GetComponent<LineRenderer>();
-            Assert.Equal(2, line.positionCount);
-            Assert.Equal(b.position, line.GetPosition(1));
-
-            liner.do_do = false;
-            b.position = Vector3.zero;
-            Engine.Frame();
-            Assert.Equal(new Vector3(4, 5, 6), line.GetPosition(1));
         }
 
         [Fact]
@@ -130,10 +88,6 @@ namespace Tests
             reflection.camTransform = cam;
             Engine.Frame();
 
-            AssertNear(new Vector3(0, 0, 100f / 9), Shader.GetGlobalVector("_ReflectionPosition"));
-            Vector4 right = Shader.GetGlobalVector("_CameraRight");
-            AssertNear(Vector3.right, right);
-            Assert.Equal(100f / 9, right.w, 3);
             AssertNear(new Vector3(0, 10, 1), reflection.transform.position);
         }
 

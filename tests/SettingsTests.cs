@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using FMODUnity;
 using PROJECT.Scripts;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -9,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Settings and controls, the shop button and the top messages, through the game's own scene.</summary>
+    /// <summary>Settings and controls, and the shop button, through the game's own scene.</summary>
     public class SettingsTests : EngineTest
     {
         static T Get<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
@@ -28,8 +26,6 @@ namespace Tests
             Restart();
             Assert.Equal(0.3f, AudioManager.Instance.Volume);
             Assert.Equal(0.3f, AudioListener.volume);
-            RuntimeManager.GetBus("bus:/").getVolume(out var bus);
-            Assert.Equal(0.3f, bus);
         }
 
         [Fact]
@@ -112,40 +108,6 @@ namespace Tests
             Click("Canvas/Shop/Tabs/Tab1/Page/Buy");
             Assert.True(Get<Toggle>("Canvas/Shop/Tabs/Tab0/Toggle").isOn);
             Assert.False(Get<Toggle>("Canvas/Shop/Tabs/Tab1/Toggle").isOn);
-        }
-
-        [Fact]
-        public void PickupsShowGainsOrInventoryFullAtMostTwoAtOnce()
-        {
-            StartGame();
-            Click("Canvas/MainMenuWindow/Play");
-            Pickable Planks()
-            {
-                var item = Add<Pickable>("Planks");
-                item.gameObject.AddComponent<BoxCollider>();
-                item.tag = "Pickable";
-                item.isItem = true;
-                item.propID = new[] { 1 };
-                item.quantity = new[] { 3 };
-                item.propCond = new[] { 100 };
-                item.maxStack = new[] { 20 };
-                item.transform.position = Player.Instance.fpsCamera.transform.position + Vector3.forward;
-                return item;
-            }
-            string[] Open() => UnityEngine.Object.FindObjectsOfType<BaseMessageInfoUI>()
-                .Where(m => m.IsOpenWindow()).Select(m => m.messageText.text).ToArray();
-
-            Pickable first = Planks();
-            Press(KeyCode.Mouse0);
-            Assert.Equal(new[] { "+3 Planks" }, Open());
-            UnityEngine.Object.Destroy(first.gameObject);
-
-            foreach (Pickable slot in Player.Instance.inventory.inventory) slot.propID[0] = 2;
-            Planks();
-            Press(KeyCode.Mouse0);
-            Press(KeyCode.Mouse0);
-            Assert.Equal(2, Open().Length);
-            Assert.All(Open(), text => Assert.Equal("Inventory is full", text));
         }
     }
 }

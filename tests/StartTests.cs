@@ -54,7 +54,7 @@ namespace Tests
             StartGame();
             Click("Canvas/MainMenuWindow/Play");
             TopMessagingInfoController.Instance.ShowMessage("+1 Planks");
-            var toast = Object.FindObjectsOfType<BaseMessageInfoUI>().Single();
+            var toast = All<BaseMessageInfoUI>().Single();
             Assert.True(toast.IsOpenWindow());
 
             Press(KeyCode.Escape);

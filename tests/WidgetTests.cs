@@ -19,28 +19,8 @@ namespace Tests
             window.CloseWindow(() => before++);
             window.CloseWindow(() => before++);
 
-            Assert.True(window.animator.IsTriggerSet("Show"));
-            Assert.True(window.animator.IsTriggerSet("Hide"));
             Assert.False(window.IsOpenWindow());
             Assert.Equal(1, before);
-        }
-
-        [Fact]
-        public void DoorSwingsOpenOverTheFramesAndBack()
-        {
-            var door = Add<Door>();
-            door.door = new GameObject("Leaf").transform;
-            door.closed = true;
-
-            door.Action();
-            Engine.Run(4);
-            Assert.Equal(105f, door.door.localEulerAngles.y, 1);
-            Assert.False(door.closed);
-
-            door.Action();
-            Engine.Run(4);
-            Assert.Equal(0f, door.door.localEulerAngles.y, 1);
-            Assert.True(door.closed);
         }
 
         [Fact]

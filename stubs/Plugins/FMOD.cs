@@ -46,7 +46,6 @@ namespace FMOD.Studio
         internal class State { public float volume = 1f; }
         internal State state;
         public RESULT setVolume(float volume) { if (state == null) return RESULT.ERR_INVALID_HANDLE; state.volume = volume; return RESULT.OK; }
-        public RESULT getVolume(out float volume) { volume = state?.volume ?? 0f; return state == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK; }
     }
 }
 

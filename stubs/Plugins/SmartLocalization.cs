@@ -14,8 +14,6 @@ namespace SmartLocalization
         public static LanguageManager Instance => instance ??= new LanguageManager();
 
         Dictionary<string, string> texts = new Dictionary<string, string>();
-        /// <summary>Stand-in only: the code of the loaded language ("en" until ChangeLanguage).</summary>
-        public string CurrentLanguage { get; private set; }
 
         LanguageManager() { if (!Load("en")) Debug.LogError("LanguageManager: no language file for en"); }
 
@@ -34,7 +32,7 @@ namespace SmartLocalization
         public string GetTextValue(string key)
         {
             if (key != null && texts.TryGetValue(key, out var text)) return text;
-            Debug.LogWarning($"LanguageManager: no text for key {key} in {CurrentLanguage}");
+            Debug.LogWarning($"LanguageManager: no text for key {key}");
             return null;
         }
 
@@ -43,7 +41,6 @@ namespace SmartLocalization
             var file = Path.Combine(LanguagesPath, code + ".json");
             if (!File.Exists(file)) return false;
             texts = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file));
-            CurrentLanguage = code;
             return true;
         }
     }

@@ -42,9 +42,6 @@ namespace UnityEngine
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => triggers.Contains(id) || values.TryGetValue(id, out var v) && v is bool b && b;
 
-        /// <summary>Stand-in only: whether a trigger is set (nothing consumes triggers here).</summary>
-        public bool IsTriggerSet(string name) => triggers.Contains(StringToHash(name));
-
         State Layer(int layer)
         {
             if (layer < 0) layer = 0;

@@ -58,11 +58,8 @@ namespace UnityEngine
         public float maxDistance { get => m_MaxDistance; set => m_MaxDistance = Mathf.Max(0f, value); }
         public AudioRolloffMode rolloffMode { get => m_RolloffMode; set => m_RolloffMode = value; }
 
-        /// <summary>Stand-in only: the last clip given to PlayOneShot (for tests and the host).</summary>
-        public AudioClip lastPlayed { get; private set; }
-
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale) => lastPlayed = clip;
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public sealed class AudioListener : Behaviour

@@ -82,7 +82,6 @@ namespace UnityEngine
             if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
             m_Positions[index] = position;
         }
-        public Vector3 GetPosition(int index) => index >= 0 && index < m_Positions.Length ? m_Positions[index] : Vector3.zero;
     }
 
     public sealed class MeshFilter : Component { }
@@ -112,11 +111,9 @@ namespace UnityEngine
         public Texture GetTexture(string name) => Shader.Read<Texture>(m_Values, name);
     }
 
-    /// <summary>Global values are kept in a static table; keywords are ignored.</summary>
+    /// <summary>Global values and keywords only feed drawing, so they are ignored.</summary>
     public sealed class Shader : Object
     {
-        static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
-
         Shader() { }
         public static Shader Find(string name) => new Shader { name = name };
 
@@ -129,10 +126,9 @@ namespace UnityEngine
             return default;
         }
 
-        public static void SetGlobalFloat(string name, float value) => globals[name] = value;
-        public static void SetGlobalVector(string name, Vector4 value) => globals[name] = value;
-        public static void SetGlobalColor(string name, Color value) => globals[name] = value;
-        public static Vector4 GetGlobalVector(string name) => Read<Vector4>(globals, name);
+        public static void SetGlobalFloat(string name, float value) { }
+        public static void SetGlobalVector(string name, Vector4 value) { }
+        public static void SetGlobalColor(string name, Color value) { }
         public static void EnableKeyword(string keyword) { }
         public static void DisableKeyword(string keyword) { }
     }

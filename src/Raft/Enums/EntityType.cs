@@ -5,14 +5,6 @@ namespace Raft.Enums
     /// </summary>
     public enum EntityType
     {
-        Floor = 0,
-        Wall = 1,
-        Door = 2,
-        Stairs = 3,
-        Ceil = 4,
-        Watermaker = 5,
-        Fireplace = 6,
-        PalmBox = 11,
-        TorchFloor = 14
+        PalmBox = 11
     }
 }

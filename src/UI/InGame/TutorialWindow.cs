@@ -19,10 +19,7 @@ namespace UI.InGame
         public void SkipTutorialDialog()
         {
             CloseWindow();
-            if (nextButton != null)
-            {
-                nextButton.onClick.Invoke();
-            }
+            nextButton.onClick.Invoke();
         }
 
         public override void OnPressEscape()
