@@ -49,7 +49,7 @@ static class Program
                 break;
             case "scroll": Input.SetAxis("Mouse ScrollWheel", Number(w[1])); Engine.Frame(); break;
             case "click": EventSystem.Click(Find(w[1], true)); Engine.Frame(); break;
-            case "drag": EventSystem.Drag(Find(w[1], true), Find(w[2], true)); Engine.Frame(); break;
+            case "drag": EventSystem.Drag(Find(w[1], true), Find(w[2], true), w.Length > 3 ? Number(w[3]) : 0); Engine.Frame(); break;
             case "send":
                 var target = Find(w[1], true);
                 if (w.Length > 3) target.SendMessage(w[2], Arg(w[3])); else target.SendMessage(w[2]);

@@ -240,7 +240,7 @@ public static class SceneStart
         weather.highStormFactor = weather.lowStormFactor = new Color(0.5f, 0.5f, 0.5f);
         weather.rainChar_1 = Make("Rain1", cameraObject.transform, false, typeof(MeshRenderer));
         weather.rainChar_2 = Make("Rain2", cameraObject.transform, false, typeof(MeshRenderer));
-        weather.splashChar = Make("Splash", cameraObject.transform, false, typeof(MeshRenderer));
+        weather.splashChar = Make("Splash", fps.transform, false, typeof(MeshRenderer));
         weather.rainPause = Make("RainPause", null, false, typeof(MeshRenderer));
         weather.splashPause = Make("SplashPause", null, false, typeof(MeshRenderer));
         foreach (GameObject effect in new[] { weather.rainChar_1, weather.splashChar, weather.rainPause, weather.splashPause })
@@ -431,15 +431,15 @@ public static class SceneStart
         GameObject settings = ui.SettingsWindow.gameObject;
         AudioManager audio = managers.GetComponent<AudioManager>();
         Slider volume = Make("Volume", settings.transform, typeof(RectTransform)).AddComponent<Slider>();
-        volume.value = 1;
+        volume.value = audio.Volume;
         volume.onValueChanged.AddListener(value => audio.Volume = value);
 
         LocalizationManager localization = managers.GetComponent<LocalizationManager>();
         SettingsMenuToggle langToggle = localization.langToggle;
         langToggle.Do_On.AddListener(localization.LangEn);
         langToggle.Do_Off.AddListener(localization.LangRu);
-        Button(langToggle.gameObject, "En", () => langToggle.SetToggleValue(true));
-        Button(langToggle.gameObject, "Ru", () => langToggle.SetToggleValue(false));
+        Button(langToggle.gameObject, "En", () => langToggle.SetToggleValue(true)).onClick.AddListener(ui.SettingsWindow.ShowKeys);
+        Button(langToggle.gameObject, "Ru", () => langToggle.SetToggleValue(false)).onClick.AddListener(ui.SettingsWindow.ShowKeys);
 
         ui.SettingsWindow.keyRows = Make("Keys", settings.transform, typeof(RectTransform)).transform;
         ui.SettingsWindow.keyRowPrefab = Make("KeyRow", prefabs, typeof(RectTransform), typeof(Image)).AddComponent<Button>();

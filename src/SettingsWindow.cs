@@ -26,7 +26,7 @@ public class SettingsWindow : WindowPopup
     /// Makes the rows on the first call; each call shows every title and key anew, as a rebind can
     /// leave another button unbound and the language can change.
     /// </summary>
-    private void ShowKeys()
+    public void ShowKeys()
     {
         foreach (string buttonName in InputConfigure.Instance.GetButtonNames())
         {

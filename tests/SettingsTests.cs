@@ -88,15 +88,11 @@ namespace Tests
             Click("Canvas/MainMenuWindow/Play");
             Transform player = Player.Instance.fpsController.transform;
             Vector3 start = player.position;
-            var stick = Get<IOStick>("Canvas/InGameWindow/Stick");
-            var data = new PointerEventData(EventSystem.current) { pressPosition = new Vector2(200, 200), position = new Vector2(200, 300) };
-            stick.OnPointerDown(data);
-            stick.OnDrag(data);
-            Engine.Run(0.5f);
-            stick.OnEndDrag(data);
-            Engine.Frame();
-            Assert.True(player.position.z - start.z > 2f);
-            Assert.Equal(start.x, player.position.x, 3);
+            EventSystem.Drag(GameObject.Find("Canvas/InGameWindow/Stick"), GameObject.Find("Canvas/InGameWindow/TouchPad"), 0.5f);
+            Vector3 moved = player.position;
+            Engine.Run(0.1f);
+            Assert.True(moved.x - start.x > 2f && moved.z > start.z);
+            Assert.Equal(moved, player.position);
 
             EventSystem.Drag(GameObject.Find("Canvas/InGameWindow/TouchPad"), GameObject.Find("Canvas/InGameWindow/Stick"));
             Engine.Run(0.1f);

@@ -15,6 +15,7 @@ namespace UnityStandardAssets.Characters.FirstPerson
         public bool LookToHook;
         public bool followLookToHook;
         public bool lookToCork;
+        float m_Pitch;
 
         void Update()
         {
@@ -30,9 +31,8 @@ namespace UnityStandardAssets.Characters.FirstPerson
             var cam = GetComponentInChildren<Camera>();
             if (pitch != 0f && cam != null)
             {
-                var e = cam.transform.localEulerAngles;
-                float x = e.x > 180f ? e.x - 360f : e.x;
-                cam.transform.localEulerAngles = new Vector3(Mathf.Clamp(x - pitch, -90f, 90f), e.y, e.z);
+                m_Pitch = Mathf.Clamp(m_Pitch - pitch, -90f, 90f);
+                cam.transform.localRotation = Quaternion.Euler(m_Pitch, 0f, 0f);
             }
 
             onRaft = Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, 1.5f, LayerMask.GetMask("Raft"));

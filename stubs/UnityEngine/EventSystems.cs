@@ -60,6 +60,7 @@ namespace UnityEngine.EventSystems
         PointerEventData Press(GameObject target)
         {
             pointerFrame = Time.frameCount;
+            Input.mousePosition = target.transform.position;
             var data = new PointerEventData(this)
             {
                 position = Input.mousePosition, pressPosition = Input.mousePosition, button = PointerEventData.InputButton.Left,
@@ -91,9 +92,9 @@ namespace UnityEngine.EventSystems
             es.Release(es.Press(target), target);
         }
 
-        /// <summary>The host's drag from one object onto another: down on from, begin drag (raycast on from), drag (raycast on to),
-        /// up, drop on to, end drag; as Unity orders them on release.</summary>
-        public static void Drag(GameObject from, GameObject to)
+        /// <summary>The host's drag from one object onto another: down on from, begin drag (raycast on from), drag (raycast on to,
+        /// the pointer moved there), held for the seconds' frames, then up, drop on to, end drag; as Unity orders them on release.</summary>
+        public static void Drag(GameObject from, GameObject to, float seconds = 0)
         {
             if (!Usable(from)) return;
             if (!Usable(to)) to = null;
@@ -113,8 +114,10 @@ namespace UnityEngine.EventSystems
                 }
                 data.pointerCurrentRaycast = new RaycastResult { gameObject = to };
                 data.delta = to == null ? Vector2.zero : (Vector2)(to.transform.position - from.transform.position);
+                Input.mousePosition = data.position += data.delta;
                 ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
             }
+            if (seconds > 0) Engine.Run(seconds);
             var drag = data.pointerDrag;
             es.Release(data, to);
             if (drag != null && data.dragging)
