@@ -324,7 +324,8 @@ public static class SceneStart
         stages[39] = tutorial.Tutor_21;
         stages[40] = tutorial.SharkGreetings;
         stages[43] = tutorial.Tutor_22;
-        stages[44] = tutorial.Tutor_25;
+        // The last page hands the game back as Skip does, the rope too, which Tutor_25's level 1 locks.
+        stages[44] = () => { tutorial.Tutor_25(); cells[5].SetInteractable(true); gameManager.SetShark(); };
         tutorial.tutorialWindows = new UI.InGame.TutorialWindow[stages.Length];
         for (int i = stages.Length - 1; i >= 0; i--)
         {

@@ -222,6 +222,30 @@ namespace Tests
         }
 
         [Fact]
+        public void OneKeyPressTurnsOnePage()
+        {
+            StartTutorial();
+            Press(KeyCode.Space);
+            Assert.True(Open(2));
+            Assert.Equal(1, TM.TutorialStage);
+        }
+
+        [Fact]
+        public void TheLastPageHandsTheGameBackAsSkipDoes()
+        {
+            StartTutorial();
+            TM.TutorialStage = 23;
+            Restart();
+            Click("Canvas/MainMenuWindow/Play");
+            Cheat();
+            Next(44);
+            Assert.True(GameManager.Instance.shark.gameObject.activeSelf);
+            Assert.True(CraftCell(0) && CraftCell(5) && BuildCell(0) && BuildCell(2));
+            Walk(KeyCode.S);
+            Assert.True(Body.z < -1);
+        }
+
+        [Fact]
         public void ARestartResumesTheTutorialAtItsStage()
         {
             StartTutorial();

@@ -14,10 +14,22 @@ namespace UI.InGame
         public Button nextButton;
 
         /// <summary>
+        /// The frame the page opened in: a key press does not turn the page it opened.
+        /// </summary>
+        private int openFrame = -1;
+
+        public override void OpenWindow()
+        {
+            base.OpenWindow();
+            openFrame = Time.frameCount;
+        }
+
+        /// <summary>
         /// Closes the page and does what its button does, so the tutorial moves on.
         /// </summary>
         public void SkipTutorialDialog()
         {
+            if (openFrame == Time.frameCount) return;
             CloseWindow();
             if (nextButton != null)
             {
