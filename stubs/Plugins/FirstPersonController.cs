@@ -15,7 +15,6 @@ namespace UnityStandardAssets.Characters.FirstPerson
         public bool LookToHook;
         public bool followLookToHook;
         public bool lookToCork;
-        float m_Pitch;
 
         void Update()
         {
@@ -31,8 +30,8 @@ namespace UnityStandardAssets.Characters.FirstPerson
             var cam = GetComponentInChildren<Camera>();
             if (pitch != 0f && cam != null)
             {
-                m_Pitch = Mathf.Clamp(m_Pitch - pitch, -90f, 90f);
-                cam.transform.localRotation = Quaternion.Euler(m_Pitch, 0f, 0f);
+                float x = Mathf.Asin(Mathf.Clamp(-(cam.transform.localRotation * Vector3.forward).y, -1f, 1f)) * Mathf.Rad2Deg;
+                cam.transform.localRotation = Quaternion.Euler(Mathf.Clamp(x - pitch, -90f, 90f), 0f, 0f);
             }
 
             onRaft = Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, 1.5f, LayerMask.GetMask("Raft"));
