@@ -96,6 +96,8 @@ public static class SceneStart
         Shark shark = sharkObject.AddComponent<Shark>();
         shark.animator = sharkObject.AddComponent<Animator>();
         shark.canHurt = true;
+        // Odds out of 149 at each decision, as Shark compares it with Random.Range(1, 150).
+        shark.attackChance = 5;
         sharkObject.SetActive(false);
 
         // The raft's prefabs, in SaveLoadManager.GetPrefabObject's order.

@@ -138,6 +138,9 @@ public class Shark : MonoBehaviour
             attackChanceTarget = 0;
         else
             attackChanceTarget = attackChance;
+        // The same rule ends a running attack once one floor is left, so the raft's last floor stays.
+        if (SimpleSingleton<SaveLoadManager>.Instance.SavingData.floors.Count == 1)
+            raftAttack = false;
 
         if (raftAttack)
         {

@@ -95,6 +95,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ARaftAttackEndsWhenOneFloorIsLeft()
+        {
+            StartGame();
+            GameObject floor = Floor(new Vector3(2, 1, 0));
+            Shark.attackChance = 149;
+            Click("Canvas/MainMenuWindow/Play");
+
+            Engine.Run(40);
+            Assert.False(floor);
+            Assert.Single(SaveLoadManager.Instance.SavingData.floors);
+            Assert.False(Shark.raftAttack);
+            Assert.True(Player.Instance.fpsController.onRaft);
+        }
+
+        [Fact]
         public void SpearHitsDriveTheSharkOffAndWearTheSpear()
         {
             Play();
