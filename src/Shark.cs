@@ -168,7 +168,8 @@ public class Shark : MonoBehaviour
                     doOnce = true;
                     attackPoint.root.GetComponent<Floor>().attacked = true;
                     transform.position = attackPoint.position;
-                    transform.rotation = attackPoint.rotation;
+                    // The point's heading only: its floor's wave tilt would set the shark swimming up or down after the attack.
+                    transform.rotation = Quaternion.Euler(0, attackPoint.eulerAngles.y, 0);
                     cachedRigidBody.isKinematic = true;
                     if (SimpleSingleton<TutorialManager>.Instance.watermakerWaitWaterDone)
                     {

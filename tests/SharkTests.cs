@@ -110,6 +110,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AfterARaftAttackTheSharkSwimsAtItsDepthAndBitesASwimmer()
+        {
+            StartGame();
+            Floor(new Vector3(2, 1, 0));
+            Shark.attackChance = 149;
+            Click("Canvas/MainMenuWindow/Play");
+            Engine.Run(40);
+
+            Me.position = new Vector3(0, 2, 8);
+            Engine.Run(9);
+            Assert.InRange(Shark.transform.position.y, -1f, 0.5f);
+            Assert.True(Stats.currentHealth < 1);
+        }
+
+        [Fact]
         public void SpearHitsDriveTheSharkOffAndWearTheSpear()
         {
             Play();
