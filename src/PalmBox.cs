@@ -83,7 +83,8 @@ public class PalmBox : MonoBehaviour
             }
 
             // Dry dirt freezes growth and waits for rain; the next wetting gives the full
-            // wetnessTime again.
+            // wetnessTime again. A rain check that finds rain at once wets the dirt through its own
+            // Use, so the wet branch does not run a second time here.
             if (!wet)
             {
                 dirt.GetComponent<Renderer>().material = dirtDry;
@@ -91,7 +92,7 @@ public class PalmBox : MonoBehaviour
                 newWetTimer = wetnessTime;
                 StartCoroutine(RainCheck());
             }
-            if (wet && gotDirt)
+            else if (wet && gotDirt)
             {
                 dirt.GetComponent<Renderer>().material = dirtWet;
                 palmAnim.speed = animSpeed;
@@ -108,7 +109,7 @@ public class PalmBox : MonoBehaviour
 
     IEnumerator Wetness()
     {
-        // Time counts down in 0.1 s steps; the loop goes on until the timer falls below -1.
+        // Time counts down in 0.1 s steps; the loop ends once the time is up and the dirt dries.
         wetTimer = newWetTimer;  
         while (wetTimer > -1)
         {
@@ -150,12 +151,12 @@ public class PalmBox : MonoBehaviour
                     }
                 }
             }
-            // Once time is up this runs Use on each pass until the loop ends, so the drying logic
-            // may repeat a few times.
+            // Once time is up this runs Use once to dry the dirt and ends the loop.
             if (wetTimer <= 0)
             {
                 wet = false;
                 Use();
+                yield break;
             }
 
             yield return new WaitForSeconds(0.1f);

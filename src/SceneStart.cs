@@ -626,7 +626,7 @@ public static class SceneStart
         Transform torchPoints = Group(Controller(wall.transform), "TorchPoints", ItemId.TorchWall);
         foreach (GameObject torch in new[] { torches.torchRight, torches.torchLeft })
         {
-            torch.transform.localPosition = new Vector3(0.6f, 1.5f, torch == torches.torchRight ? 0.5f : -0.5f);
+            torch.transform.localPosition = new Vector3(-0.6f, 1.5f, torch == torches.torchRight ? -0.5f : 0.5f);
             Interactable(Make(torch == torches.torchRight ? "r_torch_interact_trigger" : "l_torch_interact_trigger", torch.transform), Vector3.one * 0.3f, 0f);
             torch.SetActive(false);
             Point(torchPoints, torch == torches.torchRight ? "TorchTriggerRight" : "TorchTriggerLeft",
@@ -636,6 +636,8 @@ public static class SceneStart
         GameObject door = Piece(prefabs, "Door", new Vector3(0.2f, 2.5f, 2f), 1.25f);
         Door doorLeaf = Interactable(Make("DoorBox", door.transform), new Vector3(0.3f, 2.5f, 2f), 1.25f).AddComponent<Door>();
         doorLeaf.door = doorLeaf.transform;
+        doorLeaf.transform.localPosition = new Vector3(0f, 0f, -1f);
+        doorLeaf.GetComponent<BoxCollider>().center = new Vector3(0f, 1.25f, 1f);
         doorLeaf.closed = true;
         GameObject stairs = Make("Stairs", prefabs);
         stairs.tag = "Raft";

@@ -23,6 +23,7 @@ public class WallTorchController : MonoBehaviour
     /// </summary>
     private bool doOnceL;
     private bool doOnceR;
+    private Coroutine burnL, burnR;
     public Material fired;
     public GameObject fireLeft;
     public GameObject fireRight;
@@ -91,13 +92,13 @@ public class WallTorchController : MonoBehaviour
         if (!fireRight.activeSelf && timerR > 0 && timerR != burnTime)
         {
             fireRight.SetActive(true);
-            StartCoroutine(RightTorchBurn());
+            burnR = StartCoroutine(RightTorchBurn());
         }
 
         if (!fireLeft.activeSelf && timerL > 0 && timerL != burnTime)
         {
             fireLeft.SetActive(true);
-            StartCoroutine(LeftTorchBurn());
+            burnL = StartCoroutine(LeftTorchBurn());
         }
 
         // A timer at 0 or below marks a spent torch, including a slot that was emptied
@@ -383,7 +384,7 @@ public class WallTorchController : MonoBehaviour
 
     /// <summary>
     /// Toggles the fire in a slot. It only lights while the timer is above 0. Each relight starts a
-    /// new burn loop, and the loop stops once CheckFire clears the bit.
+    /// new burn loop, and putting the fire out stops it.
     /// </summary>
     public void UseTorch(int torch)
     {
@@ -396,7 +397,7 @@ public class WallTorchController : MonoBehaviour
                     FMODEventInstance_work.start();
                     FMODEventInstance_work.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
                     CheckFire();
-                    StartCoroutine(RightTorchBurn());
+                    burnR = StartCoroutine(RightTorchBurn());
                 }
                 else if (fireRight.activeSelf)
                 {
@@ -405,9 +406,8 @@ public class WallTorchController : MonoBehaviour
                     FMODEventInstance_pshh.start();
                     FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
                     CheckFire();
-                    // Stopping a new enumerator instance does not touch the running loop; putting
-                    // the fire out relies on the activeTorch bit cleared by CheckFire.
-                    StopCoroutine(RightTorchBurn());
+                    // Stops the running burn loop, so a relight runs only its own.
+                    StopCoroutine(burnR);
                 }
 
                 break;
@@ -418,7 +418,7 @@ public class WallTorchController : MonoBehaviour
                     FMODEventInstance_work.start();
                     FMODEventInstance_work.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
                     CheckFire();
-                    StartCoroutine(LeftTorchBurn());
+                    burnL = StartCoroutine(LeftTorchBurn());
                 }
                 else if (fireLeft.activeSelf)
                 {
@@ -427,7 +427,7 @@ public class WallTorchController : MonoBehaviour
                     FMODEventInstance_pshh.start();
                     FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
                     CheckFire();
-                    StopCoroutine(LeftTorchBurn());
+                    StopCoroutine(burnL);
                 }
 
                 break;

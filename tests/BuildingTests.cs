@@ -129,7 +129,7 @@ namespace Tests
             Give(15, (int)ItemId.Axe, 1, 100);
             WallTorchController wall = Saved.walls[0].Transform.GetComponent<WallTorchController>();
             wall.AddTorch(1);
-            Aim(OnFloor(0, 1.65f, 2f), wall.torchRight.transform.position);
+            Aim(OnFloor(0, 1.65f, -0.3f), wall.torchRight.transform.position);
             Press(KeyCode.Mouse0);
             Assert.Equal(0, wall.hasTorches);
 
@@ -174,10 +174,10 @@ namespace Tests
                 if (i == 0) Place("Cell6", OnFloor(0, 2.6f, 0.3f));
                 if (i == 1) Place("Cell13", OnFloor(0, 0.3f, 0), OnFloor(0, 1.65f, 1.2f));
             }
-            Place("Cell3", OnFloor(1, 3.5f, 0), OnFloor(0, 4.25f, -0.3f));
             Place("Cell4", OnFloor(0, 3.5f, 1), OnFloor(0, 4.25f, -0.3f));
             Place("Cell5", OnFloor(-1, 3.5f, -1), OnFloor(0, 4.25f, -0.3f));
             Place("Cell7", OnFloor(0, 2.9f, 0), OnFloor(0, 4.25f, 1.2f));
+            Place("Cell3", OnFloor(1, 3.5f, 0), OnFloor(0, 4.25f, -0.3f));
             Place("Cell9", OnFloor(3, 0.3f, 0), OnFloor(2, 1.65f, 0));
             Place("Cell10", OnFloor(-3, 0.3f, 0), OnFloor(-2, 1.65f, 0));
             string[] middles = { "Cell0", "Cell1", "Cell8", "Cell14", "Cell11", "Cell16" };

@@ -205,6 +205,42 @@ namespace Tests
         }
 
         [Fact]
+        public void APlanterInLongRainDriesOnceAndKeepsOneWetnessLoop()
+        {
+            Build("Cell15");
+            PalmBox box = Saved.palmBoxs[0].Transform.GetComponentInChildren<PalmBox>();
+            Rain();
+            Engine.Run(1.5f);
+            Give(15, ItemId.Dirt, 1, 0);
+            Press(KeyCode.Mouse0);
+            Assert.True(box.wet);
+            box.wetTimer = 0.2f;
+            Engine.Run(1);
+            float timer = box.wetTimer;
+            Engine.Run(2);
+            Assert.Equal(timer - 2, box.wetTimer, 1);
+        }
+
+        [Fact]
+        public void AWallTorchPutOutAndLitAgainBurnsOneSecondASecond()
+        {
+            Play();
+            Place("Cell2", OnFloor(0, 1.2f, 1f), OnFloor(0, 1.65f, -0.3f));
+            WallTorchController wall = Saved.walls[0].Transform.GetComponent<WallTorchController>();
+            wall.AddTorch(1);
+            wall.timerR = wall.burnTime;
+            Give(15, 0, 0, 0);
+            Aim(OnFloor(0, 1.65f, -0.3f), wall.torchRight.transform.position);
+            Press(KeyCode.Mouse0);
+            Engine.Run(1.5f);
+            Press(KeyCode.Mouse0);
+            Press(KeyCode.Mouse0);
+            float timer = wall.timerR;
+            Engine.Run(10);
+            Assert.InRange(timer - wall.timerR, 9, 11);
+        }
+
+        [Fact]
         public void TorchesTakeOilLightGoOutInTheRainAndBurnDown()
         {
             Build("Cell11");
@@ -249,13 +285,13 @@ namespace Tests
             Press(KeyCode.Mouse0);
             EventSystem.Click(GameObject.Find("Canvas/BuildingWindow/Cell12"));
             Vector3 point = wall.torchRight.transform.position;
-            Aim(OnFloor(0.5f, 1.65f, 0.2f), point);
+            Aim(OnFloor(0.5f, 1.65f, -0.5f), point);
             Engine.Frame();
             Press(KeyCode.Mouse0);
             Press(KeyCode.Mouse1);
             Assert.Equal(1, wall.hasTorches);
             Give(15, 0, 0, 0);
-            Aim(OnFloor(0.5f, 1.65f, 0.2f), point);
+            Aim(OnFloor(0.5f, 1.65f, -0.5f), point);
             Press(KeyCode.Mouse0);
             Assert.True(wall.fireRight.activeSelf);
             Press(KeyCode.Mouse0);
@@ -291,7 +327,7 @@ namespace Tests
             Continue();
             door = Saved.doors[0].Transform.GetComponentInChildren<Door>();
             Assert.Equal(105, door.door.localEulerAngles.y, 1);
-            Aim(OnFloor(0, 1.65f, -0.3f), OnFloor(0, 1.2f, 1f));
+            Aim(OnFloor(0, 1.65f, -0.3f), door.door.TransformPoint(new Vector3(0, 1.2f, 0.5f)));
             Press(KeyCode.Mouse0);
             Engine.Run(4);
             Assert.Equal(0, door.door.localEulerAngles.y, 1);
