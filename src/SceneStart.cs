@@ -37,13 +37,15 @@ public static class SceneStart
         sea.tag = "Water";
         sea.layer = LayerMask.NameToLayer("Water");
         sea.GetComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
-        sea.transform.position = new Vector3(0, 0.5f, 0); // the surface at y 1, where floors and loot ride
+        // Floors and loot ride at y 1; the sea's colliders stay below what pieces on the lowest floor check (y 0.75).
+        sea.GetComponent<BoxCollider>().center = new Vector3(0, -0.3f, 0);
+        sea.transform.position = new Vector3(0, 0.5f, 0);
         BoxCollider waterEdge = Make("WaterCollider", sea.transform, typeof(BoxCollider)).GetComponent<BoxCollider>();
         waterEdge.isTrigger = true;
         // Devices: where a bottle is filled, the sea's surface, just above the sea's own box.
         waterEdge.tag = "Water";
         waterEdge.size = new Vector3(1000, 1, 1000);
-        waterEdge.center = new Vector3(0, 0.05f, 0);
+        waterEdge.center = new Vector3(0, -0.25f, 0);
         Light sun = Make("Sun", null, typeof(Light)).GetComponent<Light>();
 
         // Player rig: the controller is off until play starts, as GameManager.GoMenu leaves it.
@@ -791,6 +793,12 @@ public static class SceneStart
     {
         GameObject piece = Piece(prefabs, name, size, centerY);
         GameObject seat = Interactable(Make(name.ToLower(), piece.transform), size, centerY);
+        if (name == "Bed")
+        {
+            // Built on a floor's origin, the bed stands where its phantom did: on the floor, one unit back (BuildTrigger).
+            piece.GetComponent<BoxCollider>().center = new Vector3(0f, 0.1f + centerY, -1f);
+            seat.transform.localPosition = new Vector3(0f, 0.1f, -1f);
+        }
         Transform camPos = Make("CamPos", name == "Bed" ? seat.transform : piece.transform).transform;
         camPos.localPosition = name == "Bed" ? new Vector3(0f, 0.8f, -0.6f) : new Vector3(0f, 1.2f, -0.9f);
         return piece;
@@ -898,7 +906,16 @@ public static class SceneStart
         check.isFloor = id == ItemId.Floor;
         check.isCeil = id == ItemId.Ceil;
         check.isBed = id == ItemId.Bed;
+        // The bed's space check reaches 0.115 under the floor aimed at, to the other floor as the two bob apart.
+        check.obY = 0.6f;
         check.isPalmbox = id == ItemId.PalmBox;
+        if (id == ItemId.ResourceNet)
+        {
+            // A moving trigger has a kinematic body; the net's box reaches back from its outer side to its edge.
+            phantom.AddComponent<Rigidbody>().isKinematic = true;
+            box.center = new Vector3(-0.15f, 0f, 0f);
+            box.size = new Vector3(1.3f, 0.1f, 2f);
+        }
         phantom.SetActive(true);
         return phantom;
     }

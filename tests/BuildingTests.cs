@@ -145,6 +145,16 @@ namespace Tests
             Assert.Single(Saved.floors);
         }
 
+        [Fact]
+        public void APlanterIsPlacedOnAFloorWithAWallOnItsEdgeAsTheRaftTilts()
+        {
+            Play(Hammer, 20);
+            Give(1, 3, 10);
+            Place("Cell2", OnFloor(0, 1.2f, 1f));
+            Place("Cell15", OnFloor(0, 0.3f, 0), OnFloor(0, 1.65f, -1.6f));
+            Assert.Single(Saved.palmBoxs);
+        }
+
         static IEnumerable<IEnumerable<SavingBuildableItem>> Records() =>
             typeof(SavingData).GetFields().Select(f => f.GetValue(Saved)).OfType<IEnumerable<SavingBuildableItem>>();
 
@@ -172,12 +182,12 @@ namespace Tests
                 Place("FloorCell", OnFloor(floors[i, 0], 0.1f, floors[i, 1]), OnFloor(0, 1.65f, i < 4 ? 0 : floors[i, 1]));
                 if (i == 0) Place("Cell2", OnFloor(0, 1.2f, 1f));
                 if (i == 0) Place("Cell6", OnFloor(0, 2.6f, 0.3f));
-                if (i == 1) Place("Cell13", OnFloor(0, 0.3f, 0), OnFloor(0, 1.65f, 1.2f));
+                if (i == 1) Place("Cell13", OnFloor(0, 0.3f, 0), OnFloor(0, 1.65f, 0.8f));
             }
             Place("Cell3", OnFloor(1, 3.5f, 0), OnFloor(0, 4.25f, -0.3f));
             Place("Cell4", OnFloor(0, 3.5f, 1), OnFloor(0, 4.25f, -0.3f));
             Place("Cell5", OnFloor(-1, 3.5f, -1), OnFloor(0, 4.25f, -0.3f));
-            Place("Cell7", OnFloor(0, 2.9f, 0), OnFloor(0, 4.25f, 1.2f));
+            Place("Cell7", OnFloor(0, 2.9f, 0), OnFloor(0, 4.25f, 0.8f));
             Place("Cell9", OnFloor(3, 0.3f, 0), OnFloor(2, 1.65f, 0));
             Place("Cell10", OnFloor(-3, 0.3f, 0), OnFloor(-2, 1.65f, 0));
             string[] middles = { "Cell0", "Cell1", "Cell8", "Cell14", "Cell11", "Cell16" };

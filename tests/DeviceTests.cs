@@ -67,7 +67,7 @@ namespace Tests
             Press(KeyCode.Mouse1);
         }
 
-        static void AimAtDevice() => Aim(OnFloor(0, 1.65f, -1.2f), OnFloor(0, 0.5f, 0));
+        static void AimAtDevice() => Aim(OnFloor(0, 1.65f, -0.9f), OnFloor(0, 0.5f, 0));
 
         static void Rain()
         {

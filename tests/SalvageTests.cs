@@ -41,7 +41,7 @@ namespace Tests
             Hold(KeyCode.Mouse0, 1);
             Engine.Run(1.5f);
             Assert.False(P.hook.inHand);
-            Assert.InRange(P.hook.transform.position.y, 1f, 1.3f);
+            Assert.InRange(P.hook.transform.position.y, 0.65f, 0.95f);
 
             Engine.Run(2);
             Hold(KeyCode.Mouse0, 3);

@@ -174,7 +174,7 @@ namespace Tests
             Use(KeyCode.Alpha5, maker);
             Engine.Run(1.1f);
             Next(26);
-            Use(KeyCode.Alpha4, StartFloor.TransformPoint(new Vector3(-1.8f, 0, 0)));
+            Use(KeyCode.Alpha4, StartFloor.TransformPoint(new Vector3(-1.2f, 0, 0)));
             Use(KeyCode.Alpha4, maker);
             Engine.Run(1.1f);
             Assert.Equal(16, TM.TutorialStage);

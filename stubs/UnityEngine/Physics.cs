@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's physics (Physics, colliders, Rigidbody, CharacterController, joints,
-// LayerMask): approximate. Colliders are world axis-aligned boxes; queries test them; bodies move by
+// LayerMask): approximate. Colliders are boxes that turn with their transform; queries test them; bodies move by
 // velocity and gravity; a spring joint keeps its connected body within reach; overlapping pairs get trigger and
 // collision messages, and a moving body is pushed out of a solid collider it meets; layers set to ignore each
 // other (the project's collision matrix) neither touch nor push.
@@ -51,6 +51,52 @@ namespace UnityEngine
         public Transform transform => rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null;
     }
 
+    /// <summary>A collider's box in the world: its centre, its half sizes along its own axes, and their turn.</summary>
+    internal struct Box
+    {
+        public readonly Vector3 center, extents;
+        public readonly Quaternion rotation;
+        readonly Vector3 x, y, z;
+
+        public Box(Vector3 center, Vector3 extents, Quaternion rotation)
+        {
+            this.center = center;
+            this.extents = extents;
+            this.rotation = rotation;
+            x = rotation * Vector3.right;
+            y = rotation * Vector3.up;
+            z = rotation * Vector3.forward;
+        }
+
+        Vector3 Axis(int k) => k == 0 ? x : k == 1 ? y : z;
+        /// <summary>How far the box reaches from its centre along a unit direction.</summary>
+        float Reach(Vector3 n) => extents.x * Math.Abs(Vector3.Dot(x, n)) + extents.y * Math.Abs(Vector3.Dot(y, n)) + extents.z * Math.Abs(Vector3.Dot(z, n));
+        Vector3 Local(Vector3 p) => Quaternion.Inverse(rotation) * (p - center);
+        public Bounds Bounds => new Bounds(center, new Vector3(Reach(Vector3.right), Reach(Vector3.up), Reach(Vector3.forward)) * 2f);
+        public float SqrDistance(Vector3 p) => new Bounds(Vector3.zero, extents * 2f).SqrDistance(Local(p));
+        public bool Ray(Vector3 o, Vector3 d, float maxDistance, out float t) =>
+            Physics.RayBox(Local(o), Quaternion.Inverse(rotation) * d, new Bounds(Vector3.zero, extents * 2f), maxDistance, out t);
+
+        /// <summary>Separating axes (each box's three, and their nine crosses): the boxes meet when none parts them;
+        /// the way out for a is along the axis they overlap least on.</summary>
+        public static bool Meet(Box a, Box b, out Vector3 normal, out float depth)
+        {
+            normal = Vector3.zero;
+            depth = float.MaxValue;
+            Vector3 d = a.center - b.center;
+            for (int i = 0; i < 15; i++)
+            {
+                Vector3 n = i < 3 ? a.Axis(i) : i < 6 ? b.Axis(i - 3) : Vector3.Cross(a.Axis((i - 6) / 3), b.Axis((i - 6) % 3));
+                if (n.sqrMagnitude < 1e-6f) continue;
+                n = n.normalized;
+                float along = Vector3.Dot(d, n), overlap = a.Reach(n) + b.Reach(n) - Math.Abs(along);
+                if (overlap < 0) return false;
+                if (overlap < depth) { depth = overlap; normal = along < 0 ? -n : n; }
+            }
+            return true;
+        }
+    }
+
     /// <summary>What a receiver is told about the other side of a contact.</summary>
     public class Collision
     {
@@ -68,24 +114,17 @@ namespace UnityEngine
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
         public float contactOffset { get => m_ContactOffset; set => m_ContactOffset = value; }
         public Rigidbody attachedRigidbody => transform.GetComponentInParent<Rigidbody>();
-        public Bounds bounds => ComputeBounds();
+        public Bounds bounds => ComputeBox().Bounds;
 
         internal bool Live => Alive(this) && m_Enabled && gameObject.activeInHierarchy;
-        internal virtual Bounds ComputeBounds() => new Bounds(transform.position, Vector3.zero);
+        internal virtual Box ComputeBox() => new Box(transform.position, Vector3.zero, Quaternion.identity);
 
-        /// <summary>The world AABB of a local box (centre, size) under the transform's scale and rotation.</summary>
-        internal Bounds BoxBounds(Vector3 center, Vector3 size, bool rotate = true)
+        /// <summary>A local box (centre, size) in the world, under the transform's scale and, when asked, its rotation.</summary>
+        internal Box WorldBox(Vector3 center, Vector3 size, bool rotate = true)
         {
             var s = transform.lossyScale;
             var e = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
-            if (rotate)
-            {
-                var q = transform.rotation;
-                Vector3 ax = q * new Vector3(e.x, 0, 0), ay = q * new Vector3(0, e.y, 0), az = q * new Vector3(0, 0, e.z);
-                e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
-                    Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-            }
-            return new Bounds(transform.TransformPoint(center), e * 2f);
+            return new Box(transform.TransformPoint(center), e, rotate ? transform.rotation : Quaternion.identity);
         }
     }
 
@@ -95,13 +134,13 @@ namespace UnityEngine
         [SerializeField] Vector3 m_Size = Vector3.one;
         public Vector3 center { get => m_Center; set => m_Center = value; }
         public Vector3 size { get => m_Size; set => m_Size = value; }
-        internal override Bounds ComputeBounds() => BoxBounds(m_Center, m_Size);
+        internal override Box ComputeBox() => WorldBox(m_Center, m_Size);
     }
 
     /// <summary>The mesh is not read: the collider is a unit box under its transform.</summary>
     public class MeshCollider : Collider
     {
-        internal override Bounds ComputeBounds() => BoxBounds(Vector3.zero, Vector3.one);
+        internal override Box ComputeBox() => WorldBox(Vector3.zero, Vector3.one);
     }
 
     public class CharacterController : Collider
@@ -123,10 +162,10 @@ namespace UnityEngine
         public bool detectCollisions { get; set; } = true;
         public bool enableOverlapRecovery { get; set; } = true;
 
-        internal override Bounds ComputeBounds()
+        internal override Box ComputeBox()
         {
             float d = 2f * m_Radius;
-            return BoxBounds(m_Center, new Vector3(d, Math.Max(m_Height, d), d), false);
+            return WorldBox(m_Center, new Vector3(d, Math.Max(m_Height, d), d), false);
         }
     }
 
@@ -250,8 +289,8 @@ namespace UnityEngine
                     foreach (var j in g.components.OfType<SpringJoint>().ToList())
                         Hold(j);
 
-            var cols = Live().Select(c => (c, box: c.bounds, rb: c.attachedRigidbody, cc: c is CharacterController ch && ch.detectCollisions))
-                .Where(x => x.rb == null || x.rb.detectCollisions).ToList();
+            var cols = Live().Select(c => (c, box: c.ComputeBox(), rb: c.attachedRigidbody, cc: c is CharacterController ch && ch.detectCollisions))
+                .Where(x => x.rb == null || x.rb.detectCollisions).Select(x => (x.c, x.box, aabb: x.box.Bounds, x.rb, x.cc)).ToList();
             var now = new List<Pair>();
             for (int i = 0; i < cols.Count; i++)
             {
@@ -266,7 +305,7 @@ namespace UnityEngine
                     if (ignored[A.c.gameObject.layer, B.c.gameObject.layer]) continue;
                     bool trigger = A.c.isTrigger || B.c.isTrigger;
                     if (!trigger && !(A.rb != null && !A.rb.isKinematic) && !(B.rb != null && !B.rb.isKinematic)) continue;
-                    if (!A.box.Intersects(B.box)) continue;
+                    if (!A.aabb.Intersects(B.aabb) || !Box.Meet(A.box, B.box, out _, out _)) continue;
                     now.Add(A.c.GetInstanceID() < B.c.GetInstanceID() ? new Pair { a = A.c, b = B.c, trigger = trigger } : new Pair { a = B.c, b = A.c, trigger = trigger });
                 }
             }
@@ -307,17 +346,7 @@ namespace UnityEngine
         {
             Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
             bool da = ra != null && !ra.isKinematic, db = rb != null && !rb.isKinematic;
-            Bounds A = a.bounds, B = b.bounds;
-            var normal = Vector3.zero;
-            float depth = float.MaxValue;
-            for (int k = 0; k < 3; k++)
-            {
-                float up = B.max[k] - A.min[k], down = A.max[k] - B.min[k];
-                if (Math.Min(up, down) >= depth) continue;
-                depth = Math.Min(up, down);
-                normal = Vector3.zero;
-                normal[k] = up < down ? 1 : -1;
-            }
+            if (!Box.Meet(a.ComputeBox(), b.ComputeBox(), out Vector3 normal, out float depth)) return;
             float share = da && db ? 0.5f : 1f;
             if (da) Push(ra, normal * depth * share);
             if (db) Push(rb, -normal * depth * share);
@@ -367,8 +396,8 @@ namespace UnityEngine
             return Live().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (triggers || !c.isTrigger));
         }
 
-        /// <summary>Slab test; a ray that starts inside a box does not hit it, as in Unity.</summary>
-        static bool RayBox(Vector3 o, Vector3 d, Bounds b, float maxDistance, out float t)
+        /// <summary>Slab test; a ray that starts inside a box (or on its face) does not hit it, as in Unity.</summary>
+        internal static bool RayBox(Vector3 o, Vector3 d, Bounds b, float maxDistance, out float t)
         {
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             t = 0;
@@ -383,7 +412,7 @@ namespace UnityEngine
                 tmax = Math.Min(tmax, t2);
                 if (tmin > tmax) return false;
             }
-            if (tmin < 0 || tmin > maxDistance) return false;
+            if (tmin < 1e-5f || tmin > maxDistance) return false;
             t = tmin;
             return true;
         }
@@ -395,7 +424,7 @@ namespace UnityEngine
             if (d == Vector3.zero) return new RaycastHit[0];
             var hits = new List<RaycastHit>();
             foreach (var c in Candidates(layerMask, queryTriggerInteraction))
-                if (RayBox(origin, d, c.bounds, maxDistance, out float t))
+                if (c.ComputeBox().Ray(origin, d, maxDistance, out float t))
                     hits.Add(new RaycastHit { distance = t, collider = c });
             return hits.OrderBy(h => h.distance).ToArray();
         }
@@ -411,20 +440,17 @@ namespace UnityEngine
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
 
-        /// <summary>A rotated query box is taken as its world AABB.</summary>
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation = default, int layerMask = AllLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             var q = orientation.x == 0 && orientation.y == 0 && orientation.z == 0 && orientation.w == 0 ? Quaternion.identity : orientation;
-            Vector3 ax = q * new Vector3(halfExtents.x, 0, 0), ay = q * new Vector3(0, halfExtents.y, 0), az = q * new Vector3(0, 0, halfExtents.z);
-            var e = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y),
-                Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-            var box = new Bounds(center, e * 2f);
-            return Candidates(layerMask, queryTriggerInteraction).Where(c => c.bounds.Intersects(box)).ToArray();
+            var box = new Box(center, halfExtents, q);
+            Bounds aabb = box.Bounds;
+            return Candidates(layerMask, queryTriggerInteraction).Where(c => c.ComputeBox() is var b && b.Bounds.Intersects(aabb) && Box.Meet(b, box, out _, out _)).ToArray();
         }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Candidates(layerMask, queryTriggerInteraction).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
+            => Candidates(layerMask, queryTriggerInteraction).Where(c => c.ComputeBox().SqrDistance(position) <= radius * radius).ToArray();
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
