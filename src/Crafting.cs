@@ -56,6 +56,7 @@ public class Crafting : MonoBehaviour
 
 		q1total = 0;
 		q2total = 0;
+		haveSpace = false;
 		tempToggle = toggle;
 		Pickable[] array = slots;
 

@@ -1036,7 +1036,7 @@ public static class SceneStart
     /// </summary>
     private static void FloatingLoot()
     {
-        var places = new[] { new Vector3(12, 1, 6), new Vector3(20, 1, -1.9f), new Vector3(45, 1, 9) };
+        var places = new[] { new Vector3(12, 1, 6), new Vector3(20, 1, -2.1f), new Vector3(45, 1, 9) };
         foreach (Vector3 place in places)
         {
             GameObject piece = Make("Pickable", null, typeof(MeshRenderer), typeof(MeshCollider), typeof(Rigidbody));
@@ -1046,10 +1046,12 @@ public static class SceneStart
             piece.GetComponent<Rigidbody>().useGravity = false;
             Pickable pickable = piece.AddComponent<Pickable>();
             pickable.center = Make("Center", piece.transform).transform;
-            pickable.propID = new[] { 1, 2, 4 }; // wood, grass, straw, as TutorialManager reads them
-            pickable.propCond = new int[3];
-            pickable.quantity = new int[3];
-            pickable.maxStack = new[] { 20, 20, 20 };
+            // planks, scrap, dirt, seaweed, palm seeds, raw fish, as FillingProps rolls them; rags, which it
+            // doesn't roll, keep the one set here
+            pickable.propID = new[] { 1, 2, 3, 4, 6, 15, 42 };
+            pickable.propCond = new int[7];
+            pickable.quantity = new[] { 0, 0, 0, 0, 0, 0, 1 };
+            pickable.maxStack = new[] { 20, 20, 20, 20, 20, 20, 20 };
             pickable.randomizeHeight = true;
             pickable.randomizeRotation = true;
             pickable.howDeep = 0.9f; // a net holds it 0.1 above this: at the surface, within reach

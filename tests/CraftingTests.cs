@@ -66,6 +66,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ACraftIntoAFullInventoryTakesNothing()
+        {
+            Play();
+            Put(0, 2, 5);
+            Press(KeyCode.K);
+            Click("Canvas/CraftingWindow/Cell1");
+            Click("Canvas/CraftingWindow/Cell1");
+            for (int i = 1; i < 20; i++) if (Slot(i).propID[0] == 0) Put(i, 1, 50);
+            Click("Canvas/CraftingWindow/Cell1");
+            Click("Canvas/CraftingWindow/Craft");
+
+            Assert.Equal(5, Slot(0).quantity[0]);
+            Assert.Equal(0, Stats.currentExp);
+        }
+
+        [Fact]
         public void LevelsOpenTheirCellsAndPastTheLastCreativeIsUnlocked()
         {
             Play();

@@ -1745,6 +1745,7 @@ namespace PROJECT.Scripts
             var i = 0;
             for (int z = 0; z < script.propID.Length; z++)
             {
+                haveFreeSlot = false;
                 //check if have space to take
                 foreach (Pickable item in PlayerInventory.inventory)
                 {
@@ -1760,7 +1761,7 @@ namespace PROJECT.Scripts
                     }
                 }
 
-                if (!haveFreeSlot)
+                if (!haveFreeSlot && script.quantity[z] != 0)
                 {
                     TopMessagingInfoController.Instance.ShowMessage(LanguageManager.Instance.GetTextValue("Messaging/InventoryFull"));
                     return;
