@@ -146,6 +146,9 @@ public class Shark : MonoBehaviour
         {
             if (attackPoint)
             {
+                // Once at the point, the shark stays there while it bites, as its floor bobs.
+                if (doOnce)
+                    transform.position = attackPoint.position;
                 // Swims toward the attack point until within one unit, starting the approach sound
                 // only if it has stopped so it is never restarted mid-play.
                 if (Vector3.Distance(attackPoint.position, transform.position) > 1)
@@ -168,8 +171,7 @@ public class Shark : MonoBehaviour
                     doOnce = true;
                     attackPoint.root.GetComponent<Floor>().attacked = true;
                     transform.position = attackPoint.position;
-                    // The point's heading only: its floor's wave tilt would set the shark swimming up or down after the attack.
-                    transform.rotation = Quaternion.Euler(0, attackPoint.eulerAngles.y, 0);
+                    transform.rotation = attackPoint.rotation;
                     cachedRigidBody.isKinematic = true;
                     if (SimpleSingleton<TutorialManager>.Instance.watermakerWaitWaterDone)
                     {

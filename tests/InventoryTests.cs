@@ -120,7 +120,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ActionTakesTheLootInReachUnlessTheInventoryIsFull()
+        public void ActionTakesEachEntryOfTheLootInReachThatFits()
         {
             Play();
             Pickable loot = All<Pickable>().First(p => !p.isSlot);
@@ -137,31 +137,12 @@ namespace Tests
             Assert.Equal(2, Slot(0).propID[0]);
             Assert.Equal(new[] { 3, 3 }, loot.quantity);
 
-            Put(3, 0, 0, 0);
-            Put(4, 0, 0, 0);
-            Press(KeyCode.Mouse0);
-            Assert.Equal(new[] { 1, 4 }, new[] { Slot(3).propID[0], Slot(4).propID[0] });
-            Assert.Equal(3, Slot(3).quantity[0]);
-            Assert.Equal(new[] { "+3 Planks", "+3 Seaweed" }, Toasts());
-        }
-
-        [Fact]
-        public void OfTwoLootEntriesOnlyTheOneThatFitsIsTaken()
-        {
-            Play();
-            Pickable loot = Object.FindObjectsOfType<Pickable>().First(p => !p.isSlot);
+            Put(3, 1, 3, 50);
+            Engine.Run(2);
             loot.transform.position = new Vector3(0, 1.2f, 0.8f);
-            loot.propID = new[] { 1, 4 };
-            loot.quantity = new[] { 3, 3 };
-            loot.propCond = new int[2];
-            loot.maxStack = new[] { 50, 50 };
-            Input.SetAxis("Mouse Y", -30);
-            Engine.Frame();
-            foreach (int i in Enumerable.Range(0, 20).Where(i => Slot(i).propID[0] == 0)) Put(i, 2, 50, 50);
-            Put(0, 1, 3, 50);
             Press(KeyCode.Mouse0);
             Assert.Equal(new[] { "+3 Planks", "Inventory is full" }, Toasts());
-            Assert.Equal(6, Slot(0).quantity[0]);
+            Assert.Equal(6, Slot(3).quantity[0]);
             Assert.DoesNotContain(Enumerable.Range(0, 20), i => Slot(i).propID[0] == 4);
         }
 

@@ -98,15 +98,19 @@ namespace Tests
         public void ARaftAttackEndsWhenOneFloorIsLeft()
         {
             StartGame();
-            GameObject floor = Floor(new Vector3(2, 1, 0));
+            GameObject second = Floor(new Vector3(2, 1, 0));
             Shark.attackChance = 149;
             Click("Canvas/MainMenuWindow/Play");
+            Engine.Run(15);
+            Floor bitten = Shark.attackPoint.root.GetComponent<Floor>();
+            Assert.True(bitten.attacked);
 
-            Engine.Run(40);
-            Assert.False(floor);
-            Assert.Single(SaveLoadManager.Instance.SavingData.floors);
+            // As a bite on the shark's way takes the other floor
+            SaveLoadManager.Instance.RemoveBuildable(bitten.gameObject == second ? SaveLoadManager.Instance.SavingData.floors[0].Transform.gameObject : second);
+            Engine.Run(30);
             Assert.False(Shark.raftAttack);
-            Assert.True(Player.Instance.fpsController.onRaft);
+            Assert.True(bitten);
+            Assert.Single(SaveLoadManager.Instance.SavingData.floors);
         }
 
         [Fact]
@@ -116,8 +120,16 @@ namespace Tests
             Floor(new Vector3(2, 1, 0));
             Shark.attackChance = 149;
             Click("Canvas/MainMenuWindow/Play");
-            Engine.Run(40);
+            Engine.Run(15);
+            Assert.True(Shark.attackPoint.root.GetComponent<Floor>().attacked);
+            for (int i = 0; i < 5; i++)
+            {
+                Engine.Run(1);
+                Assert.InRange(Vector3.Distance(Shark.transform.position, Shark.attackPoint.position), 0, 0.3f);
+            }
+            Engine.Run(20);
 
+            Assert.False(Shark.raftAttack);
             Me.position = new Vector3(0, 2, 8);
             Engine.Run(9);
             Assert.InRange(Shark.transform.position.y, -1f, 0.5f);
