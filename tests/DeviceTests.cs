@@ -274,21 +274,10 @@ namespace Tests
 
             // A wall torch, built on a wall at the floor's edge.
             Give(15, (ItemId)12);
-            Aim(OnFloor(0.5f, 1.65f, -0.3f), OnFloor(0, 1.2f, 1f));
-            Press(KeyCode.Mouse0);
-            EventSystem.Click(GameObject.Find("Canvas/BuildingWindow/Cell2"));
-            Aim(OnFloor(0.5f, 1.65f, -0.3f), OnFloor(0, 1.2f, 1f));
-            Engine.Frame();
-            Press(KeyCode.Mouse0);
-            Press(KeyCode.Mouse1);
+            Place("Cell2", OnFloor(0, 1.2f, 1f), OnFloor(0.5f, 1.65f, -0.3f));
             WallTorchController wall = Saved.walls[0].Transform.GetComponent<WallTorchController>();
-            Press(KeyCode.Mouse0);
-            EventSystem.Click(GameObject.Find("Canvas/BuildingWindow/Cell12"));
             Vector3 point = wall.torchRight.transform.position;
-            Aim(OnFloor(0.5f, 1.65f, -0.5f), point);
-            Engine.Frame();
-            Press(KeyCode.Mouse0);
-            Press(KeyCode.Mouse1);
+            Place("Cell12", point, OnFloor(0.5f, 1.65f, -0.5f));
             Assert.Equal(1, wall.hasTorches);
             Give(15, 0, 0, 0);
             Aim(OnFloor(0.5f, 1.65f, -0.5f), point);
@@ -305,20 +294,8 @@ namespace Tests
         [Fact]
         public void TheDoorOpensAndClosesWithAction()
         {
-            StartGame();
-            EventSystem.Click(GameObject.Find("Canvas/MainMenuWindow/Play"));
-            Engine.Frame();
-            Player.Instance.Stats.lvl = 25;
-            foreach (var levelLock in All<CraftButtonLevelDependency>()) levelLock.Sync();
-            Give(15, (ItemId)12);
-            Give(0, ItemId.Wood, 50, 0);
-            Aim(OnFloor(0, 1.65f, -0.3f), OnFloor(0, 1.2f, 1f));
-            Press(KeyCode.Mouse0);
-            EventSystem.Click(GameObject.Find("Canvas/BuildingWindow/Cell3"));
-            Aim(OnFloor(0, 1.65f, -0.3f), OnFloor(0, 1.2f, 1f));
-            Engine.Frame();
-            Press(KeyCode.Mouse0);
-            Press(KeyCode.Mouse1);
+            Play();
+            Place("Cell3", OnFloor(0, 1.2f, 1f), OnFloor(0, 1.65f, -0.3f));
             Door door = Saved.doors[0].Transform.GetComponentInChildren<Door>();
             Press(KeyCode.Mouse0);
             Engine.Run(4);
