@@ -461,6 +461,12 @@ public static class SceneStart
         pad.horizontalAxisName = "Mouse X";
         pad.verticalAxisName = "Mouse Y";
         pad.clamp01 = true;
+        // The settings' sliders are the pad's sensitivity and the stick's size in mm, the saved values from the start.
+        Settings sliders = settings.GetComponent<Settings>();
+        pad.sensitivityX = pad.sensitivityY = sliders.touchSlider.value;
+        stick.stickBaseRealSize = sliders.stickSlider.value;
+        sliders.touchSlider.onValueChanged.AddListener(value => pad.sensitivityX = pad.sensitivityY = value);
+        sliders.stickSlider.onValueChanged.AddListener(value => { stick.stickBaseRealSize = value; stick.StickSizeInit(); });
 
         // BuyItemButton goes back to the first tab: the first child of the tabs' parent.
         managers.AddComponent<BinaryEgo.ShopManager>();

@@ -45,15 +45,25 @@ namespace Tests
         }
 
         [Fact]
-        public void SensitivityAndStickSizeAreKept()
+        public void SensitivityAndStickSizeAreKeptAndReachThePadAndTheStick()
         {
             StartGame();
+            IOTouchPad pad = Get<IOTouchPad>("Canvas/InGameWindow/TouchPad");
             Assert.Equal(4f, Get<Slider>("Canvas/SettingsWindow/Sensitivity").value);
+            Assert.Equal(4f, pad.sensitivityY);
             Get<Slider>("Canvas/SettingsWindow/Sensitivity").value = 7f;
-            Get<Slider>("Canvas/SettingsWindow/StickSize").value = 20f;
+            Get<Slider>("Canvas/SettingsWindow/StickSize").value = 12f;
+            Assert.Equal(7f, pad.sensitivityX);
+            Assert.False(Get<Image>("Canvas/InGameWindow/Stick/Base").enabled);
+
             Restart();
             Assert.Equal(7f, Get<Slider>("Canvas/SettingsWindow/Sensitivity").value);
-            Assert.Equal(20f, Get<Slider>("Canvas/SettingsWindow/StickSize").value);
+            Assert.Equal(12f, Get<Slider>("Canvas/SettingsWindow/StickSize").value);
+            Assert.Equal(7f, Get<IOTouchPad>("Canvas/InGameWindow/TouchPad").sensitivityY);
+            Assert.False(Get<Image>("Canvas/InGameWindow/Stick/Knob").enabled);
+            Get<Slider>("Canvas/SettingsWindow/StickSize").value = 30f;
+            Assert.True(Get<Image>("Canvas/InGameWindow/Stick/Knob").enabled);
+            Assert.Equal(30f, Get<IOStick>("Canvas/InGameWindow/Stick").stickBaseRealSize);
         }
 
         [Fact]
