@@ -146,9 +146,12 @@ public class Shark : MonoBehaviour
         {
             if (attackPoint)
             {
-                // Once at the point, the shark stays there while it bites, as its floor bobs.
+                // Once at the point, the shark keeps the snap's pose there while it bites, as its floor bobs.
                 if (doOnce)
+                {
                     transform.position = attackPoint.position;
+                    transform.rotation = attackPoint.rotation;
+                }
                 // Swims toward the attack point until within one unit, starting the approach sound
                 // only if it has stopped so it is never restarted mid-play.
                 if (Vector3.Distance(attackPoint.position, transform.position) > 1)

@@ -121,15 +121,22 @@ namespace Tests
             Shark.attackChance = 149;
             Click("Canvas/MainMenuWindow/Play");
             Engine.Run(15);
-            Assert.True(Shark.attackPoint.root.GetComponent<Floor>().attacked);
+            Transform bitten = Shark.attackPoint.root;
+            Assert.True(bitten.GetComponent<Floor>().attacked);
+            Me.position = SaveLoadManager.Instance.SavingData.floors.Find(f => f.Transform != bitten).Transform.position + Vector3.up * 1.5f;
+            Vector3 heading = Shark.transform.forward;
             for (int i = 0; i < 5; i++)
             {
                 Engine.Run(1);
                 Assert.InRange(Vector3.Distance(Shark.transform.position, Shark.attackPoint.position), 0, 0.3f);
+                Assert.InRange(Vector3.Angle(Shark.transform.forward, heading), 0, 10f);
+                Assert.True(Player.Instance.fpsController.onRaft);
             }
             Engine.Run(20);
 
             Assert.False(Shark.raftAttack);
+            Assert.False(bitten);
+            Assert.True(Player.Instance.fpsController.onRaft);
             Me.position = new Vector3(0, 2, 8);
             Engine.Run(9);
             Assert.InRange(Shark.transform.position.y, -1f, 0.5f);
