@@ -1162,7 +1162,6 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
         UpdatePalmBox();
         FloorTorchUpdate();
 
-
         SaveToFile();
     }
 

@@ -32,8 +32,7 @@ namespace Tests
             Click("Canvas/MainMenuWindow/Play");
             Give(15, inHand, 1, 100);
             Give(0, 1, planks);
-            Player.Instance.Stats.lvl = 25;
-            foreach (var levelLock in All<CraftButtonLevelDependency>()) levelLock.Sync();
+            ReachLevel(25);
             Engine.Frame();
         }
 

@@ -45,8 +45,7 @@ namespace Tests
             StartGame();
             EventSystem.Click(GameObject.Find("Canvas/MainMenuWindow/Play"));
             Engine.Frame();
-            Player.Instance.Stats.lvl = 25;
-            foreach (var levelLock in All<CraftButtonLevelDependency>()) levelLock.Sync();
+            ReachLevel(25);
             Give(15, (ItemId)12);
             Give(0, ItemId.Wood, 50, 0);
             Give(1, (ItemId)2, 50, 0);

@@ -54,6 +54,13 @@ namespace Tests
 
         protected static T[] All<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
+        /// <summary>Sets the player's level; the craft and build cells that wait for a level follow it at once.</summary>
+        protected static void ReachLevel(int level)
+        {
+            PROJECT.Scripts.Player.Instance.Stats.lvl = level;
+            foreach (var levelLock in All<CraftButtonLevelDependency>()) levelLock.Sync();
+        }
+
         protected static T Add<T>(string name = "Test", Transform parent = null) where T : Component
         {
             var go = new GameObject(name);

@@ -30,8 +30,7 @@ namespace Tests
             Give(0, 1, 30);
             Give(1, 2, 30);
             Give(2, 10, 30);
-            Player.Instance.Stats.lvl = 25;
-            foreach (var levelLock in All<CraftButtonLevelDependency>()) levelLock.Sync();
+            ReachLevel(25);
             Engine.Frame();
         }
 
