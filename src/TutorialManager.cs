@@ -773,8 +773,8 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
 
     IEnumerator Tutor_14_Cor()    
     {
-        // Exits when either the cup or the wood flag is cleared, not only when both are.
-        while (watermakerWaitCup && watermakerWaitWood && !cheatSkipTutorial)
+        // Exits only when both the cup and the wood flag are cleared.
+        while ((watermakerWaitCup || watermakerWaitWood) && !cheatSkipTutorial)
         {
             yield return defaultDelayTutor;
         }

@@ -171,6 +171,8 @@ namespace Tests
             Next(25);
             Vector3 maker = SaveLoadManager.Instance.SavingData.waterMakers[0].Transform.position + Vector3.up * 0.5f;
             Use(KeyCode.Alpha3, maker);
+            Engine.Run(1.1f);
+            Assert.Equal(14, TM.TutorialStage);
             Use(KeyCode.Alpha5, maker);
             Engine.Run(1.1f);
             Next(26);
