@@ -44,7 +44,7 @@ public class SettingsMenuToggle: MonoBehaviour
 
 
     /// <summary>
-    /// Both branches show the On skin, whatever the value.
+    /// Shows the skin of the current value without firing an event.
     /// </summary>
     public void RefreshSkinToggle()
     {
@@ -59,8 +59,8 @@ public class SettingsMenuToggle: MonoBehaviour
                 }
                 break;
             case false:
-                SetActiveSkin_On(true);
-                SetActiveSkin_Off(false);
+                SetActiveSkin_On(false);
+                SetActiveSkin_Off(true);
                 break;
         }
         toggleRefs.last_toggleValue = toggleRefs.toggleValue;

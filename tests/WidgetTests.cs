@@ -41,6 +41,9 @@ namespace Tests
             Assert.False(refs.onPart.active.activeSelf);
             Assert.True(refs.offPart.active.activeSelf);
             toggle.PressOn(false);
+            toggle.RefreshSkinToggle();
+            Assert.False(refs.onPart.active.activeSelf);
+            Assert.True(refs.offPart.active.activeSelf);
 
             Assert.Equal("on off ", called);
         }
