@@ -19,7 +19,7 @@ public class MainMenuButton_Type1 : MonoBehaviour
 
     [Space(10)]
     public bool interactable;
-    private bool last_interacteble;
+    private bool? last_interacteble;
 
     [Space(50)]
     public UnityEvent DoOnClick;
@@ -28,8 +28,8 @@ public class MainMenuButton_Type1 : MonoBehaviour
     public void SetActive(bool value)
     {
         interactable = value;
-        // Skins change only when the value actually changes, so calling this again with the same
-        // value does nothing.
+        // The first call always sets the skins; after that they change only when the value
+        // actually changes, so calling this again with the same value does nothing.
         if(last_interacteble != interactable)
         {
             // The skins switch only when both objects are set; last_interacteble is updated either

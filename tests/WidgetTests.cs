@@ -57,6 +57,10 @@ namespace Tests
             int clicks = 0;
             button.DoOnClick.AddListener(() => clicks++);
 
+            button.myRefs.DeactiveObj.SetActive(false);
+            button.SetActive(false);
+            Assert.False(button.myRefs.ActiveObj.activeSelf);
+            Assert.True(button.myRefs.DeactiveObj.activeSelf);
             button.SetActive(true);
             Assert.True(button.myRefs.ActiveObj.activeSelf);
             Assert.False(button.myRefs.DeactiveObj.activeSelf);
