@@ -136,6 +136,7 @@ public class CameraProdusser : MonoBehaviour
 
             newComponent._my_prefs = _my_prefs;
             newComponent._cameraPropertys = _cameraPropertys;
+            newComponent.presets = presets;
             newComponent._active = true;
 
             // Removes this component from the camera; the flag below is cleared on the shared
@@ -184,9 +185,13 @@ public class CameraProdusser : MonoBehaviour
                 if (presets._presets[i].use_this)
                 {
                     this.transform.position = presets._presets[i].father_pos;
-                    // Assigns the preset's object itself rather than a copy, so later edits to the
-                    // live settings also change that preset.
-                    _cameraPropertys = presets._presets[i].valuses;
+                    // Copies the preset's values into the live settings, so later edits to the
+                    // live settings do not change that preset.
+                    _cameraPropertys._height = presets._presets[i].valuses._height;
+                    _cameraPropertys._rot_around = presets._presets[i].valuses._rot_around;
+                    _cameraPropertys._angle = presets._presets[i].valuses._angle;
+                    _cameraPropertys._distance = presets._presets[i].valuses._distance;
+                    _cameraPropertys._cam_fov = presets._presets[i].valuses._cam_fov;
                     presets._presets[i].use_this = false;
                 }
             }

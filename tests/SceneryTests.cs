@@ -200,6 +200,9 @@ namespace Tests
             Engine.Run(0.04f);
             Assert.Equal(new Vector3(1, 2, 3), rig.transform.position);
             Assert.Equal(5f, rig.transform.GetChild(0).localPosition.y);
+            rig._cameraPropertys._height = 7;
+            Engine.Frame();
+            Assert.Equal(5f, rig.presets._presets[0].valuses._height);
         }
 
         static void AssertNear(Vector3 expected, Vector3 actual)
