@@ -98,11 +98,11 @@ public class IOTouchPad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
     }
     
     /// <summary>
-    /// This divides x by the screen height and y by the screen width.
+    /// This divides x by the screen width and y by the screen height.
     /// </summary>
     private void ClampValue(ref Vector2 value)
     {
-        value = new Vector2(value.x / Screen.height, value.y / Screen.width);
+        value = new Vector2(value.x / Screen.width, value.y / Screen.height);
     }
 
     /// <summary>
