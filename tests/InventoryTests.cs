@@ -147,6 +147,24 @@ namespace Tests
         }
 
         [Fact]
+        public void ActionSpreadsLootOverPartStacksWithoutMakingMore()
+        {
+            Play();
+            Pickable loot = All<Pickable>().First(p => !p.isSlot);
+            loot.transform.position = new Vector3(0, 1.2f, 0.8f);
+            loot.propID = new[] { 1 };
+            loot.quantity = new[] { 30 };
+            loot.propCond = new int[1];
+            loot.maxStack = new[] { 50 };
+            Input.SetAxis("Mouse Y", -30);
+            Engine.Frame();
+            Put(0, 1, 40, 50);
+            Put(1, 1, 45, 50);
+            Press(KeyCode.Mouse0);
+            Assert.Equal(new[] { 50, 50, 15 }, new[] { 0, 1, 2 }.Select(i => Slot(i).quantity[0]));
+        }
+
+        [Fact]
         public void EatingTheHeldMeatRaisesFoodAndUsesItUp()
         {
             Play();

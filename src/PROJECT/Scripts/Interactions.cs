@@ -853,9 +853,9 @@ namespace PROJECT.Scripts
                     }
                     if (PlayerInventory.inventory[i].propID[0] == pickableScript.propID[n] && PlayerInventory.inventory[i].quantity[0] < PlayerInventory.inventory[i].maxStack[0])
                     {
-                        if (pickableScript.quantity[n] > (PlayerInventory.inventory[i].maxStack[0] - PlayerInventory.inventory[i].quantity[0]))
+                        if (newQuantity > (PlayerInventory.inventory[i].maxStack[0] - PlayerInventory.inventory[i].quantity[0]))
                         {
-                            Int32 extraQuantity = pickableScript.quantity[n] - (PlayerInventory.inventory[i].maxStack[0] - PlayerInventory.inventory[i].quantity[0]);
+                            Int32 extraQuantity = newQuantity - (PlayerInventory.inventory[i].maxStack[0] - PlayerInventory.inventory[i].quantity[0]);
                             PlayerInventory.inventory[i].quantity[0] = PlayerInventory.inventory[i].maxStack[0];
                             // Recurses with the extra amount when this stack also fills.
                             AddAfterFullStack(extraQuantity, n);
