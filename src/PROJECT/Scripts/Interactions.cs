@@ -828,8 +828,8 @@ namespace PROJECT.Scripts
         }
 
         /// <summary>
-        /// Places overflow from a full stack; it walks using the field i, which callers reset to 0
-        /// after each placement.
+        /// Places overflow from a full stack; it walks using the field i, which is reset to 0 after
+        /// each placement and when the walk ends without one.
         /// </summary>
         public void AddAfterFullStack(Int32 newQuantity, Int32 n)
         {
@@ -884,6 +884,7 @@ namespace PROJECT.Scripts
                 }
                 i++;
             }
+            i = 0;
         }
 
         private FirstPersonController FpsController => Player.Instance.fpsController;
