@@ -113,6 +113,10 @@ namespace Tests
             Engine.Run(11);
             Assert.Equal((int)ItemId.CookedFish, fire.foodType);
             AimAtDevice();
+            Give(15, ItemId.EmptyBottle);
+            Use();
+            Assert.Equal((int)ItemId.EmptyBottle, Hand.propID[0]);
+            Give(15, 0, 0, 0);
             Use();
             Assert.Equal((int)ItemId.CookedFish, Hand.propID[0]);
             Give(15, ItemId.EmptyCup);

@@ -1237,7 +1237,7 @@ namespace PROJECT.Scripts
                                 }
                             }
                         }
-                        else
+                        else if (BaseUIManager.Instance.buttonInteract.activeSelf)
                         {
                             if (!MyUtils.IsClickUpUI() && InputManager.GetButtonUp("Action"))
                                 ArmAnimator.anim.SetBool("Take", true);
