@@ -1009,10 +1009,17 @@ namespace PROJECT.Scripts
                             if (!MyUtils.IsClickUpUI() && InputManager.GetButtonUp("Action"))
                             {
                                 // Oiling a floor torch turns the oil back into an empty cup and
-                                // wears it by 13; the cup is not cleared at 0 here.
+                                // wears it by 13; at 13 or less it breaks and the slot is cleared.
                                 floorTorch_Script.UseTorch(1);
                                 activeSlot.theirSlot.propID[0] = (Int32) ItemId.EmptyCup;
                                 activeSlot.theirSlot.propCond[0] -= 13;
+                                if (activeSlot.theirSlot.propCond[0] <= 0)
+                                {
+                                    activeSlot.theirSlot.propID[0] = 0;
+                                    activeSlot.theirSlot.quantity[0] = 0;
+                                    activeSlot.theirSlot.propCond[0] = 0;
+                                    activeSlot.theirSlot.maxStack[0] = 0;
+                                }
                                 BaseUIManager.Instance.buttonInteract.SetActive(false);
                                 activeSlot.itemHolder.SetID_in_that_cell();
                                 SaveLoadManager.Instance.UpdateSlots();
