@@ -519,6 +519,7 @@ namespace PROJECT.Scripts
                                     }
                                 }
                             }
+                            wave.enabled = true;
                         }
                         else
                         {
