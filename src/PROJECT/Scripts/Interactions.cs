@@ -519,6 +519,7 @@ namespace PROJECT.Scripts
                                     }
                                 }
                             }
+                            wave.enabled = true;
                         }
                         else
                         {
@@ -828,8 +829,8 @@ namespace PROJECT.Scripts
         }
 
         /// <summary>
-        /// Places overflow from a full stack; it walks using the field i, which callers reset to 0
-        /// after each placement.
+        /// Places overflow from a full stack; it walks using the field i, which is reset to 0 after
+        /// each placement and when the walk ends without one.
         /// </summary>
         public void AddAfterFullStack(Int32 newQuantity, Int32 n)
         {
@@ -853,9 +854,9 @@ namespace PROJECT.Scripts
                     }
                     if (PlayerInventory.inventory[i].propID[0] == pickableScript.propID[n] && PlayerInventory.inventory[i].quantity[0] < PlayerInventory.inventory[i].maxStack[0])
                     {
-                        if (pickableScript.quantity[n] > (PlayerInventory.inventory[i].maxStack[0] - PlayerInventory.inventory[i].quantity[0]))
+                        if (newQuantity > (PlayerInventory.inventory[i].maxStack[0] - PlayerInventory.inventory[i].quantity[0]))
                         {
-                            Int32 extraQuantity = pickableScript.quantity[n] - (PlayerInventory.inventory[i].maxStack[0] - PlayerInventory.inventory[i].quantity[0]);
+                            Int32 extraQuantity = newQuantity - (PlayerInventory.inventory[i].maxStack[0] - PlayerInventory.inventory[i].quantity[0]);
                             PlayerInventory.inventory[i].quantity[0] = PlayerInventory.inventory[i].maxStack[0];
                             // Recurses with the extra amount when this stack also fills.
                             AddAfterFullStack(extraQuantity, n);
@@ -884,6 +885,7 @@ namespace PROJECT.Scripts
                 }
                 i++;
             }
+            i = 0;
         }
 
         private FirstPersonController FpsController => Player.Instance.fpsController;
@@ -1008,10 +1010,17 @@ namespace PROJECT.Scripts
                             if (!MyUtils.IsClickUpUI() && InputManager.GetButtonUp("Action"))
                             {
                                 // Oiling a floor torch turns the oil back into an empty cup and
-                                // wears it by 13; the cup is not cleared at 0 here.
+                                // wears it by 13; at 13 or less it breaks and the slot is cleared.
                                 floorTorch_Script.UseTorch(1);
                                 activeSlot.theirSlot.propID[0] = (Int32) ItemId.EmptyCup;
                                 activeSlot.theirSlot.propCond[0] -= 13;
+                                if (activeSlot.theirSlot.propCond[0] <= 0)
+                                {
+                                    activeSlot.theirSlot.propID[0] = 0;
+                                    activeSlot.theirSlot.quantity[0] = 0;
+                                    activeSlot.theirSlot.propCond[0] = 0;
+                                    activeSlot.theirSlot.maxStack[0] = 0;
+                                }
                                 BaseUIManager.Instance.buttonInteract.SetActive(false);
                                 activeSlot.itemHolder.SetID_in_that_cell();
                                 SaveLoadManager.Instance.UpdateSlots();
@@ -1236,7 +1245,7 @@ namespace PROJECT.Scripts
                                 }
                             }
                         }
-                        else
+                        else if (BaseUIManager.Instance.buttonInteract.activeSelf)
                         {
                             if (!MyUtils.IsClickUpUI() && InputManager.GetButtonUp("Action"))
                                 ArmAnimator.anim.SetBool("Take", true);
