@@ -14,6 +14,7 @@ public class FloorTorch : MonoBehaviour
     public bool gotFat;
     public float timer;
     private bool doOnce;
+    private Coroutine burn;
     public GameObject fat;
 
     [EventRef]
@@ -55,7 +56,7 @@ public class FloorTorch : MonoBehaviour
             }
             // Init may be called again on load; each call while active starts another burn
             // coroutine.
-            StartCoroutine(TorchBurn());
+            burn = StartCoroutine(TorchBurn());
         }
     }
 
@@ -80,7 +81,7 @@ public class FloorTorch : MonoBehaviour
                     fire.SetActive(true);
                     FMODEventInstance_work.start();
                     FMODEventInstance_work.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
-                    StartCoroutine(TorchBurn());
+                    burn = StartCoroutine(TorchBurn());
                 }
                 
                 else
@@ -90,7 +91,7 @@ public class FloorTorch : MonoBehaviour
                     FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                     FMODEventInstance_pshh.start();
                     FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
-                    StopCoroutine(TorchBurn());
+                    StopCoroutine(burn);
                 }
                     break;
             default:
@@ -148,7 +149,7 @@ public class FloorTorch : MonoBehaviour
         // loop then ends and handles the sound and visuals.
         while (doOnce)
         {
-            if (!Physics.Raycast(transform.position, Vector3.up, 5f, LayerMask.GetMask("Raft")))
+            if (!Physics.Raycast(transform.position, Vector3.up, 5f, LayerMask.GetMask("Raft")) && SimpleSingleton<WeatherManager>.Instance.rainy && SimpleSingleton<WeatherManager>.Instance.cloudiness > 0.72f)
             {
 
                 yield return new WaitForSecondsRealtime(UnityEngine.Random.Range(1, 2.5f));

@@ -262,6 +262,9 @@ namespace Tests
             Press(KeyCode.Mouse0);
             Assert.False(torch.fire.activeSelf);
             Press(KeyCode.Mouse0);
+            float timer = torch.timer;
+            Engine.Run(10);
+            Assert.InRange(timer - torch.timer, 9, 11);
             Rain();
             Engine.Run(5);
             Assert.False(torch.fire.activeSelf);
