@@ -31,6 +31,8 @@ public class PalmBox : MonoBehaviour
     public float savingNut2Size;
     public float savingNut3Size;
 
+    Coroutine rainCheck, wetness;
+
 
     private void Awake()
     {
@@ -90,14 +92,16 @@ public class PalmBox : MonoBehaviour
                 dirt.GetComponent<Renderer>().material = dirtDry;
                 palmAnim.speed = 0;
                 newWetTimer = wetnessTime;
-                StartCoroutine(RainCheck());
+                StopCoroutine(rainCheck);
+                rainCheck = StartCoroutine(RainCheck());
             }
             else if (wet && gotDirt)
             {
                 dirt.GetComponent<Renderer>().material = dirtWet;
                 palmAnim.speed = animSpeed;
-                StopCoroutine(RainCheck());
-                StartCoroutine(Wetness());
+                StopCoroutine(rainCheck);
+                StopCoroutine(wetness);
+                wetness = StartCoroutine(Wetness());
             }
         }
         else

@@ -221,6 +221,25 @@ namespace Tests
         }
 
         [Fact]
+        public void APlanterWateredThenSeededBeforeTheRainKeepsOneWetnessLoop()
+        {
+            Build("Cell15");
+            PalmBox box = Saved.palmBoxs[0].Transform.GetComponentInChildren<PalmBox>();
+            Give(15, ItemId.Dirt, 1, 0);
+            Press(KeyCode.Mouse0);
+            Give(15, ItemId.FullBottleOfDirtyWater);
+            Press(KeyCode.Mouse0);
+            Give(15, ItemId.CoconutSeed, 1, 0);
+            Press(KeyCode.Mouse0);
+            Assert.True(box.wet && box.gotSeeds);
+            Engine.Run(5);
+            float timer = box.wetTimer;
+            Rain();
+            Engine.Run(3);
+            Assert.Equal(timer - 3, box.wetTimer, 1);
+        }
+
+        [Fact]
         public void AWallTorchPutOutAndLitAgainBurnsOneSecondASecond()
         {
             Play();
