@@ -113,14 +113,15 @@ public class WallTorchController : MonoBehaviour
 
     /// <summary>
     /// Runs while doOnceR is set, checking once a second for anything on the "Raft" layer within 5
-    /// units straight above the right torch. With no cover it waits a random 1 to 2.5 real seconds,
-    /// then puts the fire out and ends the loop.
+    /// units straight above the right torch. With no cover in heavy rain it waits a random 1 to 2.5
+    /// real seconds, then puts the fire out and ends the loop.
     /// </summary>
     private IEnumerator RoofCheckR()
     {
         while (doOnceR)
         {
-            if (!Physics.Raycast(torchRight.transform.position, Vector3.up, 5, LayerMask.GetMask("Raft")))
+            if (!Physics.Raycast(torchRight.transform.position, Vector3.up, 5, LayerMask.GetMask("Raft")) &&
+                SimpleSingleton<WeatherManager>.Instance.rainy && SimpleSingleton<WeatherManager>.Instance.cloudiness > .72f)
             {
                 yield return new WaitForSecondsRealtime(Random.Range(1f, 2.5f));
                 doOnceR = false;
@@ -133,7 +134,8 @@ public class WallTorchController : MonoBehaviour
                 if (fireRight.activeSelf)
                 {
                     fireRight.SetActive(false);
-                    FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+                    if (!fireLeft.activeSelf)
+                        FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                     FMODEventInstance_pshh.start();
                     FMODEventInstance_pshh.set3DAttributes(RuntimeUtils
                         .To3DAttributes(gameObject));
@@ -152,7 +154,8 @@ public class WallTorchController : MonoBehaviour
     {
         while (doOnceL)
         {
-            if (!Physics.Raycast(torchLeft.transform.position, Vector3.up, 5, LayerMask.GetMask("Raft")))
+            if (!Physics.Raycast(torchLeft.transform.position, Vector3.up, 5, LayerMask.GetMask("Raft")) &&
+                SimpleSingleton<WeatherManager>.Instance.rainy && SimpleSingleton<WeatherManager>.Instance.cloudiness > .72f)
             {
                 yield return new WaitForSecondsRealtime(Random.Range(1f, 2.5f));
                 doOnceL = false;
@@ -163,7 +166,8 @@ public class WallTorchController : MonoBehaviour
                 if (fireLeft.activeSelf)
                 {
                     fireLeft.SetActive(false);
-                    FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+                    if (!fireRight.activeSelf)
+                        FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                     FMODEventInstance_pshh.start();
                     FMODEventInstance_pshh.set3DAttributes(RuntimeUtils
                         .To3DAttributes(gameObject));
@@ -211,7 +215,8 @@ public class WallTorchController : MonoBehaviour
         if (fireRight.activeSelf)
         {
             fireRight.SetActive(false);
-            FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            if (!fireLeft.activeSelf)
+                FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
             FMODEventInstance_pshh.start();
             FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
         }
@@ -249,7 +254,8 @@ public class WallTorchController : MonoBehaviour
         if (fireLeft.activeSelf)
         {
             fireLeft.SetActive(false);
-            FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            if (!fireRight.activeSelf)
+                FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
             FMODEventInstance_pshh.start();
             FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
         }
@@ -325,7 +331,8 @@ public class WallTorchController : MonoBehaviour
                     if (fireRight.activeSelf)
                     {
                         fireRight.SetActive(false);
-                        FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+                        if (!fireLeft.activeSelf)
+                            FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                         FMODEventInstance_pshh.start();
                         FMODEventInstance_pshh.set3DAttributes(RuntimeUtils
                             .To3DAttributes(gameObject));
@@ -360,7 +367,8 @@ public class WallTorchController : MonoBehaviour
                     if (fireLeft.activeSelf)
                     {
                         fireLeft.SetActive(false);
-                        FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+                        if (!fireRight.activeSelf)
+                            FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                         FMODEventInstance_pshh.start();
                         FMODEventInstance_pshh.set3DAttributes(RuntimeUtils
                             .To3DAttributes(gameObject));
@@ -402,7 +410,8 @@ public class WallTorchController : MonoBehaviour
                 else if (fireRight.activeSelf)
                 {
                     fireRight.SetActive(false);
-                    FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+                    if (!fireLeft.activeSelf)
+                        FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                     FMODEventInstance_pshh.start();
                     FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
                     CheckFire();
@@ -423,7 +432,8 @@ public class WallTorchController : MonoBehaviour
                 else if (fireLeft.activeSelf)
                 {
                     fireLeft.SetActive(false);
-                    FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+                    if (!fireRight.activeSelf)
+                        FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                     FMODEventInstance_pshh.start();
                     FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
                     CheckFire();
