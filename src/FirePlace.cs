@@ -150,7 +150,7 @@ public class FirePlace : MonoBehaviour
 
         if (SimpleSingleton<WeatherManager>.Instance.cloudiness < 0.7f)
         {
-            StopCoroutine(RoofCheck());
+            StopAllCoroutines();
         }
 
         // doOnce is true while the fire is out; the working sound starts once per lighting and

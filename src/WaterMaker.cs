@@ -167,7 +167,7 @@ public class WaterMaker : MonoBehaviour
             StartCoroutine(RoofCheck());
 
         if (SimpleSingleton<WeatherManager>.Instance.cloudiness < 0.7f)
-            StopCoroutine(RoofCheck());
+            StopAllCoroutines();
 
         // Completion uses up all three inputs and leaves a full cup until SetStuff is next called
         // with ready cleared.
