@@ -225,6 +225,25 @@ namespace Tests
         }
 
         [Fact]
+        public void APlanterWateredThenSeededBeforeTheRainKeepsOneWetnessLoop()
+        {
+            Build("Cell15");
+            PalmBox box = Saved.palmBoxs[0].Transform.GetComponentInChildren<PalmBox>();
+            Give(15, ItemId.Dirt, 1, 0);
+            Press(KeyCode.Mouse0);
+            Give(15, ItemId.FullBottleOfDirtyWater);
+            Press(KeyCode.Mouse0);
+            Give(15, ItemId.CoconutSeed, 1, 0);
+            Press(KeyCode.Mouse0);
+            Assert.True(box.wet && box.gotSeeds);
+            Engine.Run(5);
+            float timer = box.wetTimer;
+            Rain();
+            Engine.Run(3);
+            Assert.Equal(timer - 3, box.wetTimer, 1);
+        }
+
+        [Fact]
         public void AWallTorchPutOutAndLitAgainBurnsOneSecondASecond()
         {
             Play();
@@ -266,6 +285,9 @@ namespace Tests
             Press(KeyCode.Mouse0);
             Assert.False(torch.fire.activeSelf);
             Press(KeyCode.Mouse0);
+            float timer = torch.timer;
+            Engine.Run(10);
+            Assert.InRange(timer - torch.timer, 9, 11);
             Rain();
             Engine.Run(5);
             Assert.False(torch.fire.activeSelf);
