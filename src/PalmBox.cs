@@ -92,15 +92,15 @@ public class PalmBox : MonoBehaviour
                 dirt.GetComponent<Renderer>().material = dirtDry;
                 palmAnim.speed = 0;
                 newWetTimer = wetnessTime;
-                StopCoroutine(rainCheck);
+                if (rainCheck != null) StopCoroutine(rainCheck);
                 rainCheck = StartCoroutine(RainCheck());
             }
             else if (wet && gotDirt)
             {
                 dirt.GetComponent<Renderer>().material = dirtWet;
                 palmAnim.speed = animSpeed;
-                StopCoroutine(rainCheck);
-                StopCoroutine(wetness);
+                if (rainCheck != null) StopCoroutine(rainCheck);
+                if (wetness != null) StopCoroutine(wetness);
                 wetness = StartCoroutine(Wetness());
             }
         }
