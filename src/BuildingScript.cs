@@ -50,6 +50,7 @@ public class BuildingScript : MonoBehaviour
 
 		q1total = 0;
 		q2total = 0;
+		bttnAct = false;
 		tempToggle = toggle;
 		Pickable[] array = slots;
 
@@ -88,7 +89,7 @@ public class BuildingScript : MonoBehaviour
 			// either material is short.
 			if (q2total < neededQs[1] || q1total < neededQs[0] || q2total < neededQs[1] && q1total < neededQs[0])
 			{
-				// On a shortage bttnAct keeps its previous value rather than being cleared.
+				// On a shortage bttnAct stays cleared.
 				return;
 			}
 		}

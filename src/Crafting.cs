@@ -57,6 +57,7 @@ public class Crafting : MonoBehaviour
 		q1total = 0;
 		q2total = 0;
 		haveSpace = false;
+		bttnAct = false;
 		tempToggle = toggle;
 		Pickable[] array = slots;
 

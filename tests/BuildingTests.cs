@@ -86,6 +86,13 @@ namespace Tests
             Press(KeyCode.Escape);
             Assert.False(Builder.buildMode);
             Assert.True(BaseUIManager.Instance.buildingPlan.activeSelf);
+
+            BuildingScript floor = GameObject.Find("Canvas/BuildingWindow/FloorCell").GetComponent<BuildingScript>();
+            floor.Check(null);
+            Assert.True(floor.bttnAct);
+            Give(0, 1, 2);
+            floor.Check(null);
+            Assert.False(floor.bttnAct);
         }
 
         [Fact]

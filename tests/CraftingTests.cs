@@ -82,6 +82,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ACheckAfterTheMaterialsRunShortClearsTheCraft()
+        {
+            Play();
+            Put(0, 2, 5);
+            Press(KeyCode.K);
+            Click("Canvas/CraftingWindow/Cell1");
+            Crafting bucket = GameObject.Find("Canvas/CraftingWindow/Cell1").GetComponent<Crafting>();
+            Assert.True(bucket.bttnAct);
+            Put(0, 2, 1);
+            bucket.Check(bucket.GetComponent<Toggle>());
+            Assert.False(bucket.bttnAct);
+        }
+
+        [Fact]
         public void LevelsOpenTheirCellsAndPastTheLastCreativeIsUnlocked()
         {
             Play();
