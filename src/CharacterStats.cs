@@ -102,6 +102,7 @@ public class CharacterStats : MonoBehaviour
         currentFood = 1;
         currentWater = 1;
         currentExp = 0;
+        expToLvl = 500;
         lvl = 1;
         UpdateUi();
     }

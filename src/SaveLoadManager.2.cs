@@ -240,7 +240,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
 
         // Saves to disk immediately with id 0. At this point the slots still hold the old
         // inventory, so that inventory is written once and then overwritten by the final
-        // UpdateSlots below.
+        // save below.
         CreateFloorIfNeed();
 
         // Every slot is emptied first so the mode-specific starter items are the only contents
@@ -290,10 +290,11 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
 
         Player.Instance.Stats.ResetStats();
 
-        // Pushes the new inventory and stats into SavingData but does not write to disk. The file
-        // keeps what CreateFloorIfNeed saved until the next save.
+        // Pushes the new inventory and stats into SavingData and writes them over what
+        // CreateFloorIfNeed saved.
         UpdateSlots();
         UpdateCharStats();
+        SaveToFile();
     }
 
     /// <summary>

@@ -66,6 +66,7 @@ namespace Tests
         {
             StartGame();
             Player.Instance.inventory.inventory[0].propID[0] = 1;
+            for (int i = 0; i < 5; i++) Player.Instance.Stats.AddExp(4);
             Click("Canvas/MainMenuWindow/NewGame");
             Assert.Equal(GameState.AcceptNewGame, State);
             Click("Canvas/NewGameAcceptWindow/No");
@@ -79,6 +80,10 @@ namespace Tests
             Assert.Equal(0, SlotIds[0]);
             Assert.Equal(11, SlotIds[15]);
             Assert.Equal(1, Floors);
+            Assert.Equal(500, Player.Instance.Stats.expToLvl);
+            SavingData saved = ES2.Load<SavingData>(SaveLoadManager.Instance.SaveFileName);
+            Assert.Equal(0, saved.savingPlayerSlots[0].propId);
+            Assert.Equal(1, saved.playerStats.lvl);
         }
 
         [Fact]
