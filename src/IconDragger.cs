@@ -77,8 +77,8 @@ public class IconDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
     {
         if (!gotStuff) return;
 
-        // Trash zone: every field of the source slot is zeroed, then the early return skips all
-        // the save calls below.
+        // Trash zone: every field of the source slot is zeroed and the source's slots are saved,
+        // then the early return skips the save calls below.
         if (targetSlot && targetSlot.CompareTag("ItemDestroyZone"))
         {
             MyId MyID = GetComponent<MyId>();
@@ -87,6 +87,8 @@ public class IconDragger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
             MyID.slot.maxStack[0] = 0;
             MyID.slot.propCond[0] = 0;
             MyID.SetID_in_that_cell();
+            if (!isChest) SimpleSingleton<SaveLoadManager>.Instance.UpdateSlots();
+            else chestManager.SaveData();
             iconDragger.SetActive(false);
             SimpleSingleton<AudioManager>.Instance.PlaySound(SimpleSingleton<AudioManager>.Instance.trashItemDropClip);
             return;
