@@ -1151,13 +1151,14 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
     }
 
     /// <summary>
-    /// Refreshes everything except furnaces (FirePlace refreshes them on each change), then writes the file.
+    /// Refreshes everything, then writes the file.
     /// </summary>
     public void SaveAll()
     {
         UpdateCharStats();
         UpdateSlots();
         UpdateWatermakers();
+        FurnacesUpdate();
         UpdateFloorHP();
         UpdateWallTorch();
         UpdatePalmBox();
