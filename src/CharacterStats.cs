@@ -44,6 +44,13 @@ public class CharacterStats : MonoBehaviour
         FMODEventInstance_craft = FMODUnity.RuntimeManager.CreateInstance(FMODEvent_craft);
     }
 
+    private void OnDestroy()
+    {
+        FMODEventInstance_heart_beat.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+        FMODEventInstance_heart_beat.release();
+        FMODEventInstance_craft.release();
+    }
+
     public void PlayCraft()
     {
         FMODUnity.RuntimeManager.PlayOneShot(FMODEvent_craft, this.transform.position);

@@ -31,6 +31,7 @@ namespace FMOD.Studio
 
         public RESULT start() { if (state == null) return RESULT.ERR_INVALID_HANDLE; state.playback = PLAYBACK_STATE.PLAYING; return RESULT.OK; }
         public RESULT stop(STOP_MODE mode) { if (state == null) return RESULT.ERR_INVALID_HANDLE; state.playback = PLAYBACK_STATE.STOPPED; return RESULT.OK; }
+        public RESULT release() { if (state == null) return RESULT.ERR_INVALID_HANDLE; return RESULT.OK; }
         public RESULT getPlaybackState(out PLAYBACK_STATE playback)
         {
             playback = state?.playback ?? PLAYBACK_STATE.STOPPED;
