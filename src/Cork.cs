@@ -247,7 +247,7 @@ public class Cork : MonoBehaviour
         while (gotFish)
         {
             // A strike ends only once the cork is back at rest; the next wait is then rolled at 3
-            // to 15 seconds.
+            // to 15 seconds, and it starts once the loop ends.
             if (fishAttackTimer <= 0f && yMove == 0f)
             {
                 fishAttackWaitTimer = Random.Range(3f, 15f);
@@ -306,6 +306,8 @@ public class Cork : MonoBehaviour
 
             yield return new WaitForFixedUpdate();
         }
+
+        if (!angryFish) StartCoroutine(WaitForFish());
     }
 
     private void GetMove()

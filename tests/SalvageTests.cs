@@ -136,6 +136,10 @@ namespace Tests
             Press(KeyCode.Mouse0);
             Engine.Run(2);
             for (int i = 0; i < 1000 && !cork.gotFish; i++) Engine.Frame();
+            // A strike left alone ends, and the fish bites again after the next wait.
+            for (int i = 0; i < 1000 && cork.gotFish; i++) Engine.Frame();
+            for (int i = 0; i < 1000 && !cork.gotFish; i++) Engine.Frame();
+            Assert.True(cork.gotFish);
             Input.SetAxis("Mouse X", 0.1f);
             Engine.Frame();
             Assert.True(cork.angryFish);
