@@ -100,6 +100,8 @@ public class Pickable : MonoBehaviour
 
 	private float depth = 1f;
 
+	private Coroutine toSurface;
+
 	public bool Hooked
 	{
 		get
@@ -425,8 +427,8 @@ public class Pickable : MonoBehaviour
 			}
 			if (triggersIn == 0 && depth <= howDeep)
 			{
-				StopCoroutine(ToSurface());
-				StartCoroutine(ToSurface());
+				StopCoroutine(toSurface);
+				toSurface = StartCoroutine(ToSurface());
 			}
 			if (triggersIn == 0 && depth >= 1f)
 			{

@@ -91,6 +91,7 @@ namespace Tests
             var web = Add<ResourceNet>("web", root);
             var net = Add<BoxCollider>("Net", web.transform);
             net.isTrigger = true;
+            net.size = new Vector3(0.2f, 1, 0.2f);
             net.tag = "Net";
 
             Engine.Run(10);
@@ -98,6 +99,11 @@ namespace Tests
             Vector3 held = loot.transform.position;
             Engine.Run(10);
             Assert.InRange((loot.transform.position - held).x, -0.1f, 0.1f);
+            // A piece that bumps the held one (beside the net's thin trigger) is pushed under and comes up again slowly.
+            Pickable other = All<Pickable>().First(p => !p.isSlot && p != loot);
+            other.transform.position = loot.transform.position + new Vector3(0, 0, 0.9f);
+            Engine.Run(5);
+            Assert.InRange(other.transform.position.y, -0.5f, 0.6f);
 
             loot.taking = true;
             P.armsAnimator.gameObject.SendMessage("CanTake");
