@@ -241,7 +241,7 @@ public class Pickable : MonoBehaviour
 		rb.MovePosition(new Vector3(num, 1f, num2));
 		// If the new spot overlaps the raft, Update calls Activate again after one second through
 		// the init timer.
-		if (!isSlot && !isItem && Physics.CheckSphere(base.transform.position, 1f, LayerMask.GetMask("Raft")))
+		if (!isSlot && !isItem && Physics.CheckSphere(new Vector3(num, 1f, num2), 1f, LayerMask.GetMask("Raft")))
 		{
 			initTimer = 1f;
 			init = true;
