@@ -28,9 +28,9 @@ public class Test : MonoBehaviour
         Vector3 direction = target.position - body.transform.position;
         direction.y = 0;
         direction.Normalize();
-        // Flatten, normalise, then set y to sin(60°)≈0.866 so the launch direction leans upward;
+        // Flatten, normalise, then set y to tan(60°)≈1.732 so the launch direction leans 60° upward;
         // it is normalised again before the force is applied.
-        direction.y = Mathf.Sin(angle * Mathf.Deg2Rad);
+        direction.y = Mathf.Tan(angle * Mathf.Deg2Rad);
         body.AddForce(direction.normalized * force,ForceMode.VelocityChange);
     }
 }

@@ -120,6 +120,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TestRigThrowsItsBodyOntoTheTarget()
+        {
+            var rig = Add<Test>("Rig");
+            rig.body = Add<Rigidbody>("Body");
+            rig.target = new GameObject("Target").transform;
+            rig.target.position = new Vector3(10, 0, 0);
+            rig.Reset();
+            rig.Run();
+            for (int i = 0; i < 200 && (i == 0 || rig.body.transform.position.y > 0); i++) Engine.Frame();
+            Assert.InRange(rig.body.transform.position.x, 9.7f, 10.3f);
+        }
+
+        [Fact]
         public void TriggerCubeLogsTaggedCubesPassingThrough()
         {
             var zone = Add<BoxCollider>("Zone");
