@@ -238,10 +238,10 @@ public class FishingRod : MonoBehaviour
 
         Vector3 dir = target - CorkScript.transform.position;
         // Only the horizontal heading is kept, and the lift is set afterwards. With heading length
-        // 1 and y = sin(60°) ≈ 0.866, normalizing gives about 0.756 horizontal and 0.655 vertical.
+        // 1 and y = tan(60°) ≈ 1.732, normalizing gives 0.5 horizontal and 0.866 vertical: a 60° launch.
         dir.y = 0;
         dir.Normalize();
-        dir.y = Mathf.Sin(shootAngle * Mathf.Deg2Rad);
+        dir.y = Mathf.Tan(shootAngle * Mathf.Deg2Rad);
 
         // VelocityChange ignores mass, so jumpForce acts directly as the launch speed.
         CorkScript.cachedRigidbody.AddForce(dir.normalized * jumpForce, ForceMode.VelocityChange);
