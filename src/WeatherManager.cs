@@ -209,7 +209,8 @@ public class WeatherManager : SimpleSingleton<WeatherManager>
         {
             // Adds deltaTime*rate/24 hours per frame and wraps at 24.
             cycle = Mathf.Repeat(cycle + Time.deltaTime * hourInSeconds / 24f, 24);
-            if(!randomizeCloudiness)
+            // The drift resumes, but not while the rain ramp owns cloudiness.
+            if(!randomizeCloudiness && !rainy)
                 randomizeCloudiness = true;
         }
         else if(randomizeCloudiness)

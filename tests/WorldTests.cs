@@ -43,7 +43,8 @@ namespace Tests
             Weather.cloudiness = 0.65f;
             Engine.Run(25);
             Assert.True(Weather.rainChar_1.activeSelf);
-            Assert.True(Weather.cloudiness > 0.7f);
+            // The ramp alone moves the clouds while it rains (the random drift waits), so they thicken at its full pace.
+            Assert.True(Weather.cloudiness > 0.8f);
             Assert.True(WeatherManager.WindSpeed > 0.8f);
 
             Weather.rainEnd = 12;
