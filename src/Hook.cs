@@ -89,6 +89,13 @@ public class Hook : MonoBehaviour
         lr.enabled = false;
     }
 
+    private void OnDestroy()
+    {
+        // The throw sound instance made in Awake goes with the hook.
+        FMODEventInstance_hook.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+        FMODEventInstance_hook.release();
+    }
+
     public void ResetHook()
     {
         death = false;

@@ -46,4 +46,11 @@ internal class Rain : MonoBehaviour
 
         
     }
+
+    private void OnDestroy()
+    {
+        // The weather sound started in Start goes with this object.
+        rainState.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+        rainState.release();
+    }
 }

@@ -80,12 +80,20 @@ public class Shark : MonoBehaviour
     private void Awake()
     {
         cachedRigidBody = GetComponent<Rigidbody>();
-        // Only the approach instance is kept; the other events are played as one-shots by path.
+        // Only the approach instance is kept; the other events are played as one-shots by path, so
+        // their instances are released at once.
         FMODEventInstance_approach = RuntimeManager.CreateInstance(FMODEvent_approach);
-        RuntimeManager.CreateInstance(FMODEvent_destroy);
-        RuntimeManager.CreateInstance(FMODEvent_splash);
-        RuntimeManager.CreateInstance(FMODEvent_hit);
-        RuntimeManager.CreateInstance(FMODEvent_ouch);
+        RuntimeManager.CreateInstance(FMODEvent_destroy).release();
+        RuntimeManager.CreateInstance(FMODEvent_splash).release();
+        RuntimeManager.CreateInstance(FMODEvent_hit).release();
+        RuntimeManager.CreateInstance(FMODEvent_ouch).release();
+    }
+
+    private void OnDestroy()
+    {
+        // The approach instance goes with the shark.
+        FMODEventInstance_approach.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+        FMODEventInstance_approach.release();
     }
 
     public void SharkAttack(bool can)
