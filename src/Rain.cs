@@ -31,9 +31,12 @@ internal class Rain : MonoBehaviour
     private void Update()
     {
         // Above 0.5 cloudiness, wind rises by 5 for every 0.4. At 0.9 with base 1, that gives 6.
+        // At 0.5 or below it is the base wind.
         if (SimpleSingleton<WeatherManager>.Instance.cloudiness > 0.5f)
             rainState.setParameterValue("wt_WIND",
                 wind + ((SimpleSingleton<WeatherManager>.Instance.cloudiness - 0.5f) / 0.4f) * 5f);
+        else
+            rainState.setParameterValue("wt_WIND", wind);
 
         // Above 0.7, rain rises from 1 by 7.5 for every 0.2, reaching 8.5 at 0.9. At exactly 0.7
         // neither rain branch runs.
