@@ -334,7 +334,9 @@ public class Shark : MonoBehaviour
                     SimpleSingleton<BaseUIManager>.Instance.sharkAttackIndicator.SetActive(false);
                 }
             }
-            speed = 4;
+            // A break-off keeps its speed of 10 until the next decision.
+            if (speed < 10)
+                speed = 4;
             animator.SetBool("NomNom", false);
             
             
