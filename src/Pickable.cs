@@ -203,8 +203,8 @@ public class Pickable : MonoBehaviour
 		{
 			netScript.gotProp = false;
 			netScript = null;
-			atNet = false;
 		}
+		atNet = false;
 		onRaft = false;
 		for (int i = 0; i < propID.Length; i++)
 		{

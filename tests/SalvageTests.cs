@@ -110,6 +110,16 @@ namespace Tests
             Engine.Frame();
             Assert.False(web.gotProp);
             Assert.True(loot.transform.position.x >= 75);
+
+            // Held again, its net chopped away, then taken: it is free of the net.
+            loot.transform.position = root.position + new Vector3(4, 0, 0);
+            Engine.Run(10);
+            Assert.True(loot.atNet);
+            Object.DestroyImmediate(root.gameObject);
+            loot.taking = true;
+            P.armsAnimator.gameObject.SendMessage("CanTake");
+            Engine.Frame();
+            Assert.False(loot.atNet);
         }
 
         [Fact]
