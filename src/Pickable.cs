@@ -100,6 +100,8 @@ public class Pickable : MonoBehaviour
 
 	private float depth = 1f;
 
+	private Coroutine toSurface;
+
 	public bool Hooked
 	{
 		get
@@ -201,8 +203,8 @@ public class Pickable : MonoBehaviour
 		{
 			netScript.gotProp = false;
 			netScript = null;
-			atNet = false;
 		}
+		atNet = false;
 		onRaft = false;
 		for (int i = 0; i < propID.Length; i++)
 		{
@@ -239,7 +241,7 @@ public class Pickable : MonoBehaviour
 		rb.MovePosition(new Vector3(num, 1f, num2));
 		// If the new spot overlaps the raft, Update calls Activate again after one second through
 		// the init timer.
-		if (!isSlot && !isItem && Physics.CheckSphere(base.transform.position, 1f, LayerMask.GetMask("Raft")))
+		if (!isSlot && !isItem && Physics.CheckSphere(new Vector3(num, 1f, num2), 1f, LayerMask.GetMask("Raft")))
 		{
 			initTimer = 1f;
 			init = true;
@@ -425,8 +427,8 @@ public class Pickable : MonoBehaviour
 			}
 			if (triggersIn == 0 && depth <= howDeep)
 			{
-				StopCoroutine(ToSurface());
-				StartCoroutine(ToSurface());
+				StopCoroutine(toSurface);
+				toSurface = StartCoroutine(ToSurface());
 			}
 			if (triggersIn == 0 && depth >= 1f)
 			{

@@ -91,6 +91,7 @@ namespace Tests
             var web = Add<ResourceNet>("web", root);
             var net = Add<BoxCollider>("Net", web.transform);
             net.isTrigger = true;
+            net.size = new Vector3(0.2f, 1, 0.2f);
             net.tag = "Net";
 
             Engine.Run(10);
@@ -98,12 +99,27 @@ namespace Tests
             Vector3 held = loot.transform.position;
             Engine.Run(10);
             Assert.InRange((loot.transform.position - held).x, -0.1f, 0.1f);
+            // A piece that bumps the held one (beside the net's thin trigger) is pushed under and comes up again slowly.
+            Pickable other = All<Pickable>().First(p => !p.isSlot && p != loot);
+            other.transform.position = loot.transform.position + new Vector3(0, 0, 0.9f);
+            Engine.Run(5);
+            Assert.InRange(other.transform.position.y, -0.5f, 0.6f);
 
             loot.taking = true;
             P.armsAnimator.gameObject.SendMessage("CanTake");
             Engine.Frame();
             Assert.False(web.gotProp);
             Assert.True(loot.transform.position.x >= 75);
+
+            // Held again, its net chopped away, then taken: it is free of the net.
+            loot.transform.position = root.position + new Vector3(4, 0, 0);
+            Engine.Run(10);
+            Assert.True(loot.atNet);
+            Object.DestroyImmediate(root.gameObject);
+            loot.taking = true;
+            P.armsAnimator.gameObject.SendMessage("CanTake");
+            Engine.Frame();
+            Assert.False(loot.atNet);
         }
 
         [Fact]
@@ -136,6 +152,10 @@ namespace Tests
             Press(KeyCode.Mouse0);
             Engine.Run(2);
             for (int i = 0; i < 1000 && !cork.gotFish; i++) Engine.Frame();
+            // A strike left alone ends, and the fish bites again after the next wait.
+            for (int i = 0; i < 1000 && cork.gotFish; i++) Engine.Frame();
+            for (int i = 0; i < 1000 && !cork.gotFish; i++) Engine.Frame();
+            Assert.True(cork.gotFish);
             Input.SetAxis("Mouse X", 0.1f);
             Engine.Frame();
             Assert.True(cork.angryFish);
