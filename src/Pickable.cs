@@ -427,7 +427,7 @@ public class Pickable : MonoBehaviour
 			}
 			if (triggersIn == 0 && depth <= howDeep)
 			{
-				StopCoroutine(toSurface);
+				if (toSurface != null) StopCoroutine(toSurface);
 				toSurface = StartCoroutine(ToSurface());
 			}
 			if (triggersIn == 0 && depth >= 1f)
