@@ -92,9 +92,8 @@ public class BuildTrigger : SerializedMonoBehaviour
 		}
 
 		phantoms[lastItemId].transform.parent = GameObject.Find("Phantoms").transform;
-		MeshRenderer[] array = phantoms[lastItemId].GetComponent<PhantomScript>().renderers;
 
-		foreach (MeshRenderer meshRenderer in array)
+		foreach (MeshRenderer meshRenderer in phantoms[lastItemId].GetComponent<PhantomScript>().renderers)
 		{
 			meshRenderer.enabled = false;
 		}

@@ -52,11 +52,10 @@ public class BuildingScript : MonoBehaviour
 		q2total = 0;
 		bttnAct = false;
 		tempToggle = toggle;
-		Pickable[] array = slots;
 
 		// haveSpace is only ever set to true here, never reset, so it stays true from an earlier
 		// call until Craft clears it.
-		foreach (Pickable pickable in array)
+		foreach (Pickable pickable in slots)
 		{
 			if (pickable.propID[0] == neededIds[0])
 			{

@@ -86,8 +86,7 @@ public class CheckFreeSpace : MonoBehaviour
 
 	private void OnEnable()
 	{
-		MeshRenderer[] array = phantomScript.renderers;
-		foreach (MeshRenderer meshRenderer in array)
+		foreach (MeshRenderer meshRenderer in phantomScript.renderers)
 		{
 			if (!meshRenderer.enabled)
 			{
@@ -104,8 +103,7 @@ public class CheckFreeSpace : MonoBehaviour
 
 	private void OnDisable()
 	{
-		MeshRenderer[] array = phantomScript.renderers;
-		foreach (MeshRenderer meshRenderer in array)
+		foreach (MeshRenderer meshRenderer in phantomScript.renderers)
 		{
 			if (meshRenderer.enabled)
 			{
@@ -356,9 +354,8 @@ public class CheckFreeSpace : MonoBehaviour
 	{
 		q1total = 0;
 		q2total = 0;
-		Pickable[] array = slots;
 
-		foreach (Pickable pickable in array)
+		foreach (Pickable pickable in slots)
 		{
 			if (pickable.propID[0] == neededIds[0])
 			{
@@ -424,9 +421,8 @@ public class CheckFreeSpace : MonoBehaviour
 			while (q1need > 0)
 			{
 				q1lowest = 999;
-				Pickable[] array = slots;
 
-				foreach (Pickable pickable3 in array)
+				foreach (Pickable pickable3 in slots)
 				{
 					if (pickable3.propID[0] == neededIds[0] && pickable3.quantity[0] < q1lowest)
 					{
@@ -456,9 +452,8 @@ public class CheckFreeSpace : MonoBehaviour
 			while (q1need > 0)
 			{
 				q1lowest = 999;
-				Pickable[] array = slots;
 
-				foreach (Pickable pickable4 in array)
+				foreach (Pickable pickable4 in slots)
 				{
 					if (pickable4.propID[0] == neededIds[0] && pickable4.quantity[0] < q1lowest)
 					{
@@ -484,8 +479,7 @@ public class CheckFreeSpace : MonoBehaviour
 			while (q2need > 0)
 			{
 				q2lowest = 999;
-				Pickable[] array = slots;
-				foreach (Pickable pickable5 in array)
+				foreach (Pickable pickable5 in slots)
 				{
 					if (pickable5.propID[0] == neededIds[1] && pickable5.quantity[0] < q2lowest)
 					{

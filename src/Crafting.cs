@@ -59,9 +59,8 @@ public class Crafting : MonoBehaviour
 		haveSpace = false;
 		bttnAct = false;
 		tempToggle = toggle;
-		Pickable[] array = slots;
 
-		foreach (Pickable pickable in array)
+		foreach (Pickable pickable in slots)
 		{
 			if (pickable.propID[0] == neededIds[0])
 			{
@@ -118,9 +117,8 @@ public class Crafting : MonoBehaviour
 			while (q1need > 0)
 			{
 				q1lowest = 999;
-				Pickable[] array = slots;
 
-				foreach (Pickable pickable3 in array)
+				foreach (Pickable pickable3 in slots)
 				{
 					if (pickable3.propID[0] == neededIds[0] && pickable3.quantity[0] < q1lowest)
 					{
@@ -150,9 +148,8 @@ public class Crafting : MonoBehaviour
 			while (q1need > 0)
 			{
 				q1lowest = 999;
-				Pickable[] array = slots;
 
-				foreach (Pickable pickable4 in array)
+				foreach (Pickable pickable4 in slots)
 				{
 					if (pickable4.propID[0] == neededIds[0] && pickable4.quantity[0] < q1lowest)
 					{
@@ -191,8 +188,7 @@ public class Crafting : MonoBehaviour
 			while (q2need > 0)
 			{
 				q2lowest = 999;
-				Pickable[] array = slots;
-				foreach (Pickable pickable5 in array)
+				foreach (Pickable pickable5 in slots)
 				{
 					if (pickable5.propID[0] == neededIds[1] && pickable5.quantity[0] < q2lowest)
 					{
@@ -218,8 +214,7 @@ public class Crafting : MonoBehaviour
 
 		// A stackable result goes onto the first slot holding the same id, otherwise into the
 		// first empty slot; with neither, the result is lost.
-		Pickable[] array2 = slots;
-		foreach (Pickable pickable6 in array2)
+		foreach (Pickable pickable6 in slots)
 		{
 			if (pickable6.propID[0] == resultId && resultMS > 1)
 			{
@@ -234,8 +229,7 @@ public class Crafting : MonoBehaviour
 
 		if (!done)
 		{
-			Pickable[] array3 = slots;
-			foreach (Pickable pickable7 in array3)
+			foreach (Pickable pickable7 in slots)
 			{
 				if (pickable7.propID[0] == 0)
 				{
@@ -269,16 +263,14 @@ public class Crafting : MonoBehaviour
 	public void AddFish()
 	{
 		done = false;
-		Pickable[] array = slots;
 
-		foreach (Pickable pickable in array)
+		foreach (Pickable pickable in slots)
 		{
 			if (pickable.propID[0] == resultId && pickable.quantity[0] < 10)
 			{
 				pickable.quantity[0] += resultQ;
 				done = true;
-				MyId[] array2 = myIdScripts;
-				foreach (MyId myId in array2)
+				foreach (MyId myId in myIdScripts)
 				{
 					myId.SetID_in_that_cell();
 				}
@@ -292,8 +284,7 @@ public class Crafting : MonoBehaviour
 			return;
 		}
 
-		Pickable[] array3 = slots;
-		foreach (Pickable pickable2 in array3)
+		foreach (Pickable pickable2 in slots)
 		{
 			if (pickable2.propID[0] == 0)
 			{
@@ -302,8 +293,7 @@ public class Crafting : MonoBehaviour
 				pickable2.maxStack[0] = resultMS;
 				pickable2.propCond[0] = resultC;
 				TopMessagingInfoController.Instance.ShowMessage_AddItem(resultId, 1);
-				MyId[] array2 = myIdScripts;
-				foreach (MyId myId2 in array2)
+				foreach (MyId myId2 in myIdScripts)
 				{
 					myId2.SetID_in_that_cell();
 				}
