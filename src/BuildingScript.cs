@@ -150,12 +150,12 @@ public class BuildingScript : MonoBehaviour
 			while (q1need > 0)
 			{
 				q1lowest = 999;
-				foreach (Pickable pickable2 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable2.propID[0] == neededIds[0] && pickable2.quantity[0] < q1lowest)
+					if (pickable.propID[0] == neededIds[0] && pickable.quantity[0] < q1lowest)
 					{
-						q1lowest = pickable2.quantity[0];
-						slot1Lowest = pickable2;
+						q1lowest = pickable.quantity[0];
+						slot1Lowest = pickable;
 					}
 				}
 
@@ -176,12 +176,12 @@ public class BuildingScript : MonoBehaviour
 			while (q2need > 0)
 			{
 				q2lowest = 999;
-				foreach (Pickable pickable3 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable3.propID[0] == neededIds[1] && pickable3.quantity[0] < q2lowest)
+					if (pickable.propID[0] == neededIds[1] && pickable.quantity[0] < q2lowest)
 					{
-						q2lowest = pickable3.quantity[0];
-						slot2Lowest = pickable3;
+						q2lowest = pickable.quantity[0];
+						slot2Lowest = pickable;
 					}
 				}
 

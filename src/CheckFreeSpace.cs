@@ -422,12 +422,12 @@ public class CheckFreeSpace : MonoBehaviour
 			{
 				q1lowest = 999;
 
-				foreach (Pickable pickable3 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable3.propID[0] == neededIds[0] && pickable3.quantity[0] < q1lowest)
+					if (pickable.propID[0] == neededIds[0] && pickable.quantity[0] < q1lowest)
 					{
-						q1lowest = pickable3.quantity[0];
-						slot1Lowest = pickable3;
+						q1lowest = pickable.quantity[0];
+						slot1Lowest = pickable;
 					}
 				}
 
@@ -453,12 +453,12 @@ public class CheckFreeSpace : MonoBehaviour
 			{
 				q1lowest = 999;
 
-				foreach (Pickable pickable4 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable4.propID[0] == neededIds[0] && pickable4.quantity[0] < q1lowest)
+					if (pickable.propID[0] == neededIds[0] && pickable.quantity[0] < q1lowest)
 					{
-						q1lowest = pickable4.quantity[0];
-						slot1Lowest = pickable4;
+						q1lowest = pickable.quantity[0];
+						slot1Lowest = pickable;
 					}
 				}
 
@@ -479,12 +479,12 @@ public class CheckFreeSpace : MonoBehaviour
 			while (q2need > 0)
 			{
 				q2lowest = 999;
-				foreach (Pickable pickable5 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable5.propID[0] == neededIds[1] && pickable5.quantity[0] < q2lowest)
+					if (pickable.propID[0] == neededIds[1] && pickable.quantity[0] < q2lowest)
 					{
-						q2lowest = pickable5.quantity[0];
-						slot2Lowest = pickable5;
+						q2lowest = pickable.quantity[0];
+						slot2Lowest = pickable;
 					}
 				}
 

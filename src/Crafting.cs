@@ -118,12 +118,12 @@ public class Crafting : MonoBehaviour
 			{
 				q1lowest = 999;
 
-				foreach (Pickable pickable3 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable3.propID[0] == neededIds[0] && pickable3.quantity[0] < q1lowest)
+					if (pickable.propID[0] == neededIds[0] && pickable.quantity[0] < q1lowest)
 					{
-						q1lowest = pickable3.quantity[0];
-						slot1Lowest = pickable3;
+						q1lowest = pickable.quantity[0];
+						slot1Lowest = pickable;
 					}
 				}
 
@@ -149,12 +149,12 @@ public class Crafting : MonoBehaviour
 			{
 				q1lowest = 999;
 
-				foreach (Pickable pickable4 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable4.propID[0] == neededIds[0] && pickable4.quantity[0] < q1lowest)
+					if (pickable.propID[0] == neededIds[0] && pickable.quantity[0] < q1lowest)
 					{
-						q1lowest = pickable4.quantity[0];
-						slot1Lowest = pickable4;
+						q1lowest = pickable.quantity[0];
+						slot1Lowest = pickable;
 					}
 				}
 
@@ -188,12 +188,12 @@ public class Crafting : MonoBehaviour
 			while (q2need > 0)
 			{
 				q2lowest = 999;
-				foreach (Pickable pickable5 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable5.propID[0] == neededIds[1] && pickable5.quantity[0] < q2lowest)
+					if (pickable.propID[0] == neededIds[1] && pickable.quantity[0] < q2lowest)
 					{
-						q2lowest = pickable5.quantity[0];
-						slot2Lowest = pickable5;
+						q2lowest = pickable.quantity[0];
+						slot2Lowest = pickable;
 					}
 				}
 
@@ -214,14 +214,14 @@ public class Crafting : MonoBehaviour
 
 		// A stackable result goes onto the first slot holding the same id, otherwise into the
 		// first empty slot; with neither, the result is lost.
-		foreach (Pickable pickable6 in slots)
+		foreach (Pickable pickable in slots)
 		{
-			if (pickable6.propID[0] == resultId && resultMS > 1)
+			if (pickable.propID[0] == resultId && resultMS > 1)
 			{
-				pickable6.propID[0] = resultId;
-				pickable6.quantity[0] += resultQ;
-				pickable6.maxStack[0] = resultMS;
-				pickable6.propCond[0] = resultC;
+				pickable.propID[0] = resultId;
+				pickable.quantity[0] += resultQ;
+				pickable.maxStack[0] = resultMS;
+				pickable.propCond[0] = resultC;
 				done = true;
 				break;
 			}
@@ -229,14 +229,14 @@ public class Crafting : MonoBehaviour
 
 		if (!done)
 		{
-			foreach (Pickable pickable7 in slots)
+			foreach (Pickable pickable in slots)
 			{
-				if (pickable7.propID[0] == 0)
+				if (pickable.propID[0] == 0)
 				{
-					pickable7.propID[0] = resultId;
-					pickable7.quantity[0] += resultQ;
-					pickable7.maxStack[0] = resultMS;
-					pickable7.propCond[0] = resultC;
+					pickable.propID[0] = resultId;
+					pickable.quantity[0] += resultQ;
+					pickable.maxStack[0] = resultMS;
+					pickable.propCond[0] = resultC;
 					break;
 				}
 			}
@@ -284,18 +284,18 @@ public class Crafting : MonoBehaviour
 			return;
 		}
 
-		foreach (Pickable pickable2 in slots)
+		foreach (Pickable pickable in slots)
 		{
-			if (pickable2.propID[0] == 0)
+			if (pickable.propID[0] == 0)
 			{
-				pickable2.propID[0] = resultId;
-				pickable2.quantity[0] = 1;
-				pickable2.maxStack[0] = resultMS;
-				pickable2.propCond[0] = resultC;
+				pickable.propID[0] = resultId;
+				pickable.quantity[0] = 1;
+				pickable.maxStack[0] = resultMS;
+				pickable.propCond[0] = resultC;
 				TopMessagingInfoController.Instance.ShowMessage_AddItem(resultId, 1);
-				foreach (MyId myId2 in myIdScripts)
+				foreach (MyId myId in myIdScripts)
 				{
-					myId2.SetID_in_that_cell();
+					myId.SetID_in_that_cell();
 				}
 
 				break;
