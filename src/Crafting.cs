@@ -1,5 +1,6 @@
 using CyneVik.Utils;
 using PROJECT.Scripts;
+using Raft.Enums;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -163,7 +164,7 @@ public class Crafting : MonoBehaviour
 					slot1Lowest.quantity[0] -= q1need;
 					q1need = 0;
 				}
-				else if (slot1Lowest.propID[0] == 13)
+				else if (slot1Lowest.propID[0] == (int)ItemId.Axe)
 				{
 					slot1Lowest.propCond[0] -= 5;
 					if (slot1Lowest.propCond[0] <= 0)

@@ -127,12 +127,12 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
             playerSlots[15].quantity[0] = 1;
             playerSlots[15].maxStack[0] = 1;
 
-            playerSlots[18].propID[0] = 16;
+            playerSlots[18].propID[0] = (int)ItemId.CookedFish;
             playerSlots[18].propCond[0] = 0;
             playerSlots[18].quantity[0] = 5;
             playerSlots[18].maxStack[0] = 5;
 
-            playerSlots[19].propID[0] = 35;
+            playerSlots[19].propID[0] = (int)ItemId.FullBottleOfWater;
             playerSlots[19].propCond[0] = 0;
             playerSlots[19].quantity[0] = 5;
             playerSlots[19].maxStack[0] = 5;
@@ -261,12 +261,12 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
             playerSlots[15].quantity[0] = 1;
             playerSlots[15].maxStack[0] = 1;
 
-            playerSlots[18].propID[0] = 16;
+            playerSlots[18].propID[0] = (int)ItemId.CookedFish;
             playerSlots[18].propCond[0] = 0;
             playerSlots[18].quantity[0] = 5;
             playerSlots[18].maxStack[0] = 5;
 
-            playerSlots[19].propID[0] = 35;
+            playerSlots[19].propID[0] = (int)ItemId.FullBottleOfWater;
             playerSlots[19].propCond[0] = 0;
             playerSlots[19].quantity[0] = 5;
             playerSlots[19].maxStack[0] = 5;
@@ -280,7 +280,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
             playerSlots[15].quantity[0] = 1;
             playerSlots[15].maxStack[0] = 1;
 
-            playerSlots[16].propID[0] = 13;
+            playerSlots[16].propID[0] = (int)ItemId.Axe;
             playerSlots[16].propCond[0] = 100;
             playerSlots[16].quantity[0] = 1;
             playerSlots[16].maxStack[0] = 1;
@@ -1042,7 +1042,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
         DeleteEmptyLinks(SavingData.palmBoxs,
             () =>
             {
-                Save(11, false);
+                Save((int)EntityType.PalmBox, false);
             });
 
         DeleteEmptyLinks(SavingData.waterMakers,
@@ -1127,7 +1127,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
             case 6:
                 FurnacesUpdate();
                 break;
-            case 11:
+            case (int)EntityType.PalmBox:
                 UpdatePalmBox();
                 break;
             case 0:
