@@ -25,7 +25,7 @@ public class PrefabDisabledComponent : MonoBehaviour
        {
            for (int i = 0; i < objs.Length; i++)
            {
-               objs[i].gameObject.GetComponent<BoxCollider>().enabled = active;
+               objs[i].GetComponent<BoxCollider>().enabled = active;
            }
        }
        yield return new WaitForEndOfFrame();

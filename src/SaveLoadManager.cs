@@ -953,7 +953,7 @@ public class SaveLoadManager : SimpleSingleton<SaveLoadManager>
     public void RemoveBuildable(GameObject go)
     {
         FMODEventInstance_destroy.start();
-        FMODEventInstance_destroy.set3DAttributes(go.gameObject.To3DAttributes());
+        FMODEventInstance_destroy.set3DAttributes(go.To3DAttributes());
 
         // Must be immediate: DeleteEmptyLinks below finds removed buildings through a null
         // Transform, which a deferred Destroy would not yet give.

@@ -1305,7 +1305,7 @@ namespace PROJECT.Scripts
                                 ArmAnimator.anim.SetBool("Place", true);
                                 BaseUIManager.Instance.buttonInteract.SetActive(false);
                             }
-                            if(ArmAnimator.GetComponent<ArmsAnimator>().canTake)
+                            if(ArmAnimator.canTake)
                             {
                                 watermaker.gotWood = true;
                                 watermaker.SetStuff();
@@ -1329,7 +1329,7 @@ namespace PROJECT.Scripts
                                 ArmAnimator.anim.SetBool("Place", true);
                                 BaseUIManager.Instance.buttonInteract.SetActive(false);
                             }
-                            if(ArmAnimator.GetComponent<ArmsAnimator>().canTake)
+                            if(ArmAnimator.canTake)
                             {
                                 // The cup's condition is kept in the watermaker and returned on
                                 // the cup of water.
@@ -1383,7 +1383,7 @@ namespace PROJECT.Scripts
                                 ArmAnimator.anim.SetBool("Take", true);
                             // The cup of water is handed over once the take animation sets
                             // canTake.
-                            if(ArmAnimator.GetComponent<ArmsAnimator>().canTake)
+                            if(ArmAnimator.canTake)
                             {
                                 activeSlot.theirSlot.propID[0] = (Int32) ItemId.CupOfWater;
                                 activeSlot.theirSlot.quantity[0] = 1;
