@@ -1649,34 +1649,34 @@ namespace PROJECT.Scripts
                             {
                                 // Harvest size is 10 × growth: growth 0.6 gives 6. Below 0.25 the
                                 // planter is removed instead.
-                                var berryQuantity = (Int32) (10 * palmBoxScript.currAnimTime);
+                                var woodQuantity = (Int32) (10 * palmBoxScript.currAnimTime);
                                 var i = 1;
                                 var noTakeFreeSlot = false;
-                                while (berryQuantity > 0 && !noTakeFreeSlot)
+                                while (woodQuantity > 0 && !noTakeFreeSlot)
                                 {
                                     foreach (var item in PlayerInventory.inventory)
                                     {
                                         // Only amounts under 10 go into an empty slot, and the
                                         // loop fills it as Wood with stack limit 20.
-                                        if (item.propID[0] == 0 && berryQuantity > 0 && berryQuantity < 10)
+                                        if (item.propID[0] == 0 && woodQuantity > 0 && woodQuantity < 10)
                                         {
                                             item.propID[0] = (Int32) ItemId.Wood;
-                                            item.quantity[0] = berryQuantity;
+                                            item.quantity[0] = woodQuantity;
                                             item.maxStack[0] = 20;
-                                            berryQuantity = 0;
+                                            woodQuantity = 0;
                                             break;
                                         }
-                                        if (item.propID[0] == (Int32) ItemId.Wood && item.quantity[0] < item.maxStack[0] && berryQuantity > 0)
+                                        if (item.propID[0] == (Int32) ItemId.Wood && item.quantity[0] < item.maxStack[0] && woodQuantity > 0)
                                         {
-                                            if (berryQuantity > (item.maxStack[0] - item.quantity[0]))
+                                            if (woodQuantity > (item.maxStack[0] - item.quantity[0]))
                                             {
-                                                berryQuantity -= (item.maxStack[0] - item.quantity[0]);
+                                                woodQuantity -= (item.maxStack[0] - item.quantity[0]);
                                                 item.quantity[0] = item.maxStack[0];
                                             }
                                             else
                                             {
-                                                item.quantity[0] += berryQuantity;
-                                                berryQuantity = 0;
+                                                item.quantity[0] += woodQuantity;
+                                                woodQuantity = 0;
                                                 break;
                                             }
                                         }
