@@ -1,5 +1,6 @@
 using CyneVik.Utils;
 using PROJECT.Scripts;
+using Raft.Enums;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -59,9 +60,8 @@ public class Crafting : MonoBehaviour
 		haveSpace = false;
 		bttnAct = false;
 		tempToggle = toggle;
-		Pickable[] array = slots;
 
-		foreach (Pickable pickable in array)
+		foreach (Pickable pickable in slots)
 		{
 			if (pickable.propID[0] == neededIds[0])
 			{
@@ -118,14 +118,13 @@ public class Crafting : MonoBehaviour
 			while (q1need > 0)
 			{
 				q1lowest = 999;
-				Pickable[] array = slots;
 
-				foreach (Pickable pickable3 in array)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable3.propID[0] == neededIds[0] && pickable3.quantity[0] < q1lowest)
+					if (pickable.propID[0] == neededIds[0] && pickable.quantity[0] < q1lowest)
 					{
-						q1lowest = pickable3.quantity[0];
-						slot1Lowest = pickable3;
+						q1lowest = pickable.quantity[0];
+						slot1Lowest = pickable;
 					}
 				}
 
@@ -150,14 +149,13 @@ public class Crafting : MonoBehaviour
 			while (q1need > 0)
 			{
 				q1lowest = 999;
-				Pickable[] array = slots;
 
-				foreach (Pickable pickable4 in array)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable4.propID[0] == neededIds[0] && pickable4.quantity[0] < q1lowest)
+					if (pickable.propID[0] == neededIds[0] && pickable.quantity[0] < q1lowest)
 					{
-						q1lowest = pickable4.quantity[0];
-						slot1Lowest = pickable4;
+						q1lowest = pickable.quantity[0];
+						slot1Lowest = pickable;
 					}
 				}
 
@@ -166,7 +164,7 @@ public class Crafting : MonoBehaviour
 					slot1Lowest.quantity[0] -= q1need;
 					q1need = 0;
 				}
-				else if (slot1Lowest.propID[0] == 13)
+				else if (slot1Lowest.propID[0] == (int)ItemId.Axe)
 				{
 					slot1Lowest.propCond[0] -= 5;
 					if (slot1Lowest.propCond[0] <= 0)
@@ -191,13 +189,12 @@ public class Crafting : MonoBehaviour
 			while (q2need > 0)
 			{
 				q2lowest = 999;
-				Pickable[] array = slots;
-				foreach (Pickable pickable5 in array)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable5.propID[0] == neededIds[1] && pickable5.quantity[0] < q2lowest)
+					if (pickable.propID[0] == neededIds[1] && pickable.quantity[0] < q2lowest)
 					{
-						q2lowest = pickable5.quantity[0];
-						slot2Lowest = pickable5;
+						q2lowest = pickable.quantity[0];
+						slot2Lowest = pickable;
 					}
 				}
 
@@ -218,15 +215,14 @@ public class Crafting : MonoBehaviour
 
 		// A stackable result goes onto the first slot holding the same id, otherwise into the
 		// first empty slot; with neither, the result is lost.
-		Pickable[] array2 = slots;
-		foreach (Pickable pickable6 in array2)
+		foreach (Pickable pickable in slots)
 		{
-			if (pickable6.propID[0] == resultId && resultMS > 1)
+			if (pickable.propID[0] == resultId && resultMS > 1)
 			{
-				pickable6.propID[0] = resultId;
-				pickable6.quantity[0] += resultQ;
-				pickable6.maxStack[0] = resultMS;
-				pickable6.propCond[0] = resultC;
+				pickable.propID[0] = resultId;
+				pickable.quantity[0] += resultQ;
+				pickable.maxStack[0] = resultMS;
+				pickable.propCond[0] = resultC;
 				done = true;
 				break;
 			}
@@ -234,15 +230,14 @@ public class Crafting : MonoBehaviour
 
 		if (!done)
 		{
-			Pickable[] array3 = slots;
-			foreach (Pickable pickable7 in array3)
+			foreach (Pickable pickable in slots)
 			{
-				if (pickable7.propID[0] == 0)
+				if (pickable.propID[0] == 0)
 				{
-					pickable7.propID[0] = resultId;
-					pickable7.quantity[0] += resultQ;
-					pickable7.maxStack[0] = resultMS;
-					pickable7.propCond[0] = resultC;
+					pickable.propID[0] = resultId;
+					pickable.quantity[0] += resultQ;
+					pickable.maxStack[0] = resultMS;
+					pickable.propCond[0] = resultC;
 					break;
 				}
 			}
@@ -269,16 +264,14 @@ public class Crafting : MonoBehaviour
 	public void AddFish()
 	{
 		done = false;
-		Pickable[] array = slots;
 
-		foreach (Pickable pickable in array)
+		foreach (Pickable pickable in slots)
 		{
 			if (pickable.propID[0] == resultId && pickable.quantity[0] < 10)
 			{
 				pickable.quantity[0] += resultQ;
 				done = true;
-				MyId[] array2 = myIdScripts;
-				foreach (MyId myId in array2)
+				foreach (MyId myId in myIdScripts)
 				{
 					myId.SetID_in_that_cell();
 				}
@@ -292,20 +285,18 @@ public class Crafting : MonoBehaviour
 			return;
 		}
 
-		Pickable[] array3 = slots;
-		foreach (Pickable pickable2 in array3)
+		foreach (Pickable pickable in slots)
 		{
-			if (pickable2.propID[0] == 0)
+			if (pickable.propID[0] == 0)
 			{
-				pickable2.propID[0] = resultId;
-				pickable2.quantity[0] = 1;
-				pickable2.maxStack[0] = resultMS;
-				pickable2.propCond[0] = resultC;
+				pickable.propID[0] = resultId;
+				pickable.quantity[0] = 1;
+				pickable.maxStack[0] = resultMS;
+				pickable.propCond[0] = resultC;
 				TopMessagingInfoController.Instance.ShowMessage_AddItem(resultId, 1);
-				MyId[] array2 = myIdScripts;
-				foreach (MyId myId2 in array2)
+				foreach (MyId myId in myIdScripts)
 				{
-					myId2.SetID_in_that_cell();
+					myId.SetID_in_that_cell();
 				}
 
 				break;
