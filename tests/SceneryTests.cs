@@ -14,7 +14,7 @@ namespace Tests
         public void CashCounterStepsUpAndDownBy600()
         {
             var go = new GameObject("Cash", typeof(Text), typeof(Animator));
-            var counter = go.AddComponent<AddTextTest>();
+            var counter = go.AddComponent<CashCounter>();
 
             counter.add = true;
             Engine.Frame();

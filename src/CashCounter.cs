@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class AddTextTest : MonoBehaviour
+public class CashCounter : MonoBehaviour
 {
     private Text uiText;
     private Animator anim;
