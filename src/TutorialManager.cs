@@ -356,10 +356,10 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
             // Counts across all slots by item id in the first sub-slot, so items split over
             // several slots add up.
             var wood = slots.Where(slot => slot.propID[0] == 1).Sum(slot => slot.quantity[0]);
-            var straw = slots.Where(slot => slot.propID[0] == 4).Sum(slot => slot.quantity[0]);
-            // Needs 2 wood, 4 straw and the hook equipped at once; checked again every half second
+            var seaweed = slots.Where(slot => slot.propID[0] == 4).Sum(slot => slot.quantity[0]);
+            // Needs 2 wood, 4 seaweed and the hook equipped at once; checked again every half second
             // until all hold.
-            if ((wood >= 2) && (straw >= 4) && (Player.Instance.hook.inHand))
+            if ((wood >= 2) && (seaweed >= 4) && (Player.Instance.hook.inHand))
             {
                 cond = false;
             }
@@ -387,8 +387,8 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         bool cond = true;
         while (cond && !cheatSkipTutorial)
         {
-            var planks = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]);
-            if (planks >= 2)
+            var ropes = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]);
+            if (ropes >= 2)
             {
                 cond = false;
             }
@@ -415,8 +415,8 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         bool cond = true;
         while (cond && !cheatSkipTutorial)
         {
-            var workBench = slots.Where(slot => slot.propID[0] == 12).Sum(slot => slot.quantity[0]);
-            if (workBench > 0)
+            var hammers = slots.Where(slot => slot.propID[0] == 12).Sum(slot => slot.quantity[0]);
+            if (hammers > 0)
             {
                 cond = false;
             }
@@ -426,15 +426,15 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         questInfoAnim.CloseWindow();
         TutorialStage = 5;
         // Picks the next dialog by what is still missing: under 10 wood goes to window 6,
-        // otherwise under 5 planks goes to window 7, otherwise straight to window 8. Earlier
+        // otherwise under 5 ropes goes to window 7, otherwise straight to window 8. Earlier
         // gathering steps are skipped when the player already has enough.
         int wood = slots.Where(slot => slot.propID[0] == 1).Sum(slot => slot.quantity[0]);
-        int planks = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]);
+        int ropes = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]);
         if (wood < 10)
         {
             tutorialWindows[6].OpenWindow();
         }
-        else if (planks < 5)
+        else if (ropes < 5)
         {
             tutorialWindows[7].OpenWindow();
         }
@@ -460,8 +460,8 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         while (cond && !cheatSkipTutorial)
         {
             var wood = slots.Where(slot => slot.propID[0] == 1).Sum(slot => slot.quantity[0]);
-            var straw = slots.Where(slot => slot.propID[0] == 4).Sum(slot => slot.quantity[0]);
-            if ((wood >= 10) && (straw >= 10) && (Player.Instance.hook.inHand))
+            var seaweed = slots.Where(slot => slot.propID[0] == 4).Sum(slot => slot.quantity[0]);
+            if ((wood >= 10) && (seaweed >= 10) && (Player.Instance.hook.inHand))
             {
                 cond = false;
             }
@@ -496,8 +496,8 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         bool cond = true;
         while (cond && !cheatSkipTutorial)
         {
-            var planks = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]);
-            if (planks >= 5)
+            var ropes = slots.Where(slot => slot.propID[0] == 10).Sum(slot => slot.quantity[0]);
+            if (ropes >= 5)
             {
                 cond = false;
             }
@@ -606,11 +606,11 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         questInfoAnim.OpenWindow(LanguageManager.Instance.GetTextValue("Tutorial/questInfo/Tutor10"));
         
         var wood = slots.Where(slot => slot.propID[0] == 1).Sum(slot => slot.quantity[0]);
-        var grass = slots.Where(slot => slot.propID[0] == 2).Sum(slot => slot.quantity[0]);
+        var scrap = slots.Where(slot => slot.propID[0] == 2).Sum(slot => slot.quantity[0]);
         
-        // Wood uses id 1 and grass id 2. A player who already has 5 wood and 10 grass skips the
+        // Wood uses id 1 and scrap id 2. A player who already has 5 wood and 10 scrap skips the
         // gathering window and its coroutine.
-        if(wood < 5 || grass < 10)
+        if(wood < 5 || scrap < 10)
         {
             tutorialWindows[14].OpenWindow();
         }
@@ -635,8 +635,8 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         while (cond && !cheatSkipTutorial)
         {
             var wood = slots.Where(slot => slot.propID[0] == 1).Sum(slot => slot.quantity[0]);
-            var grass = slots.Where(slot => slot.propID[0] == 2).Sum(slot => slot.quantity[0]);
-            if (wood >= 5 && grass >= 10)
+            var scrap = slots.Where(slot => slot.propID[0] == 2).Sum(slot => slot.quantity[0]);
+            if (wood >= 5 && scrap >= 10)
             {
                 cond = false;
             }
@@ -690,11 +690,11 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         while (cond && !cheatSkipTutorial)
         {
             var wood = slots.Where(slot => slot.propID[0] == 1).Sum(slot => slot.quantity[0]);
-            var planks = slots.Where(slot => slot.propID[0] == 7).Sum(slot => slot.quantity[0]);
+            var buckets = slots.Where(slot => slot.propID[0] == 7).Sum(slot => slot.quantity[0]);
             var cups = slots.Where(slot => slot.propID[0] == 30).Sum(slot => slot.quantity[0]);
             // Any non-zero amount of ids 1, 7 and 30 completes the stage, so a single item of each
             // is enough.
-            if (wood > 0 && planks > 0 && cups > 0)
+            if (wood > 0 && buckets > 0 && cups > 0)
             {
                 cond = false;
             }
@@ -893,8 +893,8 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         bool cond = true;
         while (cond && !cheatSkipTutorial)
         {
-            var sieves = slots.Where(slot => slot.propID[0] == 34).Sum(slot => slot.quantity[0]);
-            if (sieves > 0)
+            var fishingRods = slots.Where(slot => slot.propID[0] == 34).Sum(slot => slot.quantity[0]);
+            if (fishingRods > 0)
             {
                 cond = false;
             }
@@ -923,9 +923,9 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         bool cond = true;
         while (cond && !cheatSkipTutorial)
         {
-            // The sieve (id 34) must be on the hotbar, not just anywhere in the inventory.
-            var sift = hotbar.Where(slot => slot.propID[0] == 34).Sum(slot => slot.quantity[0]);
-            if (sift > 0)
+            // The fishing rod (id 34) must be on the hotbar, not just anywhere in the inventory.
+            var fishingRods = hotbar.Where(slot => slot.propID[0] == 34).Sum(slot => slot.quantity[0]);
+            if (fishingRods > 0)
             {
                 cond = false;
             }
@@ -954,8 +954,8 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         bool cond = true;
         while (cond && !cheatSkipTutorial)
         {
-            var shelf = slots.Where(slot => slot.propID[0] == 15).Sum(slot => slot.quantity[0]);
-            if (shelf > 0)
+            var fish = slots.Where(slot => slot.propID[0] == 15).Sum(slot => slot.quantity[0]);
+            if (fish > 0)
             {
                 cond = false;
             }
@@ -1051,9 +1051,9 @@ public class TutorialManager : SimpleSingleton<TutorialManager>
         bool cond = true;
         while (cond && !cheatSkipTutorial)
         {
-            var altar = slots.Where(slot => slot.propID[0] == 19).Sum(slot => slot.quantity[0]);
+            var spears = slots.Where(slot => slot.propID[0] == 19).Sum(slot => slot.quantity[0]);
             
-            if (altar > 0)
+            if (spears > 0)
             {
                 cond = false;
             }
