@@ -37,13 +37,13 @@ public abstract class BaseMessagingInfoController : MonoBehaviour
         }
     }
 
-    public void Register(BaseMessageInfoUI messageCraftInfo)
+    public void Register(BaseMessageInfoUI message)
     {
-        registeredMessages.Add(messageCraftInfo);
+        registeredMessages.Add(message);
     }
-    public void UnRegister(BaseMessageInfoUI messageCraftInfo)
+    public void UnRegister(BaseMessageInfoUI message)
     {
-        registeredMessages.Remove(messageCraftInfo);
+        registeredMessages.Remove(message);
     }
 
     public void ShowMessage_AddItem(int idItem, int count)

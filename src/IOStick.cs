@@ -48,14 +48,14 @@ public class IOStick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IB
     /// </summary>
     public void OnDrag(PointerEventData data)
     {
-        Vector2 normalized = data.position - data.pressPosition;
+        Vector2 offset = data.position - data.pressPosition;
 
-        if (normalized.magnitude > maxMagnitude) normalized = Vector2.ClampMagnitude(normalized, maxMagnitude);
-        float t = normalized.magnitude / maxMagnitude;
-        stickTransform.position = data.pressPosition + normalized;
+        if (offset.magnitude > maxMagnitude) offset = Vector2.ClampMagnitude(offset, maxMagnitude);
+        float t = offset.magnitude / maxMagnitude;
+        stickTransform.position = data.pressPosition + offset;
         // A zero offset is sent as zero, which avoids normalizing a zero vector.
-        if (normalized.magnitude > 0f)
-            UpdateVirtualAxes(normalized.normalized * t);
+        if (offset.magnitude > 0f)
+            UpdateVirtualAxes(offset.normalized * t);
         else
             UpdateVirtualAxes(Vector2.zero);
     }
