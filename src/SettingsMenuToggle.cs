@@ -48,11 +48,10 @@ public class SettingsMenuToggle: MonoBehaviour
     /// </summary>
     public void RefreshSkinToggle()
     {
-        bool test = true;
         switch (toggleRefs.toggleValue)
         {
             case true:
-                if(toggleRefs.toggleValue == test)
+                if(toggleRefs.toggleValue == true)
                 {
                     SetActiveSkin_On(true);
                     SetActiveSkin_Off(false);
