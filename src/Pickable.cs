@@ -121,7 +121,7 @@ public class Pickable : MonoBehaviour
 		// raft overlap.
 		if (!isSlot && !isItem)
 		{
-			rb = ((Component)base.transform).GetComponent<Rigidbody>();
+			rb = base.transform.GetComponent<Rigidbody>();
 			rb.isKinematic = true;
 		}
 	}
@@ -194,12 +194,12 @@ public class Pickable : MonoBehaviour
 		if (Hooked)
 		{
 			hook.parent = null;
-			((Component)hook).GetComponent<MeshCollider>().enabled = true;
-			((Component)hook).GetComponent<Rigidbody>().isKinematic = false;
-			((Component)hook).GetComponent<Rigidbody>().freezeRotation = false;
-			((Component)hook).GetComponent<LookAtTarget>().enabled = false;
+			hook.GetComponent<MeshCollider>().enabled = true;
+			hook.GetComponent<Rigidbody>().isKinematic = false;
+			hook.GetComponent<Rigidbody>().freezeRotation = false;
+			hook.GetComponent<LookAtTarget>().enabled = false;
 		}
-		if (atNet && (bool)netScript)
+		if (atNet && netScript)
 		{
 			netScript.gotProp = false;
 			netScript = null;
@@ -261,7 +261,7 @@ public class Pickable : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		if (!isSlot && !isItem)
 		{
-			if (Physics.CheckSphere(((Component)this).transform.position, 1f, LayerMask.GetMask("Raft")))
+			if (Physics.CheckSphere(transform.position, 1f, LayerMask.GetMask("Raft")))
 			{
 				Activate();
 			}
@@ -272,8 +272,8 @@ public class Pickable : MonoBehaviour
 		}
 		while (true)
 		{
-			h1 = Mathf.Sin(((Component)this).transform.position.x - 1f + SimpleSingleton<WeatherManager>.Instance.ioTime * 4f) * 0.2f * WeatherManager.WaveHeightMultiplyer + rnd;
-			h2 = Mathf.Sin(((Component)this).transform.position.x + SimpleSingleton<WeatherManager>.Instance.ioTime * 4f) * 0.2f * WeatherManager.WaveHeightMultiplyer + rnd;
+			h1 = Mathf.Sin(transform.position.x - 1f + SimpleSingleton<WeatherManager>.Instance.ioTime * 4f) * 0.2f * WeatherManager.WaveHeightMultiplyer + rnd;
+			h2 = Mathf.Sin(transform.position.x + SimpleSingleton<WeatherManager>.Instance.ioTime * 4f) * 0.2f * WeatherManager.WaveHeightMultiplyer + rnd;
 			// Tilt follows the wave slope. h1 and h2 are sampled one unit apart in x, so Asin of
 			// their difference gives the angle in radians, and 57.29578 converts it to degrees.
 			// For example, h2 - h1 = 0.1 gives about 5.7 degrees. Each sample spans ±0.2 ×
@@ -283,7 +283,7 @@ public class Pickable : MonoBehaviour
 			rb.MoveRotation(Quaternion.Euler(val));
 			// onRaft clears only after the piece has sunk to howDeep and no raft is within 1.5
 			// units.
-			if (onRaft && depth <= howDeep && !Physics.CheckSphere(((Component)this).transform.position, 1.5f, LayerMask.GetMask("Raft")))
+			if (onRaft && depth <= howDeep && !Physics.CheckSphere(transform.position, 1.5f, LayerMask.GetMask("Raft")))
 			{
 				onRaft = false;
 			}
@@ -309,7 +309,7 @@ public class Pickable : MonoBehaviour
 			float num = depth + (h1 + h2) * 0.5f * multiplier;
 			if (atNet)
 			{
-				rb.MovePosition(new Vector3(((Component)this).transform.position.x, num, ((Component)this).transform.position.z));
+				rb.MovePosition(new Vector3(transform.position.x, num, transform.position.z));
 			}
 			else if (Hooked && InputManager.GetButton("Action") && SimpleSingleton<Player>.Instance.fpsController.onRaft)
 			{
@@ -317,9 +317,9 @@ public class Pickable : MonoBehaviour
 				{
 					Hooked = false;
 				}
-				Vector3 vector = new Vector3(((Component)this).transform.position.x, num, ((Component)this).transform.position.z);
+				Vector3 vector = new Vector3(transform.position.x, num, transform.position.z);
 				rb.isKinematic = false;
-				Vector3 vector2 = new Vector3(((Component)SimpleSingleton<Player>.Instance.fpsController).transform.position.x, ((Component)this).transform.position.y, ((Component)SimpleSingleton<Player>.Instance.fpsController).transform.position.z);
+				Vector3 vector2 = new Vector3(SimpleSingleton<Player>.Instance.fpsController.transform.position.x, transform.position.y, SimpleSingleton<Player>.Instance.fpsController.transform.position.z);
 				// Reels toward the player in the horizontal plane at 2 units per second. Height is
 				// kept from this piece.
 				Vector3 val = Vector3.MoveTowards(vector, vector2, Time.fixedDeltaTime * 2f);
@@ -332,11 +332,11 @@ public class Pickable : MonoBehaviour
 					Hooked = false;
 				}
 				rb.isKinematic = true;
-				rb.MovePosition(new Vector3(((Component)this).transform.position.x - speed, num, ((Component)this).transform.position.z));
+				rb.MovePosition(new Vector3(transform.position.x - speed, num, transform.position.z));
 			}
 			else
 			{
-				rb.MovePosition(new Vector3(((Component)this).transform.position.x - speed, num, ((Component)this).transform.position.z));
+				rb.MovePosition(new Vector3(transform.position.x - speed, num, transform.position.z));
 			}
 			yield return new WaitForFixedUpdate();
 		}
@@ -352,7 +352,7 @@ public class Pickable : MonoBehaviour
 			// 0.05 takes about 380 seconds.
 			depth -= 0.0025f * Time.fixedDeltaTime;
 			float num = depth + (h1 + h2) * 0.5f * multiplier;
-			rb.MovePosition(new Vector3(((Component)this).transform.position.x - speed, num, ((Component)this).transform.position.z));
+			rb.MovePosition(new Vector3(transform.position.x - speed, num, transform.position.z));
 			yield return new WaitForFixedUpdate();
 		}
 		speed = 0.005f;
@@ -440,10 +440,10 @@ public class Pickable : MonoBehaviour
 		if (Hooked && onRaft)
 		{
 			hook.parent = null;
-			((Component)hook).GetComponent<LookAtTarget>().enabled = false;
-			((Component)hook).GetComponent<MeshCollider>().enabled = true;
-			((Component)hook).GetComponent<Rigidbody>().freezeRotation = false;
-			((Component)hook).GetComponent<Rigidbody>().isKinematic = false;
+			hook.GetComponent<LookAtTarget>().enabled = false;
+			hook.GetComponent<MeshCollider>().enabled = true;
+			hook.GetComponent<Rigidbody>().freezeRotation = false;
+			hook.GetComponent<Rigidbody>().isKinematic = false;
 			rb.isKinematic = true;
 			Hooked = false;
 		}
@@ -482,11 +482,11 @@ public class Pickable : MonoBehaviour
 		Hooked = false;
 		unHooked = true;
 		hook.SetParent(null);
-		((Component)hook).GetComponent<MeshCollider>().enabled = true;
-		((Component)hook).GetComponent<Rigidbody>().isKinematic = false;
-		((Component)hook).GetComponent<Rigidbody>().freezeRotation = false;
-		((Component)hook).GetComponent<LookAtTarget>().enabled = false;
-		if ((bool)SimpleSingleton<Player>.Instance.hook)
+		hook.GetComponent<MeshCollider>().enabled = true;
+		hook.GetComponent<Rigidbody>().isKinematic = false;
+		hook.GetComponent<Rigidbody>().freezeRotation = false;
+		hook.GetComponent<LookAtTarget>().enabled = false;
+		if (SimpleSingleton<Player>.Instance.hook)
 		{
 			SimpleSingleton<Player>.Instance.hook.ResetHook_Test();
 		}
@@ -496,19 +496,19 @@ public class Pickable : MonoBehaviour
 	{
 		// unHooked blocks hooking the same hook again right after release. OnCollisionExit resets
 		// it once the hook collider leaves.
-		if (!unHooked && !Hooked && ((Component)collision.collider).CompareTag("Hook") && !onRaft)
+		if (!unHooked && !Hooked && collision.collider.CompareTag("Hook") && !onRaft)
 		{
-			if ((bool)((Component)collision.collider).GetComponent<Hook>())
+			if (collision.collider.GetComponent<Hook>())
 			{
-				((Component)collision.collider).GetComponent<Hook>().hookedItem = this;
+				collision.collider.GetComponent<Hook>().hookedItem = this;
 			}
 			hook = collision.transform;
-			hookScript = ((Component)hook).GetComponent<Hook>();
+			hookScript = hook.GetComponent<Hook>();
 			rb.freezeRotation = true;
-			((Component)hook).GetComponent<Rigidbody>().isKinematic = true;
-			((Component)hook).GetComponent<Rigidbody>().freezeRotation = true;
-			((Component)hook).GetComponent<LookAtTarget>().enabled = true;
-			((Component)hook).GetComponent<MeshCollider>().enabled = false;
+			hook.GetComponent<Rigidbody>().isKinematic = true;
+			hook.GetComponent<Rigidbody>().freezeRotation = true;
+			hook.GetComponent<LookAtTarget>().enabled = true;
+			hook.GetComponent<MeshCollider>().enabled = false;
 			// The hook rides on the piece at its center. Its collider is off and its body is
 			// kinematic while it is attached, and every release path restores all of these.
 			hook.SetParent(base.transform);
@@ -518,16 +518,16 @@ public class Pickable : MonoBehaviour
 			rb.isKinematic = true;
 			SimpleSingleton<AudioManager>.Instance.PlaySound(SimpleSingleton<AudioManager>.Instance.hookItem);
 		}
-		if (((Component)collision.collider).CompareTag("Pickable") && ((Component)collision.transform).GetComponent<Pickable>().atNet)
+		if (collision.collider.CompareTag("Pickable") && collision.transform.GetComponent<Pickable>().atNet)
 		{
 			onRaft = true;
 			depth = 0f;
 		}
-		if (((Component)collision.collider).CompareTag("Raft"))
+		if (collision.collider.CompareTag("Raft"))
 		{
 			onRaft = true;
 		}
-		if (((Component)collision.transform).CompareTag("Spikes"))
+		if (collision.transform.CompareTag("Spikes"))
 		{
 			// Spikes rotated below 100 degrees sink the piece. Otherwise onRaft clears after one
 			// second unless goDown is set by then.
@@ -550,11 +550,11 @@ public class Pickable : MonoBehaviour
 
 	private void OnCollisionExit(Collision collision)
 	{
-		if (((Component)collision.collider).CompareTag("Hook"))
+		if (collision.collider.CompareTag("Hook"))
 		{
 			unHooked = false;
 		}
-		if (((Component)collision.collider).CompareTag("Raft") && triggersIn == 0)
+		if (collision.collider.CompareTag("Raft") && triggersIn == 0)
 		{
 			StartCoroutine(OutOfRaft());
 		}
@@ -571,7 +571,7 @@ public class Pickable : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if (!onRaft && ((Component)other).CompareTag("Sinker") && depth > howDeep)
+		if (!onRaft && other.CompareTag("Sinker") && depth > howDeep)
 		{
 			goDown = true;
 			onRaft = true;
@@ -580,9 +580,9 @@ public class Pickable : MonoBehaviour
 				StartCoroutine(GoDeeper());
 			}
 		}
-		if (((Component)other).CompareTag("Spikes"))
+		if (other.CompareTag("Spikes"))
 		{
-			if (((Component)other).transform.parent.localEulerAngles.y < 100f)
+			if (other.transform.parent.localEulerAngles.y < 100f)
 			{
 				goDown = true;
 				onRaft = true;
@@ -593,7 +593,7 @@ public class Pickable : MonoBehaviour
 				StartCoroutine(OutOfRaft());
 			}
 		}
-		else if (((Component)other).CompareTag("Raft"))
+		else if (other.CompareTag("Raft"))
 		{
 			// triggersIn counts overlapping raft triggers. OnTriggerExit clears goDown and onRaft
 			// only when the count reaches zero, so leaving one of several overlapping triggers
@@ -604,11 +604,11 @@ public class Pickable : MonoBehaviour
 				goDown = true;
 			}
 		}
-		if (!((Component)other).CompareTag("Net") || atNet)
+		if (!other.CompareTag("Net") || atNet)
 		{
 			return;
 		}
-		netScript = ((Component)((Component)other).transform.parent).GetComponent<ResourceNet>();
+		netScript = other.transform.parent.GetComponent<ResourceNet>();
 		if (!netScript.gotProp)
 		{
 			rb.isKinematic = true;
@@ -619,7 +619,7 @@ public class Pickable : MonoBehaviour
 			depth = prevHowDeep + 0.1f;
 			// Targets a fifth of a unit in front of the net's grandparent, at this piece's own
 			// height.
-			targetPos = new Vector3(((Component)other).transform.parent.parent.position.x, base.transform.position.y, ((Component)other).transform.parent.parent.position.z) + ((Component)other).transform.parent.parent.forward / 5f;
+			targetPos = new Vector3(other.transform.parent.parent.position.x, base.transform.position.y, other.transform.parent.parent.position.z) + other.transform.parent.parent.forward / 5f;
 			StartCoroutine(MoveToNet());
 			return;
 		}
@@ -634,19 +634,19 @@ public class Pickable : MonoBehaviour
 
 	private IEnumerator MoveToNet()
 	{
-		while (((Component)this).transform.position != targetPos)
+		while (transform.position != targetPos)
 		{
 			// Height is kept equal so the loop ends on horizontal arrival alone. The move speed is
 			// 0.5 units per second.
-			targetPos.y = ((Component)this).transform.position.y;
-			((Component)this).transform.position = Vector3.MoveTowards(((Component)this).transform.position, targetPos, Time.deltaTime / 2f);
+			targetPos.y = transform.position.y;
+			transform.position = Vector3.MoveTowards(transform.position, targetPos, Time.deltaTime / 2f);
 			yield return new WaitForFixedUpdate();
 		}
 	}
 
 	private void OnTriggerExit(Collider other)
 	{
-		if (((Component)other).CompareTag("Raft"))
+		if (other.CompareTag("Raft"))
 		{
 			triggersIn--;
 			if (triggersIn == 0)
