@@ -65,7 +65,7 @@ public class Hook : MonoBehaviour
         lookAt = GetComponent<LookAtTarget>();
         cachedRB = GetComponent<Rigidbody>();
         meshCollider = GetComponent<MeshCollider>();
-        // Kept so ResetHook_Test can restore the in-hand pose after free flight has changed the
+        // Kept so ReturnToHand can restore the in-hand pose after free flight has changed the
         // rotation.
         initRotation = transform.localRotation;
     }
@@ -401,7 +401,7 @@ public class Hook : MonoBehaviour
                 }
                 FpsController.LookToHook = false;
                 
-                ResetHook_Test();
+                ReturnToHand();
             }
         }
 
@@ -429,7 +429,7 @@ public class Hook : MonoBehaviour
                 disable = true;
             }
             FpsController.LookToHook = false;
-            ResetHook_Test();
+            ReturnToHand();
         }
     }
 
@@ -445,7 +445,7 @@ public class Hook : MonoBehaviour
             }
 
             FpsController.LookToHook = false;
-            ResetHook_Test();
+            ReturnToHand();
         }
     }
 
@@ -464,7 +464,7 @@ public class Hook : MonoBehaviour
                 disable = true;
             }
 
-            ResetHook_Test();
+            ReturnToHand();
         }
 
         FpsController.gameObject.SetActive(false);
@@ -474,7 +474,7 @@ public class Hook : MonoBehaviour
     /// Puts the hook back in the hand, kinematic, and releases any hooked item so it is no longer
     /// marked as hooked.
     /// </summary>
-    public void ResetHook_Test()
+    public void ReturnToHand()
     {
         if (hookedItem)
         {

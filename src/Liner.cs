@@ -12,7 +12,7 @@ public class Liner : MonoBehaviour
     /// </summary>
     LineRenderer lineR;
 
-    public bool do_do;
+    public bool updateLine;
 
     private void OnEnable()
     {
@@ -20,7 +20,7 @@ public class Liner : MonoBehaviour
     }
     void Update()
     {
-        if (do_do)
+        if (updateLine)
         {
             // Resizes the line to the list length on every frame, and a null entry in the list
             // throws.

@@ -488,7 +488,7 @@ public class Pickable : MonoBehaviour
 		hook.GetComponent<LookAtTarget>().enabled = false;
 		if (SimpleSingleton<Player>.Instance.hook)
 		{
-			SimpleSingleton<Player>.Instance.hook.ResetHook_Test();
+			SimpleSingleton<Player>.Instance.hook.ReturnToHand();
 		}
 	}
 

@@ -396,7 +396,7 @@ public class Shark : MonoBehaviour
     /// Picks the closest object by squared distance and stores it in raft; raft keeps its old value
     /// when the array is empty.
     /// </summary>
-    private Transform HowFarFromRaft(GameObject[] rafts)
+    private Transform FindClosest(GameObject[] rafts)
     {
         float goal_distance = Mathf.Infinity;
         for (int i = 0; i < rafts.Length; i++)
@@ -476,7 +476,7 @@ public class Shark : MonoBehaviour
             
             speed = 4;
             animator.SetBool("NomNom", false);
-            HowFarFromRaft(GameObject.FindGameObjectsWithTag("Raft"));
+            FindClosest(GameObject.FindGameObjectsWithTag("Raft"));
 
             if (!SimpleSingleton<GameManager>.Instance.IsCreativeMode) //DON'T Attack in creative mode
             {
@@ -485,8 +485,8 @@ public class Shark : MonoBehaviour
                 if (UnityEngine.Random.Range(1, 150) <= attackChanceTarget && Vector3.Distance(raft.position, transform.position) > 15)
                 {
                     hitsToHurt = UnityEngine.Random.Range(0, 3);
-                    HowFarFromRaft(GameObject.FindGameObjectsWithTag("SharkAttackPoint"));
-                    // HowFarFromRaft stored the nearest attack point in raft, which is reused here
+                    FindClosest(GameObject.FindGameObjectsWithTag("SharkAttackPoint"));
+                    // FindClosest stored the nearest attack point in raft, which is reused here
                     // as the target.
                     attackPoint = raft;
                     if (attackPoint)

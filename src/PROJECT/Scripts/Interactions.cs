@@ -1438,7 +1438,7 @@ namespace PROJECT.Scripts
                             if (pickableScript.Hooked)
                             {
                                 pickableScript.UnhookedPickable();
-                                Player.Instance.hook.ResetHook_Test();
+                                Player.Instance.hook.ReturnToHand();
                             }
 
                             TakePickableProps(pickableScript);
@@ -1451,7 +1451,7 @@ namespace PROJECT.Scripts
                         if (pickableScript.Hooked)
                         {
                             pickableScript.UnhookedPickable();
-                            Player.Instance.hook.ResetHook_Test();
+                            Player.Instance.hook.ReturnToHand();
                         }
 
                         TakePickableProps(pickableScript);
