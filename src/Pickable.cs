@@ -236,12 +236,12 @@ public class Pickable : MonoBehaviour
 		}
 		// Respawns 75 to 150 units ahead of the player on x, within 30 units of the player on z,
 		// at height 1.
-		float num = SimpleSingleton<Player>.Instance.fpsController.transform.position.x + UnityEngine.Random.Range(75f, 150f);
-		float num2 = ((UnityEngine.Random.value >= 0.5f) ? UnityEngine.Random.Range(SimpleSingleton<Player>.Instance.fpsController.transform.position.z - 30f, SimpleSingleton<Player>.Instance.fpsController.transform.position.z) : UnityEngine.Random.Range(SimpleSingleton<Player>.Instance.fpsController.transform.position.z, SimpleSingleton<Player>.Instance.fpsController.transform.position.z + 30f));
-		rb.MovePosition(new Vector3(num, 1f, num2));
+		float spawnX = SimpleSingleton<Player>.Instance.fpsController.transform.position.x + UnityEngine.Random.Range(75f, 150f);
+		float spawnZ = ((UnityEngine.Random.value >= 0.5f) ? UnityEngine.Random.Range(SimpleSingleton<Player>.Instance.fpsController.transform.position.z - 30f, SimpleSingleton<Player>.Instance.fpsController.transform.position.z) : UnityEngine.Random.Range(SimpleSingleton<Player>.Instance.fpsController.transform.position.z, SimpleSingleton<Player>.Instance.fpsController.transform.position.z + 30f));
+		rb.MovePosition(new Vector3(spawnX, 1f, spawnZ));
 		// If the new spot overlaps the raft, Update calls Activate again after one second through
 		// the init timer.
-		if (!isSlot && !isItem && Physics.CheckSphere(new Vector3(num, 1f, num2), 1f, LayerMask.GetMask("Raft")))
+		if (!isSlot && !isItem && Physics.CheckSphere(new Vector3(spawnX, 1f, spawnZ), 1f, LayerMask.GetMask("Raft")))
 		{
 			initTimer = 1f;
 			init = true;
@@ -279,8 +279,8 @@ public class Pickable : MonoBehaviour
 			// For example, h2 - h1 = 0.1 gives about 5.7 degrees. Each sample spans ±0.2 ×
 			// WaveHeightMultiplyer and rnd cancels, so Asin stays defined while that multiplier is
 			// at most 2.5.
-			Vector3 val = thisRotation + Vector3.forward * 57.29578f * Mathf.Asin((h2 - h1) / 1f) * multiplier;
-			rb.MoveRotation(Quaternion.Euler(val));
+			Vector3 angles = thisRotation + Vector3.forward * 57.29578f * Mathf.Asin((h2 - h1) / 1f) * multiplier;
+			rb.MoveRotation(Quaternion.Euler(angles));
 			// onRaft clears only after the piece has sunk to howDeep and no raft is within 1.5
 			// units.
 			if (onRaft && depth <= howDeep && !Physics.CheckSphere(transform.position, 1.5f, LayerMask.GetMask("Raft")))
@@ -306,10 +306,10 @@ public class Pickable : MonoBehaviour
 			}
 			// Height is depth plus the mean of the two wave samples. Depth 1 rides the surface,
 			// and lower values sink the piece by that much.
-			float num = depth + (h1 + h2) * 0.5f * multiplier;
+			float height = depth + (h1 + h2) * 0.5f * multiplier;
 			if (atNet)
 			{
-				rb.MovePosition(new Vector3(transform.position.x, num, transform.position.z));
+				rb.MovePosition(new Vector3(transform.position.x, height, transform.position.z));
 			}
 			else if (Hooked && InputManager.GetButton("Action") && SimpleSingleton<Player>.Instance.fpsController.onRaft)
 			{
@@ -317,13 +317,13 @@ public class Pickable : MonoBehaviour
 				{
 					Hooked = false;
 				}
-				Vector3 vector = new Vector3(transform.position.x, num, transform.position.z);
+				Vector3 floatPos = new Vector3(transform.position.x, height, transform.position.z);
 				rb.isKinematic = false;
-				Vector3 vector2 = new Vector3(SimpleSingleton<Player>.Instance.fpsController.transform.position.x, transform.position.y, SimpleSingleton<Player>.Instance.fpsController.transform.position.z);
+				Vector3 playerPos = new Vector3(SimpleSingleton<Player>.Instance.fpsController.transform.position.x, transform.position.y, SimpleSingleton<Player>.Instance.fpsController.transform.position.z);
 				// Reels toward the player in the horizontal plane at 2 units per second. Height is
 				// kept from this piece.
-				Vector3 val = Vector3.MoveTowards(vector, vector2, Time.fixedDeltaTime * 2f);
-				rb.MovePosition(val);
+				Vector3 reeledPos = Vector3.MoveTowards(floatPos, playerPos, Time.fixedDeltaTime * 2f);
+				rb.MovePosition(reeledPos);
 			}
 			else if (Hooked && !onRaft)
 			{
@@ -332,11 +332,11 @@ public class Pickable : MonoBehaviour
 					Hooked = false;
 				}
 				rb.isKinematic = true;
-				rb.MovePosition(new Vector3(transform.position.x - speed, num, transform.position.z));
+				rb.MovePosition(new Vector3(transform.position.x - speed, height, transform.position.z));
 			}
 			else
 			{
-				rb.MovePosition(new Vector3(transform.position.x - speed, num, transform.position.z));
+				rb.MovePosition(new Vector3(transform.position.x - speed, height, transform.position.z));
 			}
 			yield return new WaitForFixedUpdate();
 		}
@@ -351,8 +351,8 @@ public class Pickable : MonoBehaviour
 			// Depth changes by 0.0025 per second of physics time. Sinking from 1 to a howDeep of
 			// 0.05 takes about 380 seconds.
 			depth -= 0.0025f * Time.fixedDeltaTime;
-			float num = depth + (h1 + h2) * 0.5f * multiplier;
-			rb.MovePosition(new Vector3(transform.position.x - speed, num, transform.position.z));
+			float height = depth + (h1 + h2) * 0.5f * multiplier;
+			rb.MovePosition(new Vector3(transform.position.x - speed, height, transform.position.z));
 			yield return new WaitForFixedUpdate();
 		}
 		speed = 0.005f;

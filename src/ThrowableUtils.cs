@@ -10,8 +10,8 @@ public class ThrowableUtils
     /// </summary>
     private static Vector3 GetTargetThrow(Vector3 from, Vector3 mouseWorldPos)
     {
-        var num = mouseWorldPos.y >= from.y ? 1 : -1;
-        return mouseWorldPos + num * (mouseWorldPos - from).normalized * Mathf.Abs(mouseWorldPos.y - from.y);
+        var sign = mouseWorldPos.y >= from.y ? 1 : -1;
+        return mouseWorldPos + sign * (mouseWorldPos - from).normalized * Mathf.Abs(mouseWorldPos.y - from.y);
     }
 
     public static float GetForceThrow(Vector3 from, Vector3 mouseWorldPos, float angle)

@@ -34,7 +34,7 @@ public class WeatherManager : SimpleSingleton<WeatherManager>
 
     public float hourInSeconds = 1;
     /// <summary>
-    /// Six colour keys indexed by the day phase c in Update; indices 0-5 must exist.
+    /// Six colour keys indexed by the day phase key in Update; indices 0-5 must exist.
     /// </summary>
     public ColorsPack[] colors = new ColorsPack[6];
 
@@ -281,69 +281,69 @@ public class WeatherManager : SimpleSingleton<WeatherManager>
             Mathf.Repeat(((cycle / 24f) + 0.25f) * 360, 180), west * 360, 0);
 
         // Night - Day lerping
-        int c = 0;// IN
-        float b = 0;// TIME
+        int key = 0;
+        float blend = 0;
         bool isMorning = false;
         if (cycle < 3)
         {
-            c = 0;
-            b = 0;
+            key = 0;
+            blend = 0;
         }
         else if (cycle < 5.5f)
         {
-            c = 0;
-            b = (cycle - 3) / 2.5f;
+            key = 0;
+            blend = (cycle - 3) / 2.5f;
         }
         else if (cycle < 6.5f)
         {
-            c = 1;
-            b = cycle - 5.5f;
+            key = 1;
+            blend = cycle - 5.5f;
             isMorning = true;
         }
         else if (cycle < 9)
         {
-            c = 2;
-            b = (cycle - 6.5f) / 2.5f;
+            key = 2;
+            blend = (cycle - 6.5f) / 2.5f;
         }
         else if(cycle < 12f)
         {
-            c = 3;
-            b = 0;
+            key = 3;
+            blend = 0;
         }
         else if (cycle < 15)
         {
-            c = 3;
-            b = 0;
+            key = 3;
+            blend = 0;
         }
         else if (cycle < 17.5f)
         {
-            c = 3;
-            b = (cycle - 15) / 2.5f;
+            key = 3;
+            blend = (cycle - 15) / 2.5f;
         }
         else if (cycle < 18.5f)
         {
-            c = 4;
-            b = cycle - 17.5f;
+            key = 4;
+            blend = cycle - 17.5f;
             isMorning = true;
         }
         else if (cycle < 21)
         {
-            c = 5;
-            b = (cycle - 18.5f) / 2.5f;
+            key = 5;
+            blend = (cycle - 18.5f) / 2.5f;
         }
         else if (cycle < 24)
         {
-            c = 0;
-            b = 0;
+            key = 0;
+            blend = 0;
         }
 
-        // Blends key c towards the next key; key 5 loops back to 0.
-        int n = c >= 5 ? 0 : c + 1;
-        Vector4 sunColor = Vector4.Lerp(colors[c].sunColor, colors[n].sunColor, b);
+        // Blends key towards the next key; key 5 loops back to 0.
+        int nextKey = key >= 5 ? 0 : key + 1;
+        Vector4 sunColor = Vector4.Lerp(colors[key].sunColor, colors[nextKey].sunColor, blend);
         Shader.SetGlobalColor("_SunColor", sunColor);
 
-        Color highColor = Vector4.Lerp(colors[c].highGradientColor, colors[n].highGradientColor, b);
-        Color lowColor = Vector4.Lerp(colors[c].lowGradientColor, colors[n].lowGradientColor, b);
+        Color highColor = Vector4.Lerp(colors[key].highGradientColor, colors[nextKey].highGradientColor, blend);
+        Color lowColor = Vector4.Lerp(colors[key].lowGradientColor, colors[nextKey].lowGradientColor, blend);
 
         Color shiningColor = highColor;
         Vector3 hsv;
@@ -382,7 +382,7 @@ public class WeatherManager : SimpleSingleton<WeatherManager>
         if (isMorning)
         {
             // 1 at the phase edges and 0 at its middle.
-            Shader.SetGlobalFloat("_LerpMorning", Mathf.Abs(b * 2 - 1));
+            Shader.SetGlobalFloat("_LerpMorning", Mathf.Abs(blend * 2 - 1));
         }
         else
         {
