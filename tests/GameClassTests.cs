@@ -7,7 +7,7 @@ using static GameManager;
 
 namespace Tests
 {
-    /// <summary>The project's own classes as the first commit's code calls them.</summary>
+    /// <summary>The project's own classes as the game's code calls them.</summary>
     public class GameClassTests : EngineTest
     {
         static void Play()

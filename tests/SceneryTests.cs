@@ -7,7 +7,7 @@ using FloatingStick = CyneVik.Utils.UI.IOStick;
 
 namespace Tests
 {
-    /// <summary>The first commit's scenery and small UI scripts that stand on the engine alone, run in the player loop.</summary>
+    /// <summary>The game's scenery and small UI scripts that stand on the engine alone, run in the player loop.</summary>
     public class SceneryTests : EngineTest
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The first commit's scripts that stand on the engine alone, run in the player loop.</summary>
+    /// <summary>The game's scripts that stand on the engine alone, run in the player loop.</summary>
     public class WidgetTests : EngineTest
     {
         [Fact]
