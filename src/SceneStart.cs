@@ -233,10 +233,9 @@ public static class SceneStart
         float[] light = { 0.15f, 0.6f, 0.85f, 1, 0.6f, 0.35f };
         for (int i = 0; i < weather.colors.Length; i++)
         {
-            Color sunColor = new Color(1, light[i], light[i], light[i]);
             weather.colors[i] = new WeatherManager.ColorsPack
             {
-                sunColor = sunColor,
+                sunColor = new Color(1, light[i], light[i], light[i]),
                 highGradientColor = new Color(0.2f * light[i], 0.4f * light[i], light[i]),
                 lowGradientColor = new Color(0.5f * light[i], 0.6f * light[i], 0.8f * light[i])
             };
