@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Where the game's parts meet on its own scene: built nets and spikes, a crafted spear, loot past the raft.</summary>
+    /// <summary>Where the game's parts meet on its own scene: built nets and spikes, loot past the raft.</summary>
     public class IntegrationTests : EngineTest
     {
         static Pickable Slot(int i) => Player.Instance.inventory.inventory[i];
